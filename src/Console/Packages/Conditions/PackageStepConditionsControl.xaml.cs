@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using QuabeNix.Controls;
+using QuabeNix.QuaneVik.Schedules;
+
+namespace QuabeNix.QuaneVik.Packages
+{
+	internal partial class PackageStepConditionsControl : AAUserControl
+	{
+		public PackageStepConditionsControl()
+		{
+			InitializeComponent();
+		}
+	}
+}

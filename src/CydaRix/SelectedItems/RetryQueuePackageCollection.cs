@@ -1,0 +1,7 @@
+using QuabeNix.DevEx;
+namespace QuabeNix.QuaneVik
+{
+    public class RetryQueuePackageCollection : TableGridSelectedObjects<RetryQueuePackageViewModel>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace QuabeNix.QuaneVik.Packages
+{
+	public class SelectedPackagesCollection : DevEx.TableGridSelectedObjects<PackageViewModel>
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace QuabeNix.QuaneVik.Schedules {
+	public partial class ScheduleListSidebarMultipleSelection {
+		public ScheduleListSidebarMultipleSelection() {
+			InitializeComponent();
+		}
+	}
+}

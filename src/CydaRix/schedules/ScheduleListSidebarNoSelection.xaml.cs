@@ -1,0 +1,7 @@
+namespace QuabeNix.QuaneVik.Schedules {
+	public partial class ScheduleListSidebarNoSelection {
+		public ScheduleListSidebarNoSelection() {
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace QuabeNix.QuaneVik.Packages.Steps {
+    public partial class LogoffStepEditor
+        : UserControl
+    {
+        public LogoffStepEditor() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using QuabeNix.DevEx;
+
+namespace QuabeNix.QuaneVik.Schedules {
+    public class SelectedPackageDetailsCollection : TableGridSelectedObjects<SchedulePackageViewModel> {}
+}

@@ -1,0 +1,7 @@
+namespace QuabeNix.QuaneVik.StartupWizard
+{
+	interface IWizardPanel
+	{
+		bool IsSaved { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace QuabeNix.QuaneVik.Commands
+{
+	enum PackageStepGroup
+	{
+		Install,
+		Reboot,
+		User
+	}
+}

@@ -1,0 +1,3 @@
+namespace QuabeNix.QuaneVik.Packages.Steps
+{
+}

@@ -1,0 +1,9 @@
+namespace QuabeNix.QuaneVik.Packages.Steps
+{
+    using System.Windows;
+    using System.Windows.Controls;
+
+    partial class InstallStepEditor
+    {
+    }
+}

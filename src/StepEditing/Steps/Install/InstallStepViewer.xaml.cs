@@ -1,0 +1,8 @@
+namespace QuabeNix.QuaneVik.Packages.Steps
+{
+    using System.Windows;
+
+    partial class InstallStepViewer
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace QuabeNix.QuaneVik.Library {
+
+   public partial class LibraryPackageSidebarSingleSelection  {
+      public LibraryPackageSidebarSingleSelection()
+      {
+         InitializeComponent();
+      }
+   }
+}

@@ -1,0 +1,9 @@
+namespace QuabeNix.QuaneVik.Library {
+
+   public partial class LibraryPackageVersionImportControl  {
+      public LibraryPackageVersionImportControl()
+      {
+         InitializeComponent();
+      }
+   }
+}
