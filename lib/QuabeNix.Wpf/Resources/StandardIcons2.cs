@@ -1,0 +1,36 @@
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace QuabeNix.Resources
+{
+	/// <summary>The framework's standard 32 x 32 icons; their art is missing, so each is a blank placeholder image.</summary>
+	public static class StandardIcons2
+	{
+		[NotNull]
+		static readonly BitmapSource Blank = CreateBlank();
+
+		/// <summary>The icon of a file.</summary>
+		[NotNull]
+		public static ImageSource File32 => Blank;
+
+		/// <summary>The icon of a heartbeat trigger.</summary>
+		[NotNull]
+		public static ImageSource Heartbeat32 => Blank;
+
+		/// <summary>The icon of adding a heartbeat trigger.</summary>
+		[NotNull]
+		public static ImageSource HeartbeatAdd32 => Blank;
+
+		/// <summary>The icon of stopping.</summary>
+		[NotNull]
+		public static ImageSource Stop32 => Blank;
+
+		[NotNull]
+		static BitmapSource CreateBlank()
+		{
+			var image = BitmapSource.Create(32, 32, 96, 96, PixelFormats.Bgra32, null, new byte[32 * 32 * 4], 32 * 4);
+			image.Freeze();
+			return image;
+		}
+	}
+}
