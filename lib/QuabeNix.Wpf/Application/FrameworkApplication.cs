@@ -5,6 +5,7 @@ using System.IO.Pipes;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
+using System.Windows.Input;
 using QuabeNix.Diagnostics;
 
 namespace QuabeNix.Application
@@ -42,6 +43,13 @@ namespace QuabeNix.Application
 
 		/// <summary>Whether the program runs under a debugger (work that would get in the way, such as starting the background service, is left out).</summary>
 		public static bool IsDebug => Debugger.IsAttached;
+
+		/// <summary>Makes the application; Help (F1, or a Help button) in any of its windows opens the documentation of the window's topic.</summary>
+		public FrameworkApplication()
+		{
+			CommandManager.RegisterClassCommandBinding(typeof(Window), new CommandBinding(ApplicationCommands.Help,
+				(sender, e) => Documentation.ShowHelp(e.OriginalSource as DependencyObject ?? (DependencyObject)sender)));
+		}
 
 		/// <summary>Whether Windows is ending the user's session.</summary>
 		public bool IsSessionEnding { get; private set; }

@@ -9,8 +9,11 @@ namespace QuabeNix.Controls
 	/// <summary>The program's list box: selects items by code, tells whether the mouse is over an item, and keeps a collection of its selected items.</summary>
 	public class AAListBox : ListBox
 	{
-		[CanBeNull]
-		ISelectedObjects _selectedObjects;
+		/// <summary>The collection kept equal to the selected items (it can be bound).</summary>
+		[NotNull]
+		public static readonly DependencyProperty SelectedObjectsProperty = DependencyProperty.Register(
+			"SelectedObjects", typeof(ISelectedObjects), typeof(AAListBox),
+			new FrameworkPropertyMetadata(null, (d, e) => ((ISelectedObjects)e.NewValue)?.Reset(((AAListBox)d).SelectedItems)));
 
 		/// <summary>The path of the property shown for each item.</summary>
 		public string DisplayMember
@@ -37,12 +40,8 @@ namespace QuabeNix.Controls
 		[CanBeNull]
 		public ISelectedObjects SelectedObjects
 		{
-			get => _selectedObjects;
-			set
-			{
-				_selectedObjects = value;
-				_selectedObjects?.Reset(SelectedItems);
-			}
+			get => (ISelectedObjects)GetValue(SelectedObjectsProperty);
+			set => SetValue(SelectedObjectsProperty, value);
 		}
 
 		/// <summary>Tells whether the mouse is over one of the items.</summary>
@@ -87,7 +86,7 @@ namespace QuabeNix.Controls
 		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
 			base.OnSelectionChanged(e);
-			_selectedObjects?.Reset(SelectedItems);
+			SelectedObjects?.Reset(SelectedItems);
 		}
 	}
 }

@@ -7,13 +7,13 @@ namespace QuabeNix.Controls
 	public class CopyToDataObjectArgs : EventArgs
 	{
 		/// <summary>Asks to fill the data.</summary>
-		public CopyToDataObjectArgs([NotNull] IDataObject dataObject)
+		public CopyToDataObjectArgs([NotNull] DataObject dataObject)
 		{
 			DataObject = dataObject;
 		}
 
 		/// <summary>The data to fill.</summary>
 		[NotNull]
-		public IDataObject DataObject { get; }
+		public DataObject DataObject { get; }
 	}
 }
