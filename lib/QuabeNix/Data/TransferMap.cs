@@ -19,5 +19,18 @@ namespace QuabeNix.Data
 			get => _items.GetValue(name);
 			set => _items[name] = value;
 		}
+
+		/// <summary>The plain value (text, number, boolean) of the name, or null when it has none.</summary>
+		[CanBeNull]
+		public object GetValue([NotNull] string name)
+		{
+			return (this[name] as TransferValue)?.Value;
+		}
+
+		/// <summary>Sets a plain value (text, number, boolean or null) under the name.</summary>
+		public void SetValue([NotNull] string name, [CanBeNull] object value)
+		{
+			this[name] = new TransferValue(value);
+		}
 	}
 }

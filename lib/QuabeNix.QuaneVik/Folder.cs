@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using QuabeNix.Data;
+using QuabeNix.QuaneVik.Sharing;
+
+namespace QuabeNix.QuaneVik
+{
+	/// <summary>A folder of the main tree, holding packages, target lists and other folders.</summary>
+	public sealed class Folder
+	{
+		/// <summary>The folders, each under its parent (NULL: at the root).</summary>
+		[NotNull]
+		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Folders", "FolderId INTEGER PRIMARY KEY, ParentId INTEGER, Name TEXT NOT NULL");
+
+		/// <summary>The folder's id; null until it is saved.</summary>
+		[CanBeNull]
+		public FolderId Id { get; internal set; }
+
+		/// <summary>The folder that holds this one; null at the root.</summary>
+		[CanBeNull]
+		public FolderId ParentId { get; set; }
+
+		/// <summary>The folder's name.</summary>
+		[NotNull]
+		public string Name { get; set; } = string.Empty;
+
+		/// <summary>The shared database the folder was read from; null for a folder of this console's database.</summary>
+		[CanBeNull]
+		public SharedDatabaseId SharedDatabaseId { get; set; }
+
+		/// <summary>Reads every folder of the database.</summary>
+		[NotNull]
+		internal static List<Folder> LoadAll()
+		{
+			return DatabaseManager.Current.Query("SELECT FolderId, ParentId, Name FROM Folders", reader => new Folder
+			{
+				Id = reader.GetRowId<FolderId>(0),
+				ParentId = reader.GetRowId<FolderId>(1),
+				Name = reader.GetText(2)
+			});
+		}
+
+		/// <summary>Writes the folder, giving it its id when it is new.</summary>
+		internal void Save()
+		{
+			if (Id == null)
+			{
+				Id = DatabaseManager.Current.Insert("INSERT INTO Folders (ParentId, Name) VALUES (@p0, @p1)", ParentId, Name).AsRowId<FolderId>();
+			}
+			else
+			{
+				DatabaseManager.Current.Execute("UPDATE Folders SET ParentId = @p0, Name = @p1 WHERE FolderId = @p2", ParentId, Name, Id);
+			}
+		}
+
+		/// <summary>Deletes the folder from the database.</summary>
+		internal void Delete()
+		{
+			DatabaseManager.Current.Execute("DELETE FROM Folders WHERE FolderId = @p0", Id);
+		}
+	}
+}

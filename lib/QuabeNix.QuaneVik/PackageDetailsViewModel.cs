@@ -1,0 +1,25 @@
+using System;
+using QuabeNix.MainTree;
+
+namespace QuabeNix.QuaneVik
+{
+	/// <summary>A package as lists of chosen packages show it (e.g. those a schedule deploys), whatever the kind of package.</summary>
+	public abstract class PackageDetailsViewModel
+	{
+		/// <summary>Orders packages by path, ignoring case.</summary>
+		[NotNull]
+		public static readonly Comparison<PackageDetailsViewModel> PathComparison = (left, right) => string.Compare(left.Path, right.Path, StringComparison.CurrentCultureIgnoreCase);
+
+		/// <summary>The package's name.</summary>
+		[NotNull]
+		public abstract string Name { get; }
+
+		/// <summary>The package's folders and name, separated by backslashes.</summary>
+		[NotNull]
+		public abstract string Path { get; }
+
+		/// <summary>The package's node in the tree, or null when it has none.</summary>
+		[CanBeNull]
+		public abstract MainTreeNode Node { get; }
+	}
+}

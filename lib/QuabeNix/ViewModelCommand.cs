@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Input;
+
+namespace QuabeNix
+{
+	/// <summary>A command of a view model: runs an action with an optional parameter when it can be run.</summary>
+	public sealed class ViewModelCommand : ICommand
+	{
+		[NotNull]
+		readonly Action<object> _execute;
+
+		[CanBeNull]
+		readonly Func<object, bool> _canExecute;
+
+		/// <summary>Creates the command from what it does and, when it can't always run, when it can.</summary>
+		public ViewModelCommand([NotNull] Action<object> execute, [CanBeNull] Func<object, bool> canExecute = null)
+		{
+			_execute = execute;
+			_canExecute = canExecute;
+		}
+
+		/// <summary>Raised after the command has run, as what it can do may have changed.</summary>
+		public event EventHandler CanExecuteChanged;
+
+		/// <summary>Tells whether the command can run with the parameter.</summary>
+		public bool CanExecute([CanBeNull] object parameter = null)
+		{
+			return _canExecute == null || _canExecute(parameter);
+		}
+
+		/// <summary>Runs the command with the parameter when it can run.</summary>
+		public void Execute([CanBeNull] object parameter = null)
+		{
+			if (!CanExecute(parameter))
+			{
+				return;
+			}
+			_execute(parameter);
+			CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+		}
+	}
+}
