@@ -9,7 +9,7 @@ namespace QuabeNix.QuaneVik
 	{
 		/// <summary>The folders, each under its parent (NULL: at the root).</summary>
 		[NotNull]
-		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Folders", "FolderId INTEGER PRIMARY KEY, ParentId INTEGER, Name TEXT NOT NULL");
+		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Folders", "FolderId INTEGER PRIMARY KEY AUTOINCREMENT, ParentId INTEGER, Name TEXT NOT NULL");
 
 		/// <summary>The folder's id; null until it is saved.</summary>
 		[CanBeNull]

@@ -108,6 +108,10 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public IEnumerable<MainTreeNode> PackagesAndFolders => Node.Children.Where(item => item is FolderViewModelNode || item is PackageViewModelNode).ToList();
 
+		/// <summary>The nodes of the folders and target lists in this folder.</summary>
+		[NotNull]
+		public IEnumerable<MainTreeNode> TargetListsAndFolders => Node.Children.Where(item => item is FolderViewModelNode || item is TargetListViewModelNode).ToList();
+
 		/// <summary>Whether a target list is in this folder or below it.</summary>
 		public bool SubTreeContainsTargetList => Node.GetAllChildren().OfType<TargetListViewModelNode>().Any();
 

@@ -2,13 +2,20 @@ using QuabeNix.MainTree;
 
 namespace QuabeNix.QuaneVik
 {
-	/// <summary>A package of this console in a list of chosen packages; two for the same package are equal.</summary>
+	/// <summary>A package of this console in a list of chosen packages, following its name; two for the same package are equal.</summary>
 	public sealed class PackageDetailsPackageViewModel : PackageDetailsViewModel
 	{
 		/// <summary>Shows the package.</summary>
 		public PackageDetailsPackageViewModel([NotNull] PackageViewModel package)
 		{
 			Package = package;
+			package.PropertyChanged.Subscribe((sender, e) =>
+			{
+				if (e.HasProperty(nameof(PackageViewModel.Name)))
+				{
+					NotifyPropertyChanged(NameProperty);
+				}
+			});
 		}
 
 		/// <summary>The package.</summary>

@@ -4,8 +4,12 @@ using QuabeNix.MainTree;
 namespace QuabeNix.QuaneVik
 {
 	/// <summary>A package as lists of chosen packages show it (e.g. those a schedule deploys), whatever the kind of package.</summary>
-	public abstract class PackageDetailsViewModel
+	public abstract class PackageDetailsViewModel : NotifyObject
 	{
+		/// <summary>Identifies <see cref="Name"/>.</summary>
+		[NotNull]
+		public static readonly ReadOnlyNotifyProperty<PackageDetailsViewModel, string> NameProperty = new ReadOnlyNotifyProperty<PackageDetailsViewModel, string>("Name");
+
 		/// <summary>Orders packages by path, ignoring case.</summary>
 		[NotNull]
 		public static readonly Comparison<PackageDetailsViewModel> PathComparison = (left, right) => string.Compare(left.Path, right.Path, StringComparison.CurrentCultureIgnoreCase);

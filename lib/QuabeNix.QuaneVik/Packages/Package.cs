@@ -11,11 +11,11 @@ namespace QuabeNix.QuaneVik.Packages
 	{
 		/// <summary>The packages, each in its folder (NULL: at the root), with their details as JSON.</summary>
 		[NotNull]
-		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Packages", "PackageId INTEGER PRIMARY KEY, FolderId INTEGER, Name TEXT NOT NULL, Definition TEXT NOT NULL");
+		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Packages", "PackageId INTEGER PRIMARY KEY AUTOINCREMENT, FolderId INTEGER, Name TEXT NOT NULL, Definition TEXT NOT NULL");
 
 		/// <summary>The steps of the packages, in order, each as its JSON.</summary>
 		[NotNull]
-		internal static readonly DatabaseTable StepsTable = new DatabaseTable(1, "PackageSteps", "PackageStepId INTEGER PRIMARY KEY, PackageId INTEGER NOT NULL, StepOrder INTEGER NOT NULL, Definition TEXT NOT NULL");
+		internal static readonly DatabaseTable StepsTable = new DatabaseTable(1, "PackageSteps", "PackageStepId INTEGER PRIMARY KEY AUTOINCREMENT, PackageId INTEGER NOT NULL, StepOrder INTEGER NOT NULL, Definition TEXT NOT NULL");
 
 		[NotNull]
 		static readonly string[] _notTransferred = { nameof(FolderId), nameof(SharedDatabaseId) };

@@ -10,7 +10,7 @@ namespace QuabeNix.QuaneVik.Targets
 	{
 		/// <summary>The target lists, each in its folder (NULL: at the root), with their name and targets as JSON.</summary>
 		[NotNull]
-		internal static readonly DatabaseTable Table = new DatabaseTable(1, "TargetLists", "TargetListId INTEGER PRIMARY KEY, FolderId INTEGER, Name TEXT NOT NULL, Definition TEXT NOT NULL");
+		internal static readonly DatabaseTable Table = new DatabaseTable(1, "TargetLists", "TargetListId INTEGER PRIMARY KEY AUTOINCREMENT, FolderId INTEGER, Name TEXT NOT NULL, Definition TEXT NOT NULL");
 
 		/// <summary>Creates an empty list of the name.</summary>
 		public TargetList([NotNull] string name)
