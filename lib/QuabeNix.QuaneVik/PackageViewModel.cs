@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Text.Json;
 using System.Xml.Linq;
 using QuabeNix.Containers;
 using QuabeNix.Data;
@@ -212,13 +213,13 @@ namespace QuabeNix.QuaneVik
 			return id == null ? null : _packages.GetValue(id);
 		}
 
-		/// <summary>Puts the ids of the saved packages on the data object (e.g. the clipboard's), to be pasted as nested package steps.</summary>
+		/// <summary>Puts the ids of the saved packages on the data object (e.g. the clipboard's) as JSON text under the full name of PackageId[], to be pasted as nested package steps.</summary>
 		/// <param name="dataObject">A data object with a SetData(format, data) method, e.g. WPF's DataObject.</param>
 		/// <param name="packages">The packages.</param>
 		public static void CopyPackageIds([NotNull] object dataObject, [NotNull] IEnumerable<PackageViewModel> packages)
 		{
 			var ids = packages.Select(item => item.Id).Where(item => item != null).ToArray();
-			((dynamic)dataObject).SetData(typeof(PackageId[]).FullName, ids);
+			((dynamic)dataObject).SetData(typeof(PackageId[]).FullName, JsonSerializer.Serialize(ids));
 		}
 
 		/// <summary>Saves the package and its steps, and updates the saved package shown in the tree (adding it when new).</summary>
