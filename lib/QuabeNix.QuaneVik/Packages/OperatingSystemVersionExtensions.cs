@@ -7,7 +7,7 @@ namespace QuabeNix.QuaneVik.Packages
 	{
 		/// <summary>Returns the version of Windows that a computer reports (its version number and whether it is a server), or null when it is none of those known.</summary>
 		[CanBeNull]
-		public static OperatingSystemVersion? FromWindowsVersion([NotNull] Version version, bool isServer)
+		static OperatingSystemVersion? FromWindowsVersion([NotNull] Version version, bool isServer)
 		{
 			switch (version.Major * 10 + version.Minor)
 			{

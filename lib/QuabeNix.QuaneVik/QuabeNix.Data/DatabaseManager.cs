@@ -70,9 +70,8 @@ namespace QuabeNix.Data
 		/// <summary>Whether the database file has an older schema than the program needs.</summary>
 		public bool NeedsUpgrade => RequiredVersion < Schema.Version;
 
-		/// <summary>The folder of the database's backups.</summary>
 		[NotNull]
-		public string BackupFolder => Path.Combine(FileName.TryGetDirectoryName(), "Backups");
+		string BackupFolder => Path.Combine(FileName.TryGetDirectoryName(), "Backups");
 
 		/// <summary>The backups of the database, newest first.</summary>
 		[NotNull]

@@ -20,7 +20,7 @@ namespace QuabeNix.Data
 
 		/// <summary>The database file used when none is given: Database.db under the common application data folder.</summary>
 		[NotNull]
-		public static string DefaultFileName => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "QuabeNix", "QuaneVik", "Database.db");
+		static string DefaultFileName => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "QuabeNix", "QuaneVik", "Database.db");
 
 		/// <summary>The database file.</summary>
 		[NotNull]

@@ -30,6 +30,6 @@ namespace QuabeNix.Data
 
 		/// <summary>The statement that creates the table when it doesn't exist.</summary>
 		[NotNull]
-		public string CreateSql => "CREATE TABLE IF NOT EXISTS " + Name + " (" + Columns + ")";
+		internal string CreateSql => "CREATE TABLE IF NOT EXISTS " + Name + " (" + Columns + ")";
 	}
 }

@@ -66,18 +66,6 @@ namespace QuabeNix.QuaneVik.Targets
 			return map;
 		}
 
-		/// <summary>Returns the names of the computers the list's targets stand for at the time, each once.</summary>
-		[NotNull]
-		public IEnumerable<string> GetComputerNames(DateTime date)
-		{
-			var visited = new HashSet<TargetListId>();
-			if (Id != null)
-			{
-				visited.Add(Id);
-			}
-			return GetComputerNames(date, visited);
-		}
-
 		/// <summary>Returns the names of the computers, not resolving again the lists already visited.</summary>
 		[NotNull]
 		internal IEnumerable<string> GetComputerNames(DateTime date, [NotNull] ISet<TargetListId> visited)

@@ -15,7 +15,7 @@ namespace QuabeNix.MainTree
 
 		/// <summary>The node shown.</summary>
 		[NotNull]
-		public MainTreeNode Node { get; }
+		protected MainTreeNode Node { get; }
 
 		/// <summary>The node's place among its siblings: lower first.</summary>
 		public int SortOrder
