@@ -6,12 +6,14 @@ namespace DevExpress.Xpf.Grid
 	/// <summary>The data of <see cref="GridControl.CustomColumnSort"/>: two rows to compare for a column.</summary>
 	public class CustomColumnSortEventArgs : EventArgs
 	{
-		/// <summary>Creates the data for two rows, given by their index in the grid's source.</summary>
-		public CustomColumnSortEventArgs(GridColumn column, int listSourceRowIndex1, int listSourceRowIndex2)
+		/// <summary>Creates the data for two rows, given by their index in the grid's source, and their cell values.</summary>
+		public CustomColumnSortEventArgs(GridColumn column, int listSourceRowIndex1, int listSourceRowIndex2, object value1, object value2)
 		{
 			Column = column;
 			ListSourceRowIndex1 = listSourceRowIndex1;
 			ListSourceRowIndex2 = listSourceRowIndex2;
+			Value1 = value1;
+			Value2 = value2;
 		}
 
 		/// <summary>The column being sorted.</summary>
@@ -22,6 +24,12 @@ namespace DevExpress.Xpf.Grid
 
 		/// <summary>The second row's index in the source.</summary>
 		public int ListSourceRowIndex2 { get; }
+
+		/// <summary>The first row's cell value in the column.</summary>
+		public object Value1 { get; }
+
+		/// <summary>The second row's cell value in the column.</summary>
+		public object Value2 { get; }
 
 		/// <summary>Negative, zero or positive as the first row goes before, with or after the second in ascending order.</summary>
 		public int Result { get; set; }

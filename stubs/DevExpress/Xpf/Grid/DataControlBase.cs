@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Grid
 			Columns.CollectionChanged += (sender, e) => AttachColumns();
 			_selectedItems.CollectionChanged += SelectedItems_CollectionChanged;
 
-			DataGrid = new DataGrid
+			DataGrid = new RowGrid
 			{
 				AutoGenerateColumns = false,
 				CanUserAddRows = false,
@@ -207,16 +207,24 @@ namespace DevExpress.Xpf.Grid
 			return _selectedItems.Select(item => _rows.IndexOf(item)).Where(handle => handle >= 0).ToArray();
 		}
 
-		/// <summary>Builds the shown rows again from the source (filter, sort and tree applied), keeping the selection.</summary>
+		/// <summary>The text the cell of <paramref name="column"/> shows in the row at <paramref name="rowHandle"/>.</summary>
+		public string GetCellDisplayText(int rowHandle, GridColumn column)
+		{
+			return column.GetDisplayText(column.GetCellValue(GetRow(rowHandle)));
+		}
+
+		/// <summary>Builds the shown rows again from the source (filter, sort and tree applied), keeping the selection
+		/// of the rows still shown (the selection changes when selected rows are gone).</summary>
 		public void RefreshData()
 		{
 			var current = CurrentItem;
+			var gone = new List<object>();
 			_syncingSelection = true;
 			_syncingCurrent = true;
 			try
 			{
 				_rows.Reset(CreateRows().ToList());
-				var gone = _selectedItems.Where(item => !_rows.Contains(item)).ToList();
+				gone.AddRange(_selectedItems.Where(item => !_rows.Contains(item)));
 				gone.ForEach(item => _selectedItems.Remove(item));
 
 				var row = _rows.Contains(current) ? current : null;
@@ -230,6 +238,10 @@ namespace DevExpress.Xpf.Grid
 			}
 
 			ApplySelection();
+			if (gone.Count > 0)
+			{
+				OnSelectionChanged();
+			}
 		}
 
 		/// <inheritdoc />
@@ -488,6 +500,16 @@ namespace DevExpress.Xpf.Grid
 			}
 
 			OnSourceChanged();
+		}
+
+		/// <summary>The WPF data grid of a data control: it leaves the Copy command to the data control and the elements around it.</summary>
+		private sealed class RowGrid : DataGrid
+		{
+			/// <summary>Lets the Copy command route on instead of answering it.</summary>
+			protected override void OnCanExecuteCopy(CanExecuteRoutedEventArgs args)
+			{
+				args.ContinueRouting = true;
+			}
 		}
 	}
 }

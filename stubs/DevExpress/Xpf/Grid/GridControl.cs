@@ -116,6 +116,13 @@ namespace DevExpress.Xpf.Grid
 			}
 		}
 
+		/// <summary>Shows the rows that contain the view's new search string.</summary>
+		internal void OnSearchStringChanged()
+		{
+			RefreshData();
+			FilterChanged?.Invoke(this, new RoutedEventArgs());
+		}
+
 		/// <summary>Opens the filter popup of a column under <paramref name="placementTarget"/>.</summary>
 		internal void ShowColumnFilterPopup(GridColumn column, UIElement placementTarget)
 		{
@@ -165,13 +172,13 @@ namespace DevExpress.Xpf.Grid
 		{
 			foreach (var column in sortColumns)
 			{
-				var e = new CustomColumnSortEventArgs(column, index1, index2);
+				var e = new CustomColumnSortEventArgs(column, index1, index2, column.GetCellValue(_sourceRows[index1]), column.GetCellValue(_sourceRows[index2]));
 				if (column.SortMode == ColumnSortMode.Custom)
 				{
 					CustomColumnSort?.Invoke(this, e);
 				}
 
-				var result = e.Handled ? e.Result : CompareValues(column.GetCellValue(_sourceRows[index1]), column.GetCellValue(_sourceRows[index2]));
+				var result = e.Handled ? e.Result : CompareValues(e.Value1, e.Value2);
 				if (result != 0)
 				{
 					return column.SortOrder == ColumnSortOrder.Descending ? -result : result;
@@ -183,6 +190,13 @@ namespace DevExpress.Xpf.Grid
 
 		private bool Fits(int index)
 		{
+			var search = (View as TableView)?.SearchString;
+			if (!string.IsNullOrEmpty(search) && !Columns.Any(column => column.Visible
+				&& column.GetDisplayText(column.GetCellValue(_sourceRows[index])).IndexOf(search, StringComparison.CurrentCultureIgnoreCase) >= 0))
+			{
+				return false;
+			}
+
 			var criteria = FilterCriteria as BinaryOperator;
 			if (criteria == null)
 			{
