@@ -1,19 +1,24 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using DevExpress.Data;
 using DevExpress.Xpf.Grid;
+using QuabeNix.Commands;
+using QuabeNix.Controls;
 using QuabeNix.General;
 using QuabeNix.Output;
 
 namespace QuabeNix.DevEx
 {
 	/// <summary>
-	/// The program's grid: a table of rows with a <see cref="TableGridView"/>, whose selected rows a <see cref="SelectedObjects"/> collection follows,
-	/// filtered by the text of its <see cref="FilterBox"/>, copied to the clipboard through <see cref="CopyToDataObject"/>, and printed and exported as a table.
+	/// The program's grid: rows shown with a <see cref="TableGridView"/>, whose selection a <see cref="SelectedObjects"/> collection follows,
+	/// sorted as the user left it (kept in the settings of the control holding it), filtered by the text of its <see cref="FilterBox"/>,
+	/// copied through <see cref="CopyToDataObject"/>, and printed and exported (Export command, see <see cref="OutputManager"/>) as a table.
 	/// </summary>
 	public class TableGrid : GridControl
 	{
@@ -30,6 +35,7 @@ namespace QuabeNix.DevEx
 		static TableGrid()
 		{
 			CommandManager.RegisterClassCommandBinding(typeof(TableGrid), new CommandBinding(ApplicationCommands.Copy, Copy_Executed, Copy_CanExecute));
+			CommandManager.RegisterClassCommandBinding(typeof(TableGrid), new CommandBinding(AACommands.Export, Export_Executed, Export_CanExecute));
 		}
 
 		/// <summary>Creates the grid with a <see cref="TableGridView"/>.</summary>
@@ -37,6 +43,8 @@ namespace QuabeNix.DevEx
 		{
 			View = new TableGridView();
 			SelectionChanged += (sender, e) => FollowSelection();
+			Loaded += (sender, e) => ReadSorting();
+			Unloaded += (sender, e) => WriteSorting();
 			CustomColumnSort += (sender, e) => (e.Column as TableGridColumn)?.OnCustomColumnSort(e);
 		}
 
@@ -47,7 +55,7 @@ namespace QuabeNix.DevEx
 			set => base.View = value;
 		}
 
-		/// <summary>A <see cref="TableGridSelectedObjects{T}"/> kept holding the selected rows of its type (null: none).</summary>
+		/// <summary>A collection (a <see cref="TableGridSelectedObjects{T}"/>) kept holding the selected rows of its type (null: none).</summary>
 		[CanBeNull]
 		public IEnumerable SelectedObjects
 		{
@@ -70,6 +78,10 @@ namespace QuabeNix.DevEx
 		/// <summary>The rows shown, in order (the row at a row handle is the one at that index).</summary>
 		[NotNull]
 		public IEnumerable<object> AllRows => GetVisibleRows();
+
+		/// <summary>The columns whose sorting is kept in the settings.</summary>
+		[NotNull]
+		IEnumerable<TableGridColumn> NamedColumns => Columns.OfType<TableGridColumn>().Where(column => column.Name.IsNotEmpty());
 
 		/// <summary>The title the grid prints and exports under: the title set on its view, else on itself.</summary>
 		[NotNull]
@@ -137,10 +149,36 @@ namespace QuabeNix.DevEx
 
 		static void Copy_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			try
+			{
+				var grid = (TableGrid)sender;
+				var dataObject = new DataObject();
+				grid.CopyToDataObject?.Invoke(grid, new CopyToDataObjectArgs(dataObject));
+				Clipboard.SetDataObject(dataObject, true);
+			}
+			catch (Exception exception)
+			{
+				Prompt.Warning(exception);
+			}
+		}
+
+		static void Export_CanExecute(object sender, [NotNull] CanExecuteRoutedEventArgs e)
+		{
 			var grid = (TableGrid)sender;
-			var dataObject = new DataObject();
-			grid.CopyToDataObject?.Invoke(grid, new CopyToDataObjectArgs(dataObject));
-			Clipboard.SetDataObject(dataObject, true);
+			e.CanExecute = OutputManager.GetIsExportable(grid.View) && grid.VisibleRowCount > 0;
+		}
+
+		static void Export_Executed(object sender, ExecutedRoutedEventArgs e)
+		{
+			try
+			{
+				var grid = (TableGrid)sender;
+				OutputManager.Export(grid, grid.CreatePrintSource());
+			}
+			catch (Exception exception)
+			{
+				Prompt.Warning(exception);
+			}
 		}
 
 		void FilterBox_TextChanged(object sender, TextChangedEventArgs e)
@@ -148,9 +186,59 @@ namespace QuabeNix.DevEx
 			View.SearchString = FilterBox?.Text;
 		}
 
+		/// <summary>The settings of the control holding the grid, where the sorting of its named columns is kept; null when none holds it.</summary>
+		[CanBeNull]
+		UISettings OpenSettings()
+		{
+			return this.GetAncestor<AAUserControl>()?.Settings();
+		}
+
+		[NotNull]
+		string SortingName([NotNull] string columnName)
+		{
+			return Name.IfEmpty(GetType().Name) + " " + columnName + " Sort";
+		}
+
+		void ReadSorting()
+		{
+			using (var settings = OpenSettings())
+			{
+				if (settings == null)
+				{
+					return;
+				}
+				foreach (var column in NamedColumns)
+				{
+					var sorting = settings.ReadString(SortingName(column.Name), null)
+						?? (column.UpgradeColumnName.IsNotEmpty() ? settings.ReadString(SortingName(column.UpgradeColumnName), null) : null);
+					var parts = sorting.AsString().Split(',');
+					if (parts.Length == 2 && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var sortIndex))
+					{
+						column.SortIndex = sortIndex;
+						column.SortOrder = parts[0].AsEnum<ColumnSortOrder>();
+					}
+				}
+			}
+		}
+
+		void WriteSorting()
+		{
+			using (var settings = OpenSettings())
+			{
+				if (settings == null)
+				{
+					return;
+				}
+				foreach (var column in NamedColumns)
+				{
+					settings.WriteString(SortingName(column.Name), column.SortOrder + "," + column.SortIndex.ToString(CultureInfo.InvariantCulture));
+				}
+			}
+		}
+
 		void FollowSelection()
 		{
-			((ITableGridSelectedObjects)SelectedObjects)?.Follow(SelectedItems);
+			((ISelectedObjects)SelectedObjects)?.Reset(SelectedItems);
 		}
 	}
 }

@@ -2,11 +2,12 @@ using System.Collections;
 using System.Diagnostics;
 using System.Linq;
 using QuabeNix.Containers;
+using QuabeNix.Controls;
 
 namespace QuabeNix.DevEx
 {
 	/// <summary>The selected rows of type <typeparamref name="T"/> of the <see cref="TableGrid"/> it is set on as SelectedObjects.</summary>
-	public class TableGridSelectedObjects<T> : WatchList<T>, ITableGridSelectedObjects
+	public class TableGridSelectedObjects<T> : WatchList<T>, ISelectedObjects
 	{
 		/// <summary>Whether each change of the selection is written to the trace.</summary>
 		public bool LogSelectionChanged { get; set; }
@@ -19,23 +20,24 @@ namespace QuabeNix.DevEx
 		[CanBeNull]
 		public T Single => Count == 1 ? this[0] : default;
 
-		void ITableGridSelectedObjects.Follow(IEnumerable selectedRows)
+		void ISelectedObjects.Reset(IEnumerable selectedItems)
 		{
-			var rows = selectedRows.OfType<T>().ToList();
+			var rows = selectedItems.OfType<T>().ToList();
 			var removed = this.Where(item => !rows.Contains(item)).ToList();
 			var added = rows.Where(item => !Contains(item)).ToList();
-			if (LogSelectionChanged && removed.Count + added.Count > 0)
+			if (removed.Count + added.Count == 0)
 			{
-				Trace.WriteLine(string.Format("{0}: {1} unselected, {2} selected", GetType().Name, removed.Count, added.Count));
+				return;
 			}
-			if (removed.Count > 0)
+			if (LogSelectionChanged)
+			{
+				Trace.WriteLine(GetType().Name + ": " + removed.Count + " unselected, " + added.Count + " selected");
+			}
+			InBulkChange(() =>
 			{
 				RemoveItems(removed);
-			}
-			if (added.Count > 0)
-			{
 				AddItems(added);
-			}
+			});
 		}
 	}
 }

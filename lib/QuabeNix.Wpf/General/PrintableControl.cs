@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
+using QuabeNix.Controls;
 using QuabeNix.DevEx;
 using QuabeNix.Output;
 
@@ -15,7 +15,7 @@ namespace QuabeNix.General
 	/// and has the printable controls among them as child providers. The changes its <see cref="BindingOptions"/> name make it tell
 	/// that what it can print may have changed, so that the Print command is checked again.
 	/// </summary>
-	public class PrintableControl : UserControl, IReportSourceProvider
+	public class PrintableControl : AAUserControl, IReportSourceProvider
 	{
 		/// <summary>No print source.</summary>
 		[NotNull]
@@ -26,6 +26,8 @@ namespace QuabeNix.General
 
 		[NotNull]
 		readonly PropertyChangedEventHandler _dataContextPropertyChanged;
+
+		int _loadedCount;
 
 		/// <summary>Which changes make a printable control tell that what it can print may have changed.</summary>
 		[Flags]
@@ -58,9 +60,20 @@ namespace QuabeNix.General
 		{
 			_dataContextPropertyChanged = (sender, e) => PrintSourcesChanged();
 			DataContextChanged += This_DataContextChanged;
-			Loaded += (sender, e) => FollowGrids();
-			Unloaded += (sender, e) => UnfollowGrids();
+			Loaded += (sender, e) =>
+			{
+				_loadedCount++;
+				FollowGrids();
+			};
+			Unloaded += (sender, e) =>
+			{
+				_loadedCount = 0;
+				UnfollowGrids();
+			};
 		}
+
+		/// <summary>Whether the control had already been loaded, and not unloaded since, when its Loaded event is raised again.</summary>
+		public bool IsAlreadyLoaded => _loadedCount > 1;
 
 		/// <summary>Whether there is something to print: by default, whether a printable grid shows rows.</summary>
 		public virtual bool CanPrint => PrintableGrids.Any(grid => grid.VisibleRowCount > 0);

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using QuabeNix.Controls;
 
 namespace QuabeNix.Output
 {

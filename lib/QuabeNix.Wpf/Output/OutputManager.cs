@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Xps.Packaging;
-using Microsoft.Win32;
+using QuabeNix.Controls;
+using QuabeNix.Dialogs;
 
 namespace QuabeNix.Output
 {
@@ -120,27 +119,27 @@ namespace QuabeNix.Output
 				types.FileTypes.Add(_xpsFileType);
 			}
 
-			var dialog = new SaveFileDialog
+			string fileName;
+			DialogFileType fileType;
+			using (var settings = new UISettings(element.GetType()))
 			{
-				Title = "Export",
-				Filter = string.Join("|", types.FileTypes.Select(type => type.Filter)),
-				FileName = string.Concat(source.Title.Split(Path.GetInvalidFileNameChars())),
-				AddExtension = true,
-				OverwritePrompt = true
-			};
-			if (types.FileTypes.Count == 0 || dialog.ShowDialog(Window.GetWindow(element)) != true)
+				var dialog = new SaveDialog(settings, "Export");
+				dialog.FileTypes.AddRange(types.FileTypes);
+				fileName = dialog.SelectFile(source.Title, null);
+				fileType = dialog.SelectedFileType;
+			}
+			if (fileName == null || fileType == null)
 			{
 				return;
 			}
 
-			var fileType = types.FileTypes[dialog.FilterIndex - 1];
-			element.RaiseEvent(new ExportFileEventArgs(fileType, dialog.FileName));
+			element.RaiseEvent(new ExportFileEventArgs(fileType, fileName));
 			if (fileType == _xpsFileType)
 			{
 				var document = source.CreateDocument();
 				Current.SetPageLayout(document, new Size(8.5 * 96, 11 * 96));
-				File.Delete(dialog.FileName);
-				using (var xps = new XpsDocument(dialog.FileName, FileAccess.ReadWrite))
+				File.Delete(fileName);
+				using (var xps = new XpsDocument(fileName, FileAccess.ReadWrite))
 				{
 					XpsDocument.CreateXpsDocumentWriter(xps).Write(((IDocumentPaginatorSource)document).DocumentPaginator);
 				}
@@ -148,7 +147,7 @@ namespace QuabeNix.Output
 			else if (fileType == _richTextFileType || fileType == _textFileType)
 			{
 				var document = source.CreateDocument();
-				using (var stream = File.Create(dialog.FileName))
+				using (var stream = File.Create(fileName))
 				{
 					new TextRange(document.ContentStart, document.ContentEnd).Save(stream, fileType == _richTextFileType ? DataFormats.Rtf : DataFormats.Text);
 				}

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -45,11 +46,18 @@ namespace QuabeNix.Output
 				return;
 			}
 
-			foreach (var source in sources)
+			try
 			{
-				var document = source.CreateDocument();
-				OutputManager.Current.SetPageLayout(document, new Size(dialog.PrintableAreaWidth, dialog.PrintableAreaHeight));
-				dialog.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, source.Title);
+				foreach (var source in sources)
+				{
+					var document = source.CreateDocument();
+					OutputManager.Current.SetPageLayout(document, new Size(dialog.PrintableAreaWidth, dialog.PrintableAreaHeight));
+					dialog.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, source.Title);
+				}
+			}
+			catch (Exception exception)
+			{
+				Prompt.Warning(exception);
 			}
 		}
 	}
