@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using QuabeNix.Diagnostics;
+using QuabeNix.Issues;
 
 namespace QuabeNix.Application
 {
@@ -44,11 +45,19 @@ namespace QuabeNix.Application
 		/// <summary>Whether the program runs under a debugger (work that would get in the way, such as starting the background service, is left out).</summary>
 		public static bool IsDebug => Debugger.IsAttached;
 
-		/// <summary>Makes the application; Help (F1, or a Help button) in any of its windows opens the documentation of the window's topic.</summary>
+		/// <summary>
+		/// Makes the application; Help (F1, or a Help button) in any of its windows opens the documentation of the window's topic,
+		/// and an error nobody handled is shown in the <see cref="ErrorWindow"/>.
+		/// </summary>
 		public FrameworkApplication()
 		{
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new CommandBinding(ApplicationCommands.Help,
 				(sender, e) => Documentation.ShowHelp(e.OriginalSource as DependencyObject ?? (DependencyObject)sender)));
+			DispatcherUnhandledException += (sender, e) =>
+			{
+				e.Handled = true;
+				ErrorWindow.Show(e.Exception);
+			};
 		}
 
 		/// <summary>Whether Windows is ending the user's session.</summary>
