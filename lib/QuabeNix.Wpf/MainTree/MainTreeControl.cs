@@ -12,6 +12,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
+using DevExpress.Xpf.Grid;
 using QuabeNix.Controls;
 using QuabeNix.Fonts;
 
@@ -80,7 +81,7 @@ namespace QuabeNix.MainTree
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Cut, (sender, e) => CopyToClipboard(true),
 				(sender, e) => e.CanExecute = ChildNodesSelector == null && _selectedNodes.Any() && _selectedNodes.All(item => item.CanMoveTo(item.ParentNode))));
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, Paste_Executed,
-				(sender, e) => e.CanExecute = PasteFromClipboard != null || ClipboardEx.HasData(NodesFormat)));
+				(sender, e) => e.CanExecute = PasteFromClipboard != null || (ChildNodesSelector == null && ClipboardEx.HasData(NodesFormat))));
 			Loaded += (sender, e) =>
 			{
 				if (SelectedNode != null)
