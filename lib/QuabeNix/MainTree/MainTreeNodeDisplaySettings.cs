@@ -15,7 +15,7 @@ namespace QuabeNix.MainTree
 
 		/// <summary>The node shown.</summary>
 		[NotNull]
-		protected MainTreeNode Node { get; }
+		public MainTreeNode Node { get; }
 
 		/// <summary>The node's place among its siblings: lower first.</summary>
 		public int SortOrder
