@@ -1,5 +1,6 @@
 using System;
 using QuabeNix.MainTree;
+using QuabeNix.QuaneVik.Packages;
 
 namespace QuabeNix.QuaneVik
 {
@@ -25,5 +26,22 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The package's node in the tree, or null when it has none.</summary>
 		[CanBeNull]
 		public abstract MainTreeNode Node { get; }
+
+		/// <summary>Asks the console to choose packages, by publishing what it subscribes to.</summary>
+		public static class CommandHandlers
+		{
+			[NotNull]
+			static readonly NotifyPublisher<PromptForPackageDetailsEventArgs> _onPromptForPackages = new NotifyPublisher<PromptForPackageDetailsEventArgs>();
+
+			/// <summary>Published to have the user choose packages; the handler fills the selection and what was taken out, or leaves them when the user cancels.</summary>
+			[NotNull]
+			public static NotifySubscriber<PromptForPackageDetailsEventArgs> OnPromptForPackages => _onPromptForPackages.Subscriber;
+
+			/// <summary>Has the user choose packages, starting from those chosen so far.</summary>
+			public static void PromptForPackages([NotNull] PromptForPackageDetailsEventArgs e)
+			{
+				_onPromptForPackages.Publish(e);
+			}
+		}
 	}
 }

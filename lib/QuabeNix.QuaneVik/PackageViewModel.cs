@@ -157,6 +157,10 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public SharedDatabaseId SharedDatabaseId => _model.SharedDatabaseId;
 
+		/// <summary>The shared database the package was read from; null for a package of this console.</summary>
+		[CanBeNull]
+		public SharedDatabaseViewModel SharedDatabase => SharedDatabaseViewModel.Get(SharedDatabaseId);
+
 		/// <summary>Whether the package can't be changed: it is of a shared database.</summary>
 		public bool IsReadOnly => SharedDatabaseId != null;
 

@@ -3,12 +3,8 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using QuabeNix.ComponentModel;
-using QuabeNix.ComponentModel.DataAnnotations;
 using QuabeNix.Controls;
 using QuabeNix.License;
-using QuabeNix.QuaneVik.Internal.License;
-using QuabeNix.Threading;
 using DevExpress.Xpf.Core;
 
 namespace QuabeNix.QuaneVik.Packages

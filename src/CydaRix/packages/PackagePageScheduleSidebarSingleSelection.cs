@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using QuabeNix.Collections;
 using QuabeNix.Controls;
 using QuabeNix.QuaneVik.Library;
 

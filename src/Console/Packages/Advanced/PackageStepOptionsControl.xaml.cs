@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using QuabeNix.Controls;
-using QuabeNix.QuaneVik.Deployment;
-using QuabeNix.QuaneVik.Schedules;
 
 namespace QuabeNix.QuaneVik.Packages
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using QuabeNix.Controls;
-using QuabeNix.QuaneVik.Schedules;
 
 namespace QuabeNix.QuaneVik.Packages
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using QuabeNix.Controls;
 using QuabeNix.Dialogs;
 using QuabeNix.General;
-using QuabeNix.WPF.Internal.ViewModels;
 using QuaneVik.Remote;
 
 namespace QuabeNix.QuaneVik.Packages.Steps

@@ -7,7 +7,6 @@ namespace QuabeNix.QuaneVik.Packages.Steps {
 
     using QuabeNix.Controls;
     using QuabeNix.Diagnostics;
-    using QuabeNix.Events;
 
     /// <summary>
     ///     <para>Interaction logic for InstallIncludeDirectoryDetails.xaml.</para>

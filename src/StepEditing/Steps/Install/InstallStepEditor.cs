@@ -5,13 +5,10 @@ namespace QuabeNix.QuaneVik.Packages.Steps {
     using System.Windows;
     using System.Windows.Controls;
 
-    using QuabeNix.ComponentModel;
     using QuabeNix.Controls;
     using QuabeNix.Diagnostics;
-    using QuabeNix.Events;
     using QuabeNix.General;
     using QuabeNix.QuaneVik;
-    using QuabeNix.Windows;
 
     using FileSystem = QuabeNix.FileSystem;
 

@@ -1,7 +1,6 @@
 namespace QuabeNix.QuaneVik.Packages {
     using QuabeNix.Controls;
     using QuabeNix.General;
-    using QuabeNix.Windows;
     using QuabeNix.QuaneVik;
     /// <summary>
     /// Interaction logic for SelectSinglePackageWindow.xaml
