@@ -35,6 +35,15 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		string _savedDefinition;
 
+		[NotNull]
+		static readonly NotifyPublisher<IEnumerable<ScheduleViewModel>> _onDuplicateSchedulesFinished = new NotifyPublisher<IEnumerable<ScheduleViewModel>>();
+
+		[NotNull]
+		readonly ViewModelCollection<ScheduleViewModel> _schedules = new ViewModelCollection<ScheduleViewModel>();
+
+		[NotNull]
+		readonly NotifyPublisher<IEnumerable<ScheduleViewModel>> _onAttachSchedulesFinished = new NotifyPublisher<IEnumerable<ScheduleViewModel>>();
+
 		[CanBeNull]
 		PackageViewModelNode _node;
 
@@ -63,9 +72,21 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public static WatchListView<PackageViewModel> RootPackages => _rootPackages.View;
 
+		/// <summary>Published when schedules were duplicated, with the copies.</summary>
+		[NotNull]
+		public static NotifySubscriber<IEnumerable<ScheduleViewModel>> OnDuplicateSchedulesFinished => _onDuplicateSchedulesFinished;
+
 		/// <summary>The package.</summary>
 		[NotNull]
 		public Package Model => _model;
+
+		/// <summary>The saved schedules the package is attached to.</summary>
+		[NotNull]
+		public WatchCollectionView<ScheduleViewModel> Schedules => _schedules.View;
+
+		/// <summary>Published when the package was attached to schedules, with the schedules.</summary>
+		[NotNull]
+		public NotifySubscriber<IEnumerable<ScheduleViewModel>> OnAttachSchedulesFinished => _onAttachSchedulesFinished;
 
 		/// <summary>The package's id; null until it is saved.</summary>
 		[CanBeNull]
@@ -222,6 +243,28 @@ namespace QuabeNix.QuaneVik
 			((dynamic)dataObject).SetData(typeof(PackageId[]).FullName, JsonSerializer.Serialize(ids));
 		}
 
+		/// <summary>Attaches the package to the saved schedules, saves them, and publishes <see cref="OnAttachSchedulesFinished"/> with them.</summary>
+		public void AttachSchedules([NotNull] IEnumerable<ScheduleViewModel> schedules)
+		{
+			var list = schedules.ToList();
+			foreach (var schedule in list)
+			{
+				schedule.AttachPackages(new[] { this });
+				schedule.AcceptChanges();
+			}
+			_onAttachSchedulesFinished.Publish(list);
+		}
+
+		/// <summary>Detaches the package from the saved schedules and saves them.</summary>
+		public void DetachSchedules([NotNull] IEnumerable<ScheduleViewModel> schedules)
+		{
+			foreach (var schedule in schedules.ToList())
+			{
+				schedule.DetachPackages(new[] { this });
+				schedule.AcceptChanges();
+			}
+		}
+
 		/// <summary>Saves the package and its steps, and updates the saved package shown in the tree (adding it when new).</summary>
 		public void AcceptChanges()
 		{
@@ -336,6 +379,14 @@ namespace QuabeNix.QuaneVik
 				}
 				FolderViewModel.Place(package, package.FolderId, _rootPackages);
 			}
+		}
+
+		/// <summary>Makes <see cref="Schedules"/> hold the schedules.</summary>
+		internal void SetSchedules([NotNull] IEnumerable<ScheduleViewModel> schedules)
+		{
+			var list = schedules.ToList();
+			_schedules.RemoveWhere(item => !list.Contains(item));
+			_schedules.AddItems(list.Where(item => !_schedules.Contains(item)).ToList());
 		}
 
 		static void Register([NotNull] PackageViewModel package)

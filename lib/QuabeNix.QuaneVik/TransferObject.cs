@@ -9,7 +9,7 @@ using QuabeNix.Data;
 namespace QuabeNix.QuaneVik
 {
 	/// <summary>
-	/// Copies a model's public read-write properties (text, numbers, booleans, enums, row ids) to and from the transfer form, with
+	/// Copies a model's public read-write properties (text, numbers, booleans, enums, row ids, times) to and from the transfer form, with
 	/// the model's type name, so that models are saved, copied and exported as their JSON.
 	/// </summary>
 	static class TransferObject
@@ -74,6 +74,8 @@ namespace QuabeNix.QuaneVik
 					return item.ToString();
 				case RowId id:
 					return id.Value;
+				case DateTime date:
+					return date.ToString("o", CultureInfo.InvariantCulture);
 				default:
 					return value;
 			}
@@ -90,6 +92,10 @@ namespace QuabeNix.QuaneVik
 			if (underlying.IsEnum)
 			{
 				return Enum.Parse(underlying, value.AsString(), true);
+			}
+			if (underlying == typeof(DateTime))
+			{
+				return DateTime.Parse(value.AsString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 			}
 			if (typeof(RowId).IsAssignableFrom(underlying))
 			{

@@ -10,5 +10,11 @@ namespace QuabeNix
 		{
 			return DateTime.Now - since;
 		}
+
+		/// <summary>Compares two time spans of which either may be missing: a missing one comes first.</summary>
+		public static int CompareTo(this TimeSpan? value, TimeSpan? other)
+		{
+			return Nullable.Compare(value, other);
+		}
 	}
 }

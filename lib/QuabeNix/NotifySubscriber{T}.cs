@@ -21,7 +21,7 @@ namespace QuabeNix
 		}
 
 		/// <summary>Calls every handler with the value.</summary>
-		protected void OnPublished(T value)
+		public void OnPublished(T value)
 		{
 			Published?.Invoke(value);
 		}

@@ -6,18 +6,19 @@ using System.Xml;
 using System.Xml.Linq;
 using QuabeNix.QuaneVik;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.Targets;
 
 namespace QuabeNix.Data
 {
 	/// <summary>
 	/// Reads what <see cref="Exporter"/> wrote back into the database: folders with their contents, packages and target lists go
-	/// into the given folder; bare targets are returned to be used. Nested packages and linked lists imported together are linked anew.
+	/// into the given folder, schedules are added; bare targets are returned to be used. Nested packages and linked lists imported together are linked anew.
 	/// </summary>
 	public static class Importer
 	{
 		[NotNull]
-		static readonly string[] _elementNames = { "Folder", "Package", "TargetList", "Target" };
+		static readonly string[] _elementNames = { "Folder", "Package", "TargetList", "Target", "Schedule" };
 
 		/// <summary>Tells whether the file is of a type that holds an export.</summary>
 		public static bool IsImportableFileName([CanBeNull] string fileName)
@@ -110,6 +111,10 @@ namespace QuabeNix.Data
 					return targetList.Model;
 				case "Target":
 					return Target.Import(TransferFormat.Json.Parse(element.Value));
+				case "Schedule":
+					var schedule = new ScheduleViewModel(Schedule.Import(TransferFormat.Json.Parse(element.Value)));
+					schedule.AcceptChanges();
+					return schedule.Model;
 				default:
 					throw new InvalidDataException("Items of type {0} can't be imported.".FormatWith(element.Name.LocalName));
 			}
