@@ -339,7 +339,7 @@ namespace QuabeNix.QuaneVik
 				AllSystemItemsViewModel.Current.RootSystemItems.Add(AllSchedulesViewModel.Current);
 			}
 			var database = DatabaseManager.Current;
-			if (database != _loadedDatabase)
+			if (database.FileName != _loadedDatabase?.FileName)
 			{
 				_allSchedules.ToList().ForEach(Unregister);
 				_loadedDatabase = database;

@@ -12,7 +12,6 @@ namespace QuabeNix.QuaneVik.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "QuaneVik.Tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			FileName = Path.Combine(Folder, "Database.db");
-			ViewModelService.Current.InitializeEventListeners();
 			Reload();
 		}
 
@@ -30,6 +29,7 @@ namespace QuabeNix.QuaneVik.Tests
 		protected void Reload()
 		{
 			DatabaseSettings.Initialize(FileName);
+			ViewModelService.Current.InitializeEventListeners();
 			AppViewModel.Current.Reload.Execute();
 		}
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using QuabeNix.Data;
+using QuabeNix.QuaneVik.Library;
 using QuabeNix.QuaneVik.Sharing;
 using QuabeNix.Remote.Agent;
 
@@ -53,6 +54,10 @@ namespace QuabeNix.QuaneVik.Packages
 		/// <summary>The account the steps run as; null for the one the deployment gives.</summary>
 		[CanBeNull]
 		public RunAsUser? RunAs { get; set; }
+
+		/// <summary>The version of the package library the package was imported from; null for a package made in this console.</summary>
+		[CanBeNull]
+		public LibraryPackageVersionId LibraryPackageVersionId { get; set; }
 
 		/// <summary>How long a deployment of the package may run on a target, in minutes; 0 for no limit.</summary>
 		public int Timeout { get; set; }

@@ -1,0 +1,2 @@
+@rem Stand-in for the installer of TextPad 8.6 from the vendor's package library: downloaded into the repository on import; it installs nothing.
+@exit /b 0
