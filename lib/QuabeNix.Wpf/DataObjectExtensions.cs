@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace QuabeNix
 {
-	/// <summary>Reads files and text from dragged or copied data.</summary>
+	/// <summary>Reads files, text and objects from dragged or copied data.</summary>
 	public static class DataObjectExtensions
 	{
 		/// <summary>Tells whether the data holds dropped files.</summary>
@@ -29,6 +29,19 @@ namespace QuabeNix
 		public static string GetText([NotNull] this IDataObject data)
 		{
 			return data.GetData(DataFormats.UnicodeText) as string ?? data.GetData(DataFormats.Text) as string;
+		}
+
+		/// <summary>Tells whether the data holds an object of the type in the format.</summary>
+		public static bool HasObject<T>([NotNull] this IDataObject data, [NotNull] string format)
+		{
+			return data.GetDataPresent(format) && data.GetData(format) is T;
+		}
+
+		/// <summary>The object of the type in the format, or its default.</summary>
+		[CanBeNull]
+		public static T GetObject<T>([NotNull] this IDataObject data, [NotNull] string format)
+		{
+			return data.GetData(format) is T value ? value : default;
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 
 namespace QuabeNix.Controls
@@ -17,6 +18,29 @@ namespace QuabeNix.Controls
 			window.Topmost = true;
 			window.Topmost = false;
 			window.Focus();
+		}
+
+		/// <summary>Shows the window as a dialog of the owner (when given) and tells whether it was closed with a true result.</summary>
+		public static bool ShowDialog([NotNull] this Window window, [CanBeNull] Window owner)
+		{
+			if (owner != null && owner != window && owner.IsVisible)
+			{
+				window.Owner = owner;
+			}
+			return window.ShowDialog() == true;
+		}
+
+		/// <summary>Closes the window; one shown as a dialog returns the result from ShowDialog.</summary>
+		public static void Close([NotNull] this Window window, bool dialogResult)
+		{
+			try
+			{
+				window.DialogResult = dialogResult;
+			}
+			catch (InvalidOperationException)
+			{
+				window.Close();
+			}
 		}
 	}
 }

@@ -13,9 +13,9 @@ namespace QuabeNix.QuaneVik.Resources
 
     static ConsoleIcons()
     {
-      if (Application.Current == null)
+      if (System.Windows.Application.Current == null)
       {
-        new Application();
+        new System.Windows.Application();
       }
       _mainIcon = GetIcon("MainIcon.ico");
       _splash3  = GetPng("Splash3.png");
@@ -66,7 +66,7 @@ namespace QuabeNix.QuaneVik.Resources
     {
       try
       {
-        var streamInfo = Application.GetResourceStream(GetUri(name));
+        var streamInfo = System.Windows.Application.GetResourceStream(GetUri(name));
         Assert.NotNull(streamInfo);
         var icon = new System.Drawing.Icon(streamInfo.Stream);
         return icon.ToBitmapImage();

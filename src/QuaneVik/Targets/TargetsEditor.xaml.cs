@@ -802,7 +802,7 @@ namespace QuabeNix.QuaneVik.Targets
 				var targetList = e.Argument as TargetListViewModel;
 				if (targetList != null)
 				{
-					Application.Current.Dispatcher.BeginInvoke((Action) Prompt.ShowWaitPointer);
+					System.Windows.Application.Current.Dispatcher.BeginInvoke((Action) Prompt.ShowWaitPointer);
 
 					var computers = targetList.GetComputers(worker);
 					computers.ForEach(item => targets.Add(new TargetComputer(item)));
