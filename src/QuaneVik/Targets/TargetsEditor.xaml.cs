@@ -690,7 +690,7 @@ namespace QuabeNix.QuaneVik.Targets
 
 				Prompt.ShowWaitPointer();
 
-				var targetList = SelectTargetListWindow.GetTargetList();
+				var targetList = SelectTargetListWindow.GetTargetList(false);
 				if (targetList != null)
 				{
 					RetrieveTargetsAsync(targetList);

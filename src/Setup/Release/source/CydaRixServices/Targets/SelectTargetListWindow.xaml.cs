@@ -12,7 +12,6 @@ using QuabeNix.Diagnostics;
 using QuabeNix.MainTree;
 using QuabeNix.QuaneVik.Commands;
 using QuabeNix.QuaneVik.Targets;
-using QuabeNix.ViewModels;
 using DevExpress.Xpf.Grid;
 
 namespace QuabeNix.QuaneVik.Targets
