@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -48,6 +49,15 @@ namespace QuabeNix
 		public static void AddItems<T>([NotNull] this ICollection<T> collection, [NotNull] params T[] items)
 		{
 			collection.AddItems((IEnumerable<T>)items);
+		}
+
+		/// <summary>Adds the items to the untyped list (e.g. a grid's selected items).</summary>
+		public static void AddItems([NotNull] this IList list, [NotNull] IEnumerable items)
+		{
+			foreach (var item in items.Cast<object>().ToList())
+			{
+				list.Add(item);
+			}
 		}
 
 		/// <summary>Removes the items from the collection.</summary>

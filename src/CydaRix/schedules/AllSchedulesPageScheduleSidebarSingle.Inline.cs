@@ -1,8 +1,6 @@
 using System.Windows;
 using QuabeNix.Bars;
 using QuabeNix.Controls;
-using QuabeNix.Input;
-using QuabeNix.Internal;
 using QuabeNix.QuaneVik.Commands;
 
 namespace QuabeNix.QuaneVik.Schedules

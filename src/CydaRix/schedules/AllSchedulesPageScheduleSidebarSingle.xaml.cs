@@ -1,6 +1,5 @@
 using System.Windows;
 using QuabeNix.Controls;
-using QuabeNix.WPF.Internal.ViewModels;
 
 namespace QuabeNix.QuaneVik.Schedules
 {

@@ -1,7 +1,5 @@
 using System.Windows;
-using QuabeNix.Collections;
 using QuabeNix.Controls;
-using QuabeNix.Threading;
 
 namespace QuabeNix.QuaneVik.Schedules
 {
