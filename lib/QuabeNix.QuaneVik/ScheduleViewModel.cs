@@ -100,6 +100,19 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public static WatchCollectionView<ScheduleViewModel> AllSchedules => _allSchedules.View;
 
+		/// <summary>Disables the saved schedules given as parameter when all are enabled, else enables them, and saves them.</summary>
+		[NotNull]
+		public static ViewModelCommand ToggleEnabled { get; } = new ViewModelCommand(parameter =>
+		{
+			var schedules = ((IEnumerable<ScheduleViewModel>)parameter).ToList();
+			var enable = !schedules.All(item => item.IsEnabled);
+			foreach (var schedule in schedules)
+			{
+				schedule.IsEnabled = enable;
+				schedule.AcceptChanges();
+			}
+		}, parameter => parameter is IEnumerable<ScheduleViewModel> schedules && schedules.Any());
+
 		/// <summary>The schedule.</summary>
 		[NotNull]
 		public Schedule Model => _model;
