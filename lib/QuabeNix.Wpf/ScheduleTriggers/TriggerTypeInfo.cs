@@ -8,9 +8,13 @@ namespace QuabeNix.ScheduleTriggers
 	/// <summary>A kind of schedule trigger offered by the triggers editor: its model, view model and editor; each is a class marked [TriggerTypeInfo].</summary>
 	public abstract class TriggerTypeInfo
 	{
-		/// <summary>Every kind of trigger of the loaded assemblies, in their sort order.</summary>
 		[NotNull]
-		public static IEnumerable<TriggerTypeInfo> All => Plugin<TriggerTypeInfoAttribute, TriggerTypeInfo>.GetAll().Select(item => item.Instance).OrderBy(item => item.SortOrder).ToList();
+		static readonly Lazy<List<TriggerTypeInfo>> _all = new Lazy<List<TriggerTypeInfo>>(() =>
+			Plugin<TriggerTypeInfoAttribute, TriggerTypeInfo>.GetAll().Select(item => item.Instance).OrderBy(item => item.SortOrder).ToList());
+
+		/// <summary>Every kind of trigger of the loaded assemblies (found on first use), in their sort order.</summary>
+		[NotNull]
+		public static IEnumerable<TriggerTypeInfo> All => _all.Value;
 
 		/// <summary>Whether a trigger of this kind can't be used together with triggers of other kinds.</summary>
 		public virtual bool Exclusive => false;
