@@ -300,6 +300,15 @@ namespace QuabeNix.QuaneVik
 			Commands.OnAttachToPackagesFinished(attached);
 		}
 
+		/// <summary>Has the user choose the packages attached (starting from those that are), and attaches and detaches them as chosen.</summary>
+		public void PromptAttachPackages()
+		{
+			var args = new PromptForPackageDetailsEventArgs(LocalSchedulePackages.Select(item => item.Package.Id).ToList(), new List<Library.LibraryPackageId>());
+			PackageDetailsViewModel.CommandHandlers.PromptForPackages(args);
+			LocalSchedulePackages.RemoveWhere(item => args.DetachedLocal.Contains(item.Package.Id));
+			AttachPackages(args.Selection.OfType<PackageDetailsPackageViewModel>().Select(item => item.Package));
+		}
+
 		/// <summary>Detaches the packages.</summary>
 		public void DetachPackages([NotNull] IEnumerable<PackageViewModel> packages)
 		{

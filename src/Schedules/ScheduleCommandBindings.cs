@@ -10,7 +10,7 @@ namespace QuabeNix.QuaneVik.Schedules
 {
 	/// <summary>
 	/// Handles the schedule commands wherever they are raised: in any window, <see cref="ScheduleCommands"/> (a schedule is a Pro
-	/// feature: in Free mode they can't run); in a schedule list, Delete and Paste (on a package's page, its schedules are deleted
+	/// feature: in Free mode they can't run; a saved schedule whose packages are chosen is saved); in a schedule list, Delete and Paste (on a package's page, its schedules are deleted
 	/// or detached, and pasted schedules are attached to the package).
 	/// </summary>
 	internal static class ScheduleCommandBindings
@@ -21,6 +21,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.NewSchedule, NewSchedule_Executed, ProMode_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.AttachSchedule, AttachSchedule_Executed, AttachSchedule_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.DetachSchedule, DetachSchedule_Executed, DetachSchedule_CanExecute));
+			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.AttachPackages, AttachPackages_Executed, AttachPackages_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Paste, Paste_Executed, Paste_CanExecute));
 		}
@@ -80,6 +81,24 @@ namespace QuabeNix.QuaneVik.Schedules
 		private static void DetachSchedule_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			Run(() => GetPackage(e)?.DetachSchedules(GetSchedules(e.Parameter)));
+		}
+
+		private static void AttachPackages_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+		{
+			e.CanExecute = ProductLicenseViewModel.Current.IsNotFreeMode && e.Parameter is ScheduleViewModel;
+		}
+
+		private static void AttachPackages_Executed(object sender, ExecutedRoutedEventArgs e)
+		{
+			var schedule = (ScheduleViewModel)e.Parameter;
+			Run(() =>
+			{
+				schedule.PromptAttachPackages();
+				if (!schedule.IsNew && ScheduleViewModel.Get(schedule.Id) == schedule)
+				{
+					schedule.AcceptChanges();
+				}
+			});
 		}
 
 		private static void Delete_CanExecute(object sender, CanExecuteRoutedEventArgs e)
