@@ -2,15 +2,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 
 namespace QuabeNix.Containers
 {
 	/// <summary>
 	/// A collection that publishes every item leaving or coming in (<see cref="Changed"/>), brackets changes of many items
-	/// (<see cref="BulkChange"/>), and raises <see cref="CollectionChanged"/> so that bindings follow it.
+	/// (<see cref="BulkChange"/>), and raises <see cref="CollectionChanged"/> and a change of <see cref="Count"/> so that bindings follow it.
 	/// </summary>
-	public abstract class WatchCollectionBase<T, TArgs> : ICollection<T>, IReadOnlyList<T>, INotifyCollectionView<T>
+	public abstract class WatchCollectionBase<T, TArgs> : ICollection<T>, IReadOnlyList<T>, INotifyCollectionView<T>, INotifyPropertyChanged
 		where TArgs : WatchCollectionChangeEventArgs<T>
 	{
 		[NotNull]
@@ -36,6 +37,9 @@ namespace QuabeNix.Containers
 
 		/// <summary>Raised for bindings; a bulk change raises one reset when it has ended.</summary>
 		public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+		/// <summary>Raised for bindings when <see cref="Count"/> and the items by index may have changed.</summary>
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>The number of items.</summary>
 		public int Count => _items.Count;
@@ -182,6 +186,8 @@ namespace QuabeNix.Containers
 			if (_bulkChangeDepth == 0 || e.Action == NotifyCollectionChangedAction.Reset)
 			{
 				CollectionChanged?.Invoke(this, e);
+				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
+				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using QuabeNix.Controls;
-using QuabeNix.Database;
 using QuabeNix.DevEx;
 
 namespace QuabeNix.QuaneVik.Library

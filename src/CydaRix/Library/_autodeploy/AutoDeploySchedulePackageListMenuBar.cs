@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Data;
 using QuabeNix.Bars;
 using QuabeNix.Converters;
-using QuabeNix.Global;
 using QuabeNix.QuaneVik.Commands;
 using DevExpress.Xpf.Grid;
 
