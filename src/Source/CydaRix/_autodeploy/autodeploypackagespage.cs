@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
+using QuabeNix.Containers;
 using QuabeNix.Controls;
 using QuabeNix.Diagnostics;
 using QuabeNix.General;
