@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using QuabeNix.QuaneVik.Schedules;
 
 namespace QuabeNix.QuaneVik.Library
@@ -155,24 +156,17 @@ namespace QuabeNix.QuaneVik.Library
 			}
 		}
 
-		/// <summary>Moves the version deployed to the newest one the approval policy approves at the time: none by hand, else those released at least the delay's days before.</summary>
+		/// <summary>Moves the version deployed to the newest one the approval policy approves at the time (none by hand, else those released at least the delay's days before), and tells that the versions may have changed.</summary>
 		public void ApplyApprovalPolicy(DateTime now)
 		{
-			var latest = LibraryPackage?.LatestVersion;
-			if (IsApprovalManual || latest == null)
+			var approved = IsApprovalManual ? null : LibraryPackage?.Versions.FirstOrDefault(item => item.Released.AddDays(ApprovalDelayDays) <= now);
+			if (approved != null && approved.IsNewerThan(CurrentVersion))
 			{
-				return;
+				SetCurrentVersion(approved);
 			}
-			foreach (var version in LibraryPackage.Versions)
+			else
 			{
-				if (version.Released.AddDays(ApprovalDelayDays) <= now)
-				{
-					if (version.IsNewerThan(CurrentVersion))
-					{
-						SetCurrentVersion(version);
-					}
-					return;
-				}
+				VersionChanged();
 			}
 		}
 

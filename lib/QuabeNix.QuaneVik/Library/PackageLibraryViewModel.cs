@@ -30,8 +30,6 @@ namespace QuabeNix.QuaneVik.Library
 		PackageLibraryViewModel()
 		{
 			Node = new PackageLibraryViewModelNode(this);
-			Node.Children.Add(Vendors.Node);
-			Node.Children.Add(Categories.Node);
 			GetEnterpriseTrial = new ViewModelCommand(parameter => ProductLicenseViewModel.Current.Commands.GetEnterpriseTrial(), parameter => ProductLicense.Current.IsNotEnterpriseMode);
 		}
 
@@ -138,6 +136,8 @@ namespace QuabeNix.QuaneVik.Library
 			{
 				systemItems.Add(Current);
 				systemItems.Add(AutoDeployPackageSystemItemViewModel.Current);
+				Current.Node.Children.Add(Current.Vendors.Node);
+				Current.Node.Children.Add(Current.Categories.Node);
 			}
 			Current.Load();
 			AutoDeployPackageViewModel.Load();
