@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using QuabeNix.Data;
+using QuabeNix.QuaneVik.Targets;
 
 namespace QuabeNix.QuaneVik.Tests
 {
@@ -31,6 +33,15 @@ namespace QuabeNix.QuaneVik.Tests
 		{
 			DatabaseSettings.Initialize(FileName);
 			AppViewModel.Current.Reload.Execute();
+		}
+
+		/// <summary>Saves a new target list of the name with the targets.</summary>
+		protected static TargetListViewModel NewList(string name, params Target[] targets)
+		{
+			var list = new TargetListViewModel((FolderViewModel)null) { Name = name };
+			list.Targets.AddItems(targets.Select(TargetViewModel.Create));
+			list.AcceptChanges();
+			return list;
 		}
 	}
 }

@@ -53,13 +53,5 @@ namespace QuabeNix.QuaneVik.Tests
 			Reload();
 			Assert.NotNull(TargetListViewModel.Get(linked.TargetListId));
 		}
-
-		static TargetListViewModel NewList(string name, params Target[] targets)
-		{
-			var list = new TargetListViewModel((FolderViewModel)null) { Name = name };
-			list.Targets.AddItems(targets.Select(TargetViewModel.Create));
-			list.AcceptChanges();
-			return list;
-		}
 	}
 }

@@ -31,6 +31,12 @@ namespace QuabeNix.QuaneVik.Targets
 					return new TargetComputerViewModel(computer);
 				case TargetTargetList targetList:
 					return new TargetTargetListViewModel(targetList);
+				case TargetSpiceworksGroup spiceworksGroup:
+					return new TargetSpiceworksGroupViewModel(spiceworksGroup);
+				case TargetZALVOTOInventoryCollection collection:
+					return new TargetZALVOTOInventoryCollectionViewModel(collection);
+				case TargetActiveDirectory container:
+					return new TargetActiveDirectoryViewModel(container);
 				default:
 					throw new ArgumentException("Unknown target type " + target.GetType().Name, nameof(target));
 			}
