@@ -12,7 +12,6 @@ namespace QuabeNix.QuaneVik.Spiceworks {
    using Diagnostics;
    using General;
    using Issues;
-   using Security;
    using Application;
    using QuaneVik.Integration;
    using QuaneVik.Preferences;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using QuabeNix.Controls;
 using QuabeNix.Preferences;
 using QuabeNix.Spiceworks;
-using QuabeNix.WindowsAdmin;
 
 namespace QuabeNix.QuaneVik.Spiceworks
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using QuabeNix.Containers;
-using QuabeNix.ContentExtensions;
 using QuabeNix.Controls;
 using QuabeNix.QuaneVik.Integration;
 using QuabeNix.Spiceworks;
