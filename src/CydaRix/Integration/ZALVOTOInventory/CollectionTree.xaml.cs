@@ -100,7 +100,7 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
             using (var settings = Controls.ControlExtensions.Settings(this.GetWindow()))
             {
                 settings.WriteString("Last Selected Node", SelectedCollection == null ? null : SelectedCollection.Node.NodeKey);
-                settings.WriteStrings("Expanded Nodes", Tree.GetExpandedNodes().OfType<ZALVOTOInventoryCollectionViewModel>().Select(item => item.NotNull().Node.NodeKey));
+                settings.WriteStrings("Expanded Nodes", Tree.GetExpandedNodes().Select(item => item.NodeKey));
             }
         }
     }
