@@ -61,7 +61,9 @@ namespace QuabeNix.ActiveDirectory
 		static List<ADObject> FindComputers([NotNull] XElement container, bool onlyGroupPolicyContainers)
 		{
 			var path = (string)container.Attribute("Path");
-			var computers = container.Elements("Computer").Select(item => new ADObject("CN=" + item.Attribute("Name")?.Value + "," + path, (string)item.Attribute("Name"), ((string)item.Attribute("DnsHostName")).AsString()));
+			var computers = from item in container.Elements("Computer")
+				let name = (string)item.Attribute("Name")
+				select new ADObject("CN=" + name + "," + path, name, ((string)item.Attribute("DnsHostName")).AsString());
 			var below = container.Elements("Container").Where(item => !onlyGroupPolicyContainers || ((string)item.Attribute("Path")).StartsWithIgnoreCase("OU="));
 			return computers.Concat(below.SelectMany(item => FindComputers(item, onlyGroupPolicyContainers))).ToList();
 		}

@@ -52,7 +52,7 @@ namespace QuabeNix.Spiceworks
 			set => DatabaseManager.WriteSetting(IntervalSetting, value.ToString("c", CultureInfo.InvariantCulture));
 		}
 
-		/// <summary>Whether groups and their computers are read straight from the server instead of the cache (the setting's "True").</summary>
+		/// <summary>Whether groups and their computers are read straight from the server rather than from the cache (the "Spiceworks Manual Override" setting).</summary>
 		public bool ManualOverride => DatabaseManager.ReadSetting(ManualOverrideSetting, string.Empty).AsBool();
 
 		/// <summary>Whether the server and user are set.</summary>
