@@ -7,7 +7,7 @@ namespace QuabeNix
 	{
 		/// <summary>Returns the value, or throws when it is null.</summary>
 		[NotNull]
-		public static T NotNull<T>([CanBeNull] T value)
+		public static T NotNull<T>([CanBeNull] this T value)
 		{
 			if (value == null)
 			{

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,6 +15,13 @@ namespace QuabeNix.Controls
 		public static readonly DependencyProperty SelectedObjectsProperty = DependencyProperty.Register(
 			"SelectedObjects", typeof(ISelectedObjects), typeof(AAListBox),
 			new FrameworkPropertyMetadata(null, (d, e) => ((ISelectedObjects)e.NewValue)?.Reset(((AAListBox)d).SelectedItems)));
+
+		[NotNull]
+		readonly ObservableCollection<object> _selectedItems = new ObservableCollection<object>();
+
+		/// <summary>The selected items, in the order they were selected; the collection tells of its changes.</summary>
+		[NotNull]
+		public new ObservableCollection<object> SelectedItems => _selectedItems;
 
 		/// <summary>The path of the property shown for each item.</summary>
 		public string DisplayMember
@@ -86,6 +94,8 @@ namespace QuabeNix.Controls
 		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
 			base.OnSelectionChanged(e);
+			e.RemovedItems.Cast<object>().ForEach(item => _selectedItems.Remove(item));
+			e.AddedItems.Cast<object>().Where(item => !_selectedItems.Contains(item)).ToList().ForEach(_selectedItems.Add);
 			SelectedObjects?.Reset(SelectedItems);
 		}
 	}

@@ -18,7 +18,6 @@ namespace QuabeNix.QuaneVik.Packages
    using License;
    using QuaneVik;
    using Packages.Steps;
-   using Properties;
    using Prompt = QuabeNix.Prompt;
 
    internal sealed partial class PackageWindow : AAWindow, INotifyPropertyChanged
