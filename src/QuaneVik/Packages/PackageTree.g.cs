@@ -15,7 +15,6 @@ namespace QuabeNix.QuaneVik.Packages
     using QuabeNix.MainTree;
     using QuabeNix.QuaneVik;
     using QuabeNix.QuaneVik.Library;
-    using QuabeNix.QuaneVik.Services;
     using QuabeNix.QuaneVik.Sharing;
     using QuabeNix.Remote;
     using Remote;
