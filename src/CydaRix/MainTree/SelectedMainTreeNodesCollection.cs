@@ -1,9 +1,7 @@
 using System.Windows;
 using QuabeNix;
 using QuabeNix.General;
-using QuabeNix.Library;
 using QuabeNix.MainTree;
-using QuabeNix.Remote.QuaneVik;
 using QuabeNix.DevEx;
 
 namespace QuabeNix.QuaneVik

@@ -12,7 +12,6 @@ using QuabeNix.Diagnostics;
 using QuabeNix.Fonts;
 using QuabeNix.General;
 using QuabeNix.MainTree;
-using QuabeNix.QuaneVik.Roles;
 using QuabeNix.Remote;
 using DevExpress.Xpf.Grid;
 using IconKey = QuabeNix.Fonts.IconKey;
