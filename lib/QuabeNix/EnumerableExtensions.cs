@@ -77,14 +77,6 @@ namespace QuabeNix
 			collection.AddItems(newItems);
 		}
 
-		/// <summary>Replaces the untyped list's items (e.g. a list box's selected items) with the given ones.</summary>
-		public static void ResetWith([NotNull] this IList list, [NotNull] IEnumerable items)
-		{
-			var newItems = items.Cast<object>().ToList();
-			list.Clear();
-			list.AddItems(newItems);
-		}
-
 		/// <summary>Returns a set of the keys selected from the items, compared by the comparer (null: the default one).</summary>
 		[NotNull]
 		public static HashSet<TKey> ToHashSet<T, TKey>([NotNull] this IEnumerable<T> items, [NotNull] Func<T, TKey> selectKey, [CanBeNull] IEqualityComparer<TKey> comparer = null)
