@@ -188,6 +188,14 @@ namespace QuabeNix.QuaneVik
 			}
 		}
 
+		/// <summary>The package's deployments.</summary>
+		[NotNull]
+		public WatchCollectionView<DeploymentViewModel> Deployments => DeploymentViewModel.GetPackageDeployments(Id);
+
+		/// <summary>The computers waiting in the retry queue to be deployed the package again.</summary>
+		[NotNull]
+		public WatchListView<RetryQueuePackageViewModel> RetryQueue => RetryQueueViewModel.Current.GetPackageRetryQueue(Id);
+
 		/// <summary>Whether the package can be deployed: it is saved and has a step that runs.</summary>
 		public bool CanDeploy => Id != null && Steps.Any(item => item.IsEnabled);
 

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 
@@ -18,6 +19,12 @@ namespace QuabeNix.QuaneVik
 		public static string GetText([NotNull] this SqliteDataReader reader, int ordinal)
 		{
 			return reader.IsDBNull(ordinal) ? string.Empty : reader.GetString(ordinal);
+		}
+
+		/// <summary>Reads the column as a date, or null when it is NULL.</summary>
+		public static DateTime? GetDate([NotNull] this SqliteDataReader reader, int ordinal)
+		{
+			return reader.IsDBNull(ordinal) ? null : reader.GetDateTime(ordinal);
 		}
 	}
 }

@@ -8,12 +8,17 @@ namespace QuabeNix
 	/// <summary>An error to show or diagnose: the type and message of the exception that caused it, and the facts it carried.</summary>
 	public sealed class Error
 	{
-		Error([NotNull] string type, [NotNull] string message, [NotNull] IDictionary<string, string> data)
+		/// <summary>Describes an error of the type (an exception type's full name) with its message and facts.</summary>
+		public Error([NotNull] string type, [NotNull] string message, [NotNull] IDictionary<string, string> data)
 		{
 			Type = type;
 			Message = message;
 			Data = data;
 		}
+
+		/// <summary>No error: empty type and message.</summary>
+		[NotNull]
+		public static Error Empty { get; } = new Error(string.Empty, string.Empty, new Dictionary<string, string>());
 
 		/// <summary>The full name of the exception's type.</summary>
 		[NotNull]
@@ -26,6 +31,9 @@ namespace QuabeNix
 		/// <summary>The facts the exception carried (its Data), as text by name.</summary>
 		[NotNull]
 		public IDictionary<string, string> Data { get; }
+
+		/// <summary>Whether this is an error, not <see cref="Empty"/>.</summary>
+		public bool IsNotEmpty => Type.IsNotEmpty();
 
 		/// <summary>Describes the exception as an error.</summary>
 		[NotNull]
