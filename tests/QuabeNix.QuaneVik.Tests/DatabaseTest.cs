@@ -12,7 +12,6 @@ namespace QuabeNix.QuaneVik.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "QuaneVik.Tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			FileName = Path.Combine(Folder, "Database.db");
-			_ = AppViewModel.Current; // loads the product's assembly, so that its initializers are found
 			ViewModelService.Current.InitializeEventListeners();
 			Reload();
 		}

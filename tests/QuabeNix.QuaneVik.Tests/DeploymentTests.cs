@@ -66,8 +66,9 @@ namespace QuabeNix.QuaneVik.Tests
 			retryQueue.RetryNow.Execute(new[] { waiting });
 			RunService(() => retryQueue.RetryQueue.Count == 0);
 
-			Assert.Equal(3, DeploymentViewModel.AllLocalDeployments.Count);
-			Assert.All(DeploymentViewModel.AllLocalDeployments, item => Assert.True(item.Computers.Single().Model.IsOffline));
+			var deployments = Enumerable.Range(1, 4).Select(item => Deployment.Open(new DeploymentId(item))).Where(item => item != null).ToList();
+			Assert.Equal(3, deployments.Count);
+			Assert.All(deployments, item => Assert.True(item.OpenComputers().Single().IsOffline));
 		}
 
 		[Fact]
