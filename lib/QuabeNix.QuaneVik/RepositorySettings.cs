@@ -10,7 +10,8 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public const string Variable = "$(Repository)";
 
-		const string PathSetting = "Repository Path";
+		/// <summary>The database setting that keeps the repository's folder.</summary>
+		internal const string PathSetting = "Repository Path";
 
 		RepositorySettings()
 		{
@@ -28,11 +29,11 @@ namespace QuabeNix.QuaneVik
 			set => DatabaseManager.WriteSetting(PathSetting, value);
 		}
 
-		/// <summary>Returns the file name with the repository variable and environment variables replaced by what they stand for.</summary>
+		/// <summary>Returns the file name with the custom variables, the repository variable and environment variables replaced by what they stand for.</summary>
 		[NotNull]
 		public string ExpandVariable([CanBeNull] string fileName)
 		{
-			var expanded = fileName.AsString().Replace(Variable, Path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+			var expanded = CustomVariable.Expand(fileName).Replace(Variable, Path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
 			return Environment.ExpandEnvironmentVariables(expanded);
 		}
 

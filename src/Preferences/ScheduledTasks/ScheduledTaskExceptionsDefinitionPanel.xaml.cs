@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using QuabeNix.Controls;
-using QuabeNix.Controls.Internal;
 using DevExpress.Xpf.Editors;
 using QuabeNix.Application;
 
