@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using QuabeNix.Authentication;
 using QuabeNix.Preferences;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Preferences;
@@ -39,6 +40,31 @@ namespace QuabeNix.QuaneVik.Tests
 			Assert.Equal(Folder, RepositorySettings.Current.Path);
 			Assert.Equal(@"\\server\tools\setup.exe", RepositorySettings.Current.ExpandVariable(@"$(Tools)\setup.exe"));
 			Assert.All(panels, panel => Assert.False(panel.IsChanged));
+		}
+
+		[Fact]
+		public void TheDefaultCredentialsChangeWhenAnotherIsChosenOrTheDefaultIsDeleted()
+		{
+			var page = CredentialsSettingsViewModel.Current;
+			page.New.Execute();
+			page.Selected.UserName = @"CORP\first";
+			page.Selected.Password = "one";
+			page.New.Execute();
+			page.Selected.UserName = @"CORP\second";
+			page.AcceptChanges();
+			Assert.Equal(@"CORP\first", CredentialsViewModel.Default.Current.UserName);
+
+			page.Selected = page.Credentials.Single(item => item.UserName == @"CORP\second");
+			page.SetDefault.Execute();
+			page.AcceptChanges();
+			Assert.Equal(@"CORP\second", CredentialsViewModel.Default.Current.UserName);
+
+			page.Selected = page.Credentials.Single(item => item.UserName == @"CORP\second");
+			page.Delete.Execute();
+			page.AcceptChanges();
+			Reload();
+			Assert.Equal(@"CORP\first", CredentialsViewModel.Default.Current.UserName);
+			Assert.Equal("one", CredentialsViewModel.AllCredentials.Single().Password);
 		}
 
 		[Fact]

@@ -97,6 +97,12 @@ namespace QuabeNix.Authentication
 			_updated.Publish(Assert.NotNull(Id));
 		}
 
+		/// <summary>Deletes the saved credentials.</summary>
+		internal void Delete()
+		{
+			DatabaseManager.Current.Execute("DELETE FROM Credentials WHERE CredentialsId = @p0", Id);
+		}
+
 		[NotNull]
 		static List<Credentials> Load([NotNull] string where, [NotNull] params object[] values)
 		{

@@ -2,8 +2,6 @@ using QuabeNix.Authentication;
 using QuabeNix.Preferences;
 using QuabeNix.Remote;
 using QuabeNix;
-using QuabeNix.Extensions.Authentication;
-using QuabeNix.Wpf;
 
 namespace QuabeNix.QuaneVik.Authentication
 {
