@@ -15,7 +15,6 @@ using QuabeNix.Diagnostics;
 using QuabeNix.Authentication;
 using QuabeNix.QuaneVik.Reports;
 using QuabeNix.Output;
-using QuabeNix.Internal;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.Converters;
 using QuabeNix.General;

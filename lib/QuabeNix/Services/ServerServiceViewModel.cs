@@ -1,12 +1,17 @@
+using System.ComponentModel;
+
 namespace QuabeNix.Services
 {
 	/// <summary>The background service as the console shows it: its state and user, following <see cref="ServerService"/>.</summary>
-	public sealed class ServerServiceViewModel : NotifyObject
+	public sealed class ServerServiceViewModel : INotifyPropertyChanged
 	{
 		ServerServiceViewModel()
 		{
-			ServerService.Current.PropertyChanged.Subscribe((sender, e) => NotifyPropertyChanged(e.PropertyName));
+			ServerService.Current.PropertyChanged.Subscribe((sender, e) => PropertyChanged?.Invoke(this, e));
 		}
+
+		/// <summary>Raised when the service's state or user changes.</summary>
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>The background service's view model.</summary>
 		[NotNull]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Data;
-using QuabeNix.Collections;
 using QuabeNix.Commands;
 using QuabeNix.DevEx;
 using QuabeNix.General;

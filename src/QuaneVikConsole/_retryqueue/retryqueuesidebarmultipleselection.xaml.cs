@@ -2,11 +2,7 @@
 
 using System.Windows;
 using System.Windows.Markup;
-using QuabeNix.Application.DataProviders;
 using QuabeNix.Controls;
-using QuabeNix.QuaneVik.Integration;
-using QuabeNix.QuaneVik.Sidebar;
-using QuabeNix.Windows;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows;
 using QuabeNix.Controls;
 using QuabeNix.Converters;
-using QuabeNix.Documents;
 using QuabeNix.QuaneVik.SchemaCore;
 
 #endregion

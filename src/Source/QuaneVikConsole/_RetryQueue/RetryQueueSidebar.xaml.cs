@@ -2,8 +2,6 @@
 
 using System.Windows;
 using QuabeNix.Controls;
-using QuabeNix.QuaneVik.Sidebar;
-using QuabeNix.Windows;
 
 #endregion
 
