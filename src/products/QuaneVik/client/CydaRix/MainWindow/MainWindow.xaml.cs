@@ -235,7 +235,7 @@ namespace QuabeNix.QuaneVik
 
 		private void Deployment_StartPrompt(StartPromptArgs args)
 		{
-			DeploymentWindow.Open(args.Deployment, startDeploymentNow: false, openProgressWindow: true, owner: null, justTargetList: args.TargetList);
+			DeploymentWindow.Open(args.Deployment, false, true, null, args.TargetList);
 		}
 
 		internal static void DeployOnce(MainTreeNode node, object packageOrTargetList = null)
@@ -252,7 +252,7 @@ namespace QuabeNix.QuaneVik
 
 			if (package != null)
 			{
-				DeploymentWindow.Open(new DeploymentViewModel(package, targetNameList), startDeploymentNow: false, openProgressWindow: true);
+				DeploymentWindow.Open(new DeploymentViewModel(package, targetNameList), false, true);
 			}
 		}
 
