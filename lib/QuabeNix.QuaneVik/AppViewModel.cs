@@ -53,7 +53,7 @@ namespace QuabeNix.QuaneVik
 			{
 				_unloading.Publish();
 				var database = DatabaseManager.Current;
-				var fresh = database != _loadedDatabase;
+				var fresh = database.FileName != _loadedDatabase?.FileName;
 				FolderViewModel.Load(fresh);
 				PackageViewModel.Load(fresh);
 				TargetListViewModel.Load(fresh);

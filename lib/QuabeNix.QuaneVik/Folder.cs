@@ -11,6 +11,10 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		internal static readonly DatabaseTable Table = new DatabaseTable(1, "Folders", "FolderId INTEGER PRIMARY KEY AUTOINCREMENT, ParentId INTEGER, Name TEXT NOT NULL");
 
+		/// <summary>Whether each folder is shared with other consoles (NULL: as its parent is).</summary>
+		[NotNull]
+		internal static readonly DatabaseTable SharingTable = new DatabaseTable(3, "FolderSharing", "FolderId INTEGER PRIMARY KEY, CanShare INTEGER");
+
 		/// <summary>The folder's id; null until it is saved.</summary>
 		[CanBeNull]
 		public FolderId Id { get; internal set; }
@@ -27,15 +31,20 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public SharedDatabaseId SharedDatabaseId { get; set; }
 
+		/// <summary>Whether the folder and what it holds are shared with other consoles; null for as its parent folder is.</summary>
+		[CanBeNull]
+		public bool? CanShare { get; set; }
+
 		/// <summary>Reads every folder of the database.</summary>
 		[NotNull]
 		internal static List<Folder> LoadAll()
 		{
-			return DatabaseManager.Current.Query("SELECT FolderId, ParentId, Name FROM Folders", reader => new Folder
+			return DatabaseManager.Current.Query("SELECT Folders.FolderId, ParentId, Name, CanShare FROM Folders LEFT JOIN FolderSharing ON FolderSharing.FolderId = Folders.FolderId", reader => new Folder
 			{
 				Id = reader.GetRowId<FolderId>(0),
 				ParentId = reader.GetRowId<FolderId>(1),
-				Name = reader.GetText(2)
+				Name = reader.GetText(2),
+				CanShare = reader.IsDBNull(3) ? null : reader.GetBoolean(3)
 			});
 		}
 
@@ -50,11 +59,13 @@ namespace QuabeNix.QuaneVik
 			{
 				DatabaseManager.Current.Execute("UPDATE Folders SET ParentId = @p0, Name = @p1 WHERE FolderId = @p2", ParentId, Name, Id);
 			}
+			DatabaseManager.Current.Execute("INSERT OR REPLACE INTO FolderSharing (FolderId, CanShare) VALUES (@p0, @p1)", Id, CanShare);
 		}
 
 		/// <summary>Deletes the folder from the database.</summary>
 		internal void Delete()
 		{
+			DatabaseManager.Current.Execute("DELETE FROM FolderSharing WHERE FolderId = @p0", Id);
 			DatabaseManager.Current.Execute("DELETE FROM Folders WHERE FolderId = @p0", Id);
 		}
 	}

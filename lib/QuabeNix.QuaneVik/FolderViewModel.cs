@@ -7,12 +7,13 @@ using QuabeNix.Containers;
 using QuabeNix.Data;
 using QuabeNix.MainTree;
 using QuabeNix.QuaneVik.Sharing;
+using QuabeNix.Sharing;
 using QuabeNix.ViewModel;
 
 namespace QuabeNix.QuaneVik
 {
 	/// <summary>The view model of a folder; the saved folders are kept by id, and each shows in the main tree with its contents.</summary>
-	public sealed class FolderViewModel : NotifyObject, IMainTreeNodeViewModel, IChangeTracking, IDeletable, IDuplicatableNode, IExportable, IImportTarget
+	public sealed class FolderViewModel : NotifyObject, IMainTreeNodeViewModel, IChangeTracking, IDeletable, IDuplicatableNode, IExportable, IImportTarget, IShareableItem
 	{
 		/// <summary>The setting that holds the id of the folder where packages of the library and of shared databases are imported.</summary>
 		[NotNull]
@@ -86,6 +87,21 @@ namespace QuabeNix.QuaneVik
 
 		/// <summary>Whether the folder can't be changed: it is of a shared database.</summary>
 		public bool IsReadOnly => SharedDatabaseId != null;
+
+		/// <summary>Whether the folder and what it holds are shared with other consoles; null for as its parent is. <see cref="AcceptChanges"/> saves it.</summary>
+		[CanBeNull]
+		public bool? CanShare
+		{
+			get => Model.CanShare;
+			set
+			{
+				Model.CanShare = value;
+				NotifyPropertyChanged(nameof(CanShare));
+			}
+		}
+
+		/// <summary>Whether the folder can be shared: it is saved and of this console.</summary>
+		public bool AllowSharing => Id != null && !IsReadOnly;
 
 		/// <summary>The folder's node in the main tree.</summary>
 		[NotNull]

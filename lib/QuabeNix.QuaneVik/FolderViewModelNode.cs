@@ -26,8 +26,8 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The folder icon.</summary>
 		public override string Icon => "Folder";
 
-		/// <summary>"Folder:" and the folder's id.</summary>
-		public override string NodeKey => "Folder:" + ViewModel.Id;
+		/// <summary>"Folder:" and the folder's id, followed by "@" and the shared database's id for one of a shared database.</summary>
+		public override string NodeKey => "Folder:" + ViewModel.Id + (ViewModel.SharedDatabaseId == null ? string.Empty : "@" + ViewModel.SharedDatabaseId);
 
 		/// <summary>Whether the folder can be renamed.</summary>
 		public override bool CanRename => !ViewModel.IsReadOnly;

@@ -9,6 +9,7 @@ using QuabeNix.MainTree;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Packages.Steps;
 using QuabeNix.QuaneVik.Sharing;
+using QuabeNix.Sharing;
 using QuabeNix.Remote.Agent;
 using QuabeNix.ViewModel;
 
@@ -18,7 +19,7 @@ namespace QuabeNix.QuaneVik
 	/// The view model of a package. The saved packages are kept by id, each shown in the main tree; a package is edited as a
 	/// <see cref="Clone"/>, and <see cref="AcceptChanges"/> saves it and updates the saved one.
 	/// </summary>
-	public sealed class PackageViewModel : NotifyObject, IMainTreeNodeViewModel, IChangeTracking, IDeletable, IDuplicatableNode, IExportable
+	public sealed class PackageViewModel : NotifyObject, IMainTreeNodeViewModel, IChangeTracking, IDeletable, IDuplicatableNode, IExportable, IShareableItem
 	{
 		[NotNull]
 		static readonly Dictionary<PackageId, PackageViewModel> _packages = new Dictionary<PackageId, PackageViewModel>();
@@ -187,6 +188,21 @@ namespace QuabeNix.QuaneVik
 
 		/// <summary>Whether the package can be changed.</summary>
 		public bool IsNotReadOnly => !IsReadOnly;
+
+		/// <summary>Whether the package is shared with other consoles; null for as its folder is. <see cref="AcceptChanges"/> saves it.</summary>
+		[CanBeNull]
+		public bool? CanShare
+		{
+			get => _model.CanShare;
+			set
+			{
+				_model.CanShare = value;
+				NotifyPropertyChanged(nameof(CanShare));
+			}
+		}
+
+		/// <summary>Whether the package can be shared: it is saved and of this console.</summary>
+		public bool AllowSharing => Id != null && !IsReadOnly;
 
 		/// <summary>The steps, in the order they run.</summary>
 		[NotNull]

@@ -25,8 +25,8 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The package icon, or the shared package icon for a package of a shared database.</summary>
 		public override string Icon => ViewModel.IsReadOnly ? "SharedPackage" : "Package";
 
-		/// <summary>"Package:" and the package's id.</summary>
-		public override string NodeKey => "Package:" + ViewModel.Id;
+		/// <summary>"Package:" and the package's id, followed by "@" and the shared database's id for one of a shared database.</summary>
+		public override string NodeKey => "Package:" + ViewModel.Id + (ViewModel.SharedDatabaseId == null ? string.Empty : "@" + ViewModel.SharedDatabaseId);
 
 		/// <summary>Whether the package can be renamed.</summary>
 		public override bool CanRename => !ViewModel.IsReadOnly;

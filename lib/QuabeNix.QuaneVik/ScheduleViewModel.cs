@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using QuabeNix.Containers;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.Targets;
 using QuabeNix.Remote.Agent;
@@ -166,6 +167,18 @@ namespace QuabeNix.QuaneVik
 			{
 				_model.StopAfterSuccess = value;
 				NotifyPropertyChanged(nameof(StopAfterSuccess));
+			}
+		}
+
+		/// <summary>The mail notification sent with the report of each deployment the schedule starts; null for none.</summary>
+		[CanBeNull]
+		public DetailReportDefinitionId SendNotify
+		{
+			get => _model.SendNotify;
+			set
+			{
+				_model.SendNotify = value;
+				NotifyPropertyChanged(nameof(SendNotify));
 			}
 		}
 

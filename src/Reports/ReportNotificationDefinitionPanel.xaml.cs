@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using QuabeNix.Controls;
 using QuabeNix.Reports;
 using QuabeNix.Validation;
-using QuabeNix.Windows;
 
 namespace QuabeNix.QuaneVik.Reports {
     public partial class DeploymentReportNotificationDefinitionPanel

@@ -12,6 +12,8 @@ namespace QuabeNix.QuaneVik.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "QuaneVik.Tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			FileName = Path.Combine(Folder, "Database.db");
+			// The product's assembly is loaded first, so that its initializers are found.
+			AppViewModel.Current.GetType();
 			ViewModelService.Current.InitializeEventListeners();
 			Reload();
 		}

@@ -38,6 +38,10 @@ namespace QuabeNix.QuaneVik.Packages
 		[CanBeNull]
 		public SharedDatabaseId SharedDatabaseId { get; set; }
 
+		/// <summary>Whether the package is shared with other consoles; null for as its folder is.</summary>
+		[CanBeNull]
+		public bool? CanShare { get; set; }
+
 		/// <summary>The package's name.</summary>
 		[NotNull]
 		public string Name { get; set; }

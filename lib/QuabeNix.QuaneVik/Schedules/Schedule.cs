@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.Targets;
 using QuabeNix.Remote.Agent;
 using QuabeNix.ScheduleTriggers;
@@ -50,6 +51,10 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		/// <summary>Whether a computer is no longer deployed a package once its deployment succeeded.</summary>
 		public bool StopAfterSuccess { get; set; }
+
+		/// <summary>The mail notification sent with the report of each deployment the schedule starts; null for none.</summary>
+		[CanBeNull]
+		public DetailReportDefinitionId SendNotify { get; set; }
 
 		/// <summary>What starts the schedule.</summary>
 		[NotNull]

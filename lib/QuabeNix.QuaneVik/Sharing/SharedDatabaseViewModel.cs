@@ -1,36 +1,66 @@
-using System.Collections.Generic;
+using System.Linq;
+using QuabeNix.MainTree;
 
 namespace QuabeNix.QuaneVik.Sharing
 {
-	/// <summary>The view model of a shared database whose items the console shows, read-only, beside its own.</summary>
-	public sealed class SharedDatabaseViewModel : NotifyObject
+	/// <summary>The view model of a shared database: the folders and packages it shares, shown read-only beside this console's own.</summary>
+	public sealed class SharedDatabaseViewModel : NotifyObject, IMainTreeNodeViewModel
 	{
-		[NotNull]
-		static readonly Dictionary<SharedDatabaseId, SharedDatabaseViewModel> _sharedDatabases = new Dictionary<SharedDatabaseId, SharedDatabaseViewModel>();
-
-		SharedDatabaseViewModel([NotNull] SharedDatabaseId id)
+		SharedDatabaseViewModel([NotNull] SharedDatabase model)
 		{
-			Id = id;
+			Model = model;
+			Node = new SharedDatabaseViewModelNode(this);
+			Reset(model);
 		}
+
+		/// <summary>The shared database as last read.</summary>
+		[NotNull]
+		public SharedDatabase Model { get; private set; }
 
 		/// <summary>The shared database's id.</summary>
 		[NotNull]
-		public SharedDatabaseId Id { get; }
+		public SharedDatabaseId Id => Model.Id;
 
-		/// <summary>Returns the view model of the shared database of the id (made on first use), or null for none.</summary>
+		/// <summary>The shared database's file.</summary>
+		[NotNull]
+		public string Name => Model.FileName;
+
+		/// <summary>The shared packages.</summary>
+		[NotNull]
+		public ViewModelList<PackageViewModel> Packages { get; } = new ViewModelList<PackageViewModel>();
+
+		/// <summary>The shared database's node in the main tree: its shared folders and packages.</summary>
+		[NotNull]
+		public SharedDatabaseViewModelNode Node { get; }
+
+		MainTreeNode IMainTreeNodeViewModel.Node => Node;
+
+		/// <summary>Returns the view model of the shared database of the id, or null for none.</summary>
 		[CanBeNull]
 		public static SharedDatabaseViewModel Get([CanBeNull] SharedDatabaseId id)
 		{
-			if (id == null)
-			{
-				return null;
-			}
-			if (!_sharedDatabases.TryGetValue(id, out var sharedDatabase))
-			{
-				sharedDatabase = new SharedDatabaseViewModel(id);
-				_sharedDatabases[id] = sharedDatabase;
-			}
-			return sharedDatabase;
+			return SharedDatabaseViewModels.Current.Get(id);
+		}
+
+		/// <summary>Reads the shared database.</summary>
+		[NotNull]
+		internal static SharedDatabaseViewModel Create([NotNull] SharedDatabase model)
+		{
+			return new SharedDatabaseViewModel(model);
+		}
+
+		/// <summary>Shows the shared database as read again: its folders and packages, each under its shared folder or at the top.</summary>
+		internal void Reset([NotNull] SharedDatabase model)
+		{
+			Model = model;
+			var folders = model.Folders.ToDictionary(item => Assert.NotNull(item.Id), item => new FolderViewModel(item));
+			var packages = model.Packages.Select(item => new PackageViewModel(item)).ToList();
+			MainTreeNode ParentNode(FolderId folderId) => (folderId == null ? null : folders.GetValue(folderId))?.Node ?? (MainTreeNode)Node;
+			Node.Children.Clear();
+			folders.Values.ToList().ForEach(item => ParentNode(item.ParentId).Children.Add(item.Node));
+			packages.ForEach(item => ParentNode(item.FolderId).Children.Add(item.Node));
+			Packages.ResetWith(packages);
+			NotifyAllPropertiesChanged();
 		}
 	}
 }

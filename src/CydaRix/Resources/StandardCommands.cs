@@ -13,6 +13,7 @@ internal sealed class ConsoleCommands
 	[NotNull] public static readonly RoutedUICommand AddLinkSpiceworksGroup = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(AddLinkSpiceworksGroup), null);
 	[NotNull] public static readonly RoutedUICommand AddLinkTargetList = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(AddLinkTargetList), null);
 	[NotNull] public static readonly RoutedUICommand DownloadInstall = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(DownloadInstall), null);
+	[NotNull] public static readonly RoutedUICommand Edit = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(Edit), null);
 	[NotNull] public static readonly RoutedUICommand EnableItem = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(EnableItem), new KeyGesture(Key.E, Alt | Shift));
 	[NotNull] public static readonly RoutedUICommand ImportActiveDirectory = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(ImportActiveDirectory), null);
 	[NotNull] public static readonly RoutedUICommand ImportFile = GeneralCommands.NewCommand(typeof(ConsoleCommands), nameof(ImportFile), null);

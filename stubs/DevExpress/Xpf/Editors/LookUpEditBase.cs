@@ -20,6 +20,13 @@ namespace DevExpress.Xpf.Editors
 			typeof(LookUpEditBase),
 			new FrameworkPropertyMetadata(null, OnItemsSourceChanged));
 
+		/// <summary>Identifies <see cref="ItemTemplate"/>.</summary>
+		public static readonly DependencyProperty ItemTemplateProperty = DependencyProperty.Register(
+			"ItemTemplate",
+			typeof(DataTemplate),
+			typeof(LookUpEditBase),
+			new FrameworkPropertyMetadata(null, OnItemTemplateChanged));
+
 		/// <summary>Identifies <see cref="SelectedItem"/>.</summary>
 		public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
 			"SelectedItem",
@@ -28,6 +35,7 @@ namespace DevExpress.Xpf.Editors
 			new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
 
 		private readonly ComboBox _comboBox;
+		private readonly DataTemplate _textTemplate;
 		private bool _updating;
 
 		/// <summary>Creates the editor.</summary>
@@ -38,7 +46,8 @@ namespace DevExpress.Xpf.Editors
 			var text = new FrameworkElementFactory(typeof(TextBlock));
 			text.SetBinding(TextBlock.TextProperty, new Binding { Converter = new DisplayTextConverter(this) });
 
-			_comboBox = new ComboBox { ItemsSource = Items, ItemTemplate = new DataTemplate { VisualTree = text } };
+			_textTemplate = new DataTemplate { VisualTree = text };
+			_comboBox = new ComboBox { ItemsSource = Items, ItemTemplate = _textTemplate };
 			_comboBox.SelectionChanged += (sender, e) =>
 			{
 				if (ReferenceEquals(e.OriginalSource, _comboBox))
@@ -54,6 +63,13 @@ namespace DevExpress.Xpf.Editors
 		{
 			get { return (IEnumerable) GetValue(ItemsSourceProperty); }
 			set { SetValue(ItemsSourceProperty, value); }
+		}
+
+		/// <summary>The template showing each item; null: the item's display text.</summary>
+		public DataTemplate ItemTemplate
+		{
+			get { return (DataTemplate) GetValue(ItemTemplateProperty); }
+			set { SetValue(ItemTemplateProperty, value); }
 		}
 
 		/// <summary>The items listed when <see cref="ItemsSource"/> is not set.</summary>
@@ -102,6 +118,12 @@ namespace DevExpress.Xpf.Editors
 		{
 			var edit = (LookUpEditBase) d;
 			edit._comboBox.ItemsSource = (IEnumerable) e.NewValue ?? edit.Items;
+		}
+
+		private static void OnItemTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var edit = (LookUpEditBase) d;
+			edit._comboBox.ItemTemplate = (DataTemplate) e.NewValue ?? edit._textTemplate;
 		}
 
 		private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
