@@ -101,6 +101,19 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public static WatchCollectionView<ScheduleViewModel> AllSchedules => _allSchedules.View;
 
+		/// <summary>Disables the saved schedules given as parameter when all are enabled, else enables them, and saves them.</summary>
+		[NotNull]
+		public static ViewModelCommand ToggleEnabled { get; } = new ViewModelCommand(parameter =>
+		{
+			var schedules = ((IEnumerable<ScheduleViewModel>)parameter).ToList();
+			var enable = !schedules.All(item => item.IsEnabled);
+			foreach (var schedule in schedules)
+			{
+				schedule.IsEnabled = enable;
+				schedule.AcceptChanges();
+			}
+		}, parameter => parameter is IEnumerable<ScheduleViewModel> schedules && schedules.Any());
+
 		/// <summary>The schedule.</summary>
 		[NotNull]
 		public Schedule Model => _model;
@@ -298,6 +311,15 @@ namespace QuabeNix.QuaneVik
 			var attached = packages.Where(item => item.Id != null && !LocalSchedulePackages.IsAttached(item.Id)).Distinct().ToList();
 			LocalSchedulePackages.AddItems(attached.Select(item => new SchedulePackageViewModel(this, item)).ToList());
 			Commands.OnAttachToPackagesFinished(attached);
+		}
+
+		/// <summary>Has the user choose the packages attached (starting from those that are), and attaches and detaches them as chosen.</summary>
+		public void PromptAttachPackages()
+		{
+			var args = new PromptForPackageDetailsEventArgs(LocalSchedulePackages.Select(item => item.Package.Id).ToList(), new List<Library.LibraryPackageId>());
+			PackageDetailsViewModel.CommandHandlers.PromptForPackages(args);
+			LocalSchedulePackages.RemoveWhere(item => args.DetachedLocal.Contains(item.Package.Id));
+			AttachPackages(args.Selection.OfType<PackageDetailsPackageViewModel>().Select(item => item.Package));
 		}
 
 		/// <summary>Detaches the packages.</summary>
