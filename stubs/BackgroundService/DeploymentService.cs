@@ -1,7 +1,8 @@
 // Stand-in for the vendor's background service and its remote agent, which push packages to Windows computers: it runs in the
 // console's process (ServerService.Current.Start()), takes the queued deployments from the database, resolves each computer's
 // name and records each step's result computed from the input (an unresolved name: failed, offline; a step whose install or copy
-// files are missing: failed with that error; else successful), then retries the offline computers as the retry queue says.
+// files are missing: failed with that error; else successful), mails the notification a finished deployment names, then retries
+// the offline computers as the retry queue says.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,6 +14,7 @@ using QuabeNix;
 using QuabeNix.Diagnostics;
 using QuabeNix.QuaneVik;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.ServerConnection;
 using QuaneVik.Remote;
 
@@ -74,6 +76,7 @@ namespace QuaneVik.BackgroundService
 				done.Finished = DateTime.Now;
 				done.SaveStatus();
 				ServiceConnection.DeploymentChanged(id);
+				DeploymentDetailReportNotificationDefinition.SendFor(done);
 			}
 		}
 
