@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using QuabeNix.Data;
+using QuabeNix.QuaneVik.Targets;
 
 namespace QuabeNix.QuaneVik.Tests
 {
@@ -12,9 +14,6 @@ namespace QuabeNix.QuaneVik.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "QuaneVik.Tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			FileName = Path.Combine(Folder, "Database.db");
-			// The product's assembly is loaded first, so that its initializers are found.
-			AppViewModel.Current.GetType();
-			ViewModelService.Current.InitializeEventListeners();
 			Reload();
 		}
 
@@ -32,7 +31,17 @@ namespace QuabeNix.QuaneVik.Tests
 		protected void Reload()
 		{
 			DatabaseSettings.Initialize(FileName);
+			ViewModelService.Current.InitializeEventListeners();
 			AppViewModel.Current.Reload.Execute();
+		}
+
+		/// <summary>Saves a new target list of the name with the targets.</summary>
+		protected static TargetListViewModel NewList(string name, params Target[] targets)
+		{
+			var list = new TargetListViewModel((FolderViewModel)null) { Name = name };
+			list.Targets.AddItems(targets.Select(TargetViewModel.Create));
+			list.AcceptChanges();
+			return list;
 		}
 	}
 }
