@@ -1,6 +1,7 @@
 using System.Linq;
 using QuabeNix.Containers;
 using QuabeNix.Data;
+using QuabeNix.Reports;
 
 namespace QuabeNix.QuaneVik.Reports
 {

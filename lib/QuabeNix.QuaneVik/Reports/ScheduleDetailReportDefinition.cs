@@ -1,3 +1,5 @@
+using QuabeNix.Reports;
+
 namespace QuabeNix.QuaneVik.Reports
 {
 	/// <summary>A report definition of schedules.</summary>

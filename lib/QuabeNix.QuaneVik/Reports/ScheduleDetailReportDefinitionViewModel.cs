@@ -1,3 +1,5 @@
+using QuabeNix.Reports;
+
 namespace QuabeNix.QuaneVik.Reports
 {
 	/// <summary>The view model of a report definition of schedules.</summary>

@@ -2,6 +2,7 @@ using QuabeNix.Containers;
 using QuabeNix.DevEx;
 using QuabeNix.Net;
 using QuabeNix.QuaneVik.Reports;
+using QuabeNix.Reports;
 
 namespace QuabeNix.QuaneVik.Net
 {

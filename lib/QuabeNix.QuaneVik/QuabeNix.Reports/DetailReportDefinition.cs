@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using QuabeNix.Data;
+using QuabeNix.QuaneVik;
+using QuabeNix.QuaneVik.Reports;
 
-namespace QuabeNix.QuaneVik.Reports
+namespace QuabeNix.Reports
 {
 	/// <summary>A saved report definition (a report profile, or a notification mailed with its report); its public read-write properties are saved and copied as its transfer form.</summary>
 	public abstract class DetailReportDefinition

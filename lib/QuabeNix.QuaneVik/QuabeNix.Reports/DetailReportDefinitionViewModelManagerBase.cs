@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using QuabeNix.Containers;
+using QuabeNix.QuaneVik;
+using QuabeNix.QuaneVik.Reports;
 
-namespace QuabeNix.QuaneVik.Reports
+namespace QuabeNix.Reports
 {
 	/// <summary>Keeps the view models of the saved report definitions, read on each reload and updated as definitions are saved and deleted.</summary>
 	public abstract class DetailReportDefinitionViewModelManagerBase

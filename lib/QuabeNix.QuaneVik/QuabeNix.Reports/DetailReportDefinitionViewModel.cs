@@ -1,6 +1,7 @@
 using QuabeNix.Output;
+using QuabeNix.QuaneVik.Reports;
 
-namespace QuabeNix.QuaneVik.Reports
+namespace QuabeNix.Reports
 {
 	/// <summary>The view model of a report definition; the saved ones are kept by <see cref="DetailReportDefinitionViewModelManagerBase"/>, and one is edited as a <see cref="Clone"/>.</summary>
 	public abstract class DetailReportDefinitionViewModel : NotifyObject, IPrintSourceDefinition
