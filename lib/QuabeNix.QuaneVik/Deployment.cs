@@ -5,6 +5,7 @@ using QuabeNix.Authentication;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Reports;
+using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.ServerConnection;
 using QuabeNix.Remote.Agent;
@@ -61,6 +62,10 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The report mailed when the deployment is done; null for none.</summary>
 		[CanBeNull]
 		public DetailReportDefinitionId SendNotify { get; set; }
+
+		/// <summary>The schedule that started the deployment; null when it was started by hand.</summary>
+		[CanBeNull]
+		public ScheduleId ScheduleId { get; set; }
 
 		/// <summary>What happens to the computers found offline.</summary>
 		[NotNull]

@@ -89,6 +89,10 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public PackageId PackageId => _model.PackageId;
 
+		/// <summary>The schedule that started the deployment; null when it was started by hand or the schedule is gone.</summary>
+		[CanBeNull]
+		public ScheduleViewModel Schedule => ScheduleViewModel.Get(_model.ScheduleId);
+
 		/// <summary>The package's path, or its name when it was deployed if it no longer exists.</summary>
 		[NotNull]
 		public string PackagePath => Package?.Path ?? _model.PackageName;
@@ -232,6 +236,7 @@ namespace QuabeNix.QuaneVik
 		{
 			_model.Delete();
 			Unregister(this);
+			Schedule?.ComputersChanged();
 		}
 
 		/// <summary>Reads the deployment of the id again (adding or removing it), as the background service changed it.</summary>
@@ -254,6 +259,7 @@ namespace QuabeNix.QuaneVik
 			{
 				deployment.Reset(model);
 			}
+			ScheduleViewModel.Get((model ?? deployment?.Model)?.ScheduleId)?.ComputersChanged();
 		}
 
 		/// <summary>Reads the deployments of the database: a changed one is updated, a new one added, a deleted one removed.</summary>
@@ -384,10 +390,10 @@ namespace QuabeNix.QuaneVik
 				}
 			}
 
-			/// <summary>Shows the deployment on its package's page.</summary>
+			/// <summary>Shows the deployment on its package's page, and its schedule there when a schedule started it.</summary>
 			internal static void GotoPage([NotNull] DeploymentViewModel deployment)
 			{
-				_onGotoPage.Publish(deployment);
+				(deployment.Schedule == null ? _onGotoPage : _onGotoSchedulePage).Publish(deployment);
 			}
 		}
 	}

@@ -9,7 +9,7 @@ namespace QuabeNix.QuaneVik
 			GotoPage = new ViewModelCommand(parameter => DeploymentViewModel.CommandHandlers.GotoPage(deployment), parameter => deployment.Id != null);
 		}
 
-		/// <summary>Shows the saved deployment on its package's page.</summary>
+		/// <summary>Shows the saved deployment on its package's page, with its schedule when one started it.</summary>
 		[NotNull]
 		public ViewModelCommand GotoPage { get; }
 	}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using QuabeNix.QuaneVik.Library;
 
 namespace QuabeNix.QuaneVik
 {
@@ -19,6 +20,12 @@ namespace QuabeNix.QuaneVik
 			OpenForEdit = new ViewModelCommand(parameter => ScheduleViewModel.CommandHandlers.OnOpenForEdit.OnPublished(new ScheduleViewModel.OpenScheduleEventArgs(_schedule, null)));
 			AddSchedule = new ViewModelCommand(parameter => ScheduleViewModel.CommandHandlers.OnOpenForEdit.OnPublished(
 				new ScheduleViewModel.OpenScheduleEventArgs(_schedule, null) { SelectedTabType = ScheduleViewModel.ScheduleSelectedTabTypes.Triggers }));
+			StartSchedule = new ViewModelCommand(parameter => _schedule.Start(null), parameter => _schedule.Id != null);
+			StartPackageSchedule = new ViewModelCommand(parameter => _schedule.Start(new[] { ((PackageViewModel)parameter).Id }), parameter => _schedule.Id != null && parameter is PackageViewModel);
+			StartAutoDeploySchedule = new ViewModelCommand(parameter => _schedule.Start(_schedule.Model.GetAutoDeployPackageIds(((AutoDeployPackageViewModel)parameter).Package.LibraryPackageId)),
+				parameter => _schedule.Id != null && parameter is AutoDeployPackageViewModel);
+			DeployNowCommand = new ViewModelCommand(parameter => _schedule.Start(_schedule.Model.GetAutoDeployPackageIds(((AutoDeploySchedulePackageViewModel)parameter).Model.LibraryPackageId)),
+				parameter => _schedule.Id != null && parameter is AutoDeploySchedulePackageViewModel);
 		}
 
 		/// <summary>Opens the schedule in its window.</summary>
@@ -28,6 +35,22 @@ namespace QuabeNix.QuaneVik
 		/// <summary>Opens the schedule in its window on the triggers tab, to add a trigger.</summary>
 		[NotNull]
 		public ViewModelCommand AddSchedule { get; }
+
+		/// <summary>Starts the saved schedule now, deploying each package it deploys.</summary>
+		[NotNull]
+		public ViewModelCommand StartSchedule { get; }
+
+		/// <summary>Starts the saved schedule now, deploying the package of the parameter alone.</summary>
+		[NotNull]
+		public ViewModelCommand StartPackageSchedule { get; }
+
+		/// <summary>Starts the saved schedule now, deploying the auto-deploy package of the parameter alone.</summary>
+		[NotNull]
+		public ViewModelCommand StartAutoDeploySchedule { get; }
+
+		/// <summary>Starts the saved schedule now, deploying the library package it auto-deploys of the parameter alone.</summary>
+		[NotNull]
+		public ViewModelCommand DeployNowCommand { get; }
 
 		/// <summary>Published when packages were attached to the schedule, with the packages.</summary>
 		[NotNull]

@@ -10,7 +10,7 @@ namespace QuabeNix.QuaneVik.Schedules
 {
 	/// <summary>
 	/// Handles the schedule commands wherever they are raised: in any window, <see cref="ScheduleCommands"/> (a schedule is a Pro
-	/// feature: in Free mode they can't run; a saved schedule whose packages are chosen is saved); in a schedule list, Delete and Paste (on a package's page, its schedules are deleted
+	/// feature: in Free mode they can't run, but a saved schedule can still be started; a saved schedule whose packages are chosen is saved); in a schedule list, Delete and Paste (on a package's page, its schedules are deleted
 	/// or detached, and pasted schedules are attached to the package).
 	/// </summary>
 	internal static class ScheduleCommandBindings
@@ -22,6 +22,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.AttachSchedule, AttachSchedule_Executed, AttachSchedule_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.DetachSchedule, DetachSchedule_Executed, DetachSchedule_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.AttachPackages, AttachPackages_Executed, AttachPackages_CanExecute));
+			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.StartSchedule, StartSchedule_Executed, StartSchedule_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Paste, Paste_Executed, Paste_CanExecute));
 		}
@@ -99,6 +100,16 @@ namespace QuabeNix.QuaneVik.Schedules
 					schedule.AcceptChanges();
 				}
 			});
+		}
+
+		private static void StartSchedule_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+		{
+			e.CanExecute = e.Parameter is ScheduleViewModel schedule && schedule.Commands.StartSchedule.CanExecute();
+		}
+
+		private static void StartSchedule_Executed(object sender, ExecutedRoutedEventArgs e)
+		{
+			Run(() => ((ScheduleViewModel)e.Parameter).Commands.StartSchedule.Execute());
 		}
 
 		private static void Delete_CanExecute(object sender, CanExecuteRoutedEventArgs e)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using QuabeNix.Collections;
 using QuabeNix.Commands;
 using QuabeNix.Containers;
 using QuabeNix.Controls;

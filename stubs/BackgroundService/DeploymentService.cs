@@ -1,7 +1,8 @@
 // Stand-in for the vendor's background service and its remote agent, which push packages to Windows computers: it runs in the
 // console's process (ServerService.Current.Start()), takes the queued deployments from the database, resolves each computer's
 // name and records each step's result computed from the input (an unresolved name: failed, offline; a step whose install or copy
-// files are missing: failed with that error; else successful), then retries the offline computers as the retry queue says.
+// files are missing: failed with that error; else successful), then retries the offline computers as the retry queue says; it first
+// starts the schedules whose trigger came due.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,6 +14,7 @@ using QuabeNix;
 using QuabeNix.Diagnostics;
 using QuabeNix.QuaneVik;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.ServerConnection;
 using QuaneVik.Remote;
 
@@ -23,9 +25,10 @@ namespace QuaneVik.BackgroundService
 	{
 		static readonly TimeSpan PassInterval = TimeSpan.FromMilliseconds(500);
 
-		/// <summary>One pass: runs every queued deployment, then retries the computers of the retry queue that are due.</summary>
+		/// <summary>One pass: starts the schedules that are due, runs every queued deployment, then retries the computers of the retry queue that are due.</summary>
 		public static void RunOnce()
 		{
+			StartDueSchedules();
 			Deployment.OpenQueued().ForEach(Run);
 			RetryDueComputers();
 		}
@@ -118,6 +121,17 @@ namespace QuaneVik.BackgroundService
 			{
 				RetryQueueComputer.Add(deployment, computer.Name);
 				ServiceConnection.RetryQueueChanged();
+			}
+		}
+
+		/// <summary>Starts each enabled schedule whose trigger came due since its last start, once for that due time.</summary>
+		static void StartDueSchedules()
+		{
+			var now = DateTime.Now;
+			foreach (var schedule in Schedule.OpenDue(now))
+			{
+				schedule.Start(null, now);
+				ServiceConnection.ScheduleChanged(Assert.NotNull(schedule.Id));
 			}
 		}
 

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Threading;
 using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.ScheduleTriggers;
+using QuaneVik.BackgroundService;
 using Xunit;
 
 namespace QuabeNix.QuaneVik.Tests
@@ -11,6 +13,13 @@ namespace QuabeNix.QuaneVik.Tests
 	public class ScheduleTests : DatabaseTest
 	{
 		static readonly DateTime Now = new DateTime(2024, 3, 10, 12, 0, 0);
+
+		/// <summary>Reads the view models with no synchronization context, so that the service's changes are read at once on its thread.</summary>
+		public ScheduleTests()
+		{
+			SynchronizationContext.SetSynchronizationContext(null);
+			Reload();
+		}
 
 		[Fact]
 		public void ScheduleWithTriggersTargetsAndTwoPackagesIsReloadedEqual()
@@ -78,6 +87,44 @@ namespace QuabeNix.QuaneVik.Tests
 			Assert.Equal(new[] { second }, ScheduleViewModel.Get(schedule.Id).Packages);
 			Assert.Empty(first.Schedules);
 			Assert.Single(second.Schedules);
+		}
+
+		[Fact]
+		public void StartingAScheduleCreatesTheDeploymentsOfItsPackagesForItsTargets()
+		{
+			var packages = new[] { NewPackage("Runtime"), NewPackage("Browser") };
+			var schedule = NewSchedule(new OnceTrigger(), packages);
+
+			schedule.Commands.StartSchedule.Execute();
+
+			var deployments = DeploymentViewModel.AllLocalDeployments.Where(item => item.Schedule == schedule).ToList();
+			Assert.Equal(packages, deployments.Select(item => item.Package));
+			Assert.All(deployments, item => Assert.Equal(new[] { "pc-01.invalid", "pc-02.invalid" }, item.Computers.Select(computer => computer.Name)));
+			Assert.Equal(4, schedule.Computers.Count);
+			Assert.NotNull(schedule.LastRun);
+		}
+
+		[Fact]
+		public void ADueTriggerMakesTheServiceStandInStartTheScheduleOnce()
+		{
+			var schedule = NewSchedule(new IntervalTrigger { StartTime = DateTime.Now.AddHours(-1) }, NewPackage("Runtime"));
+
+			DeploymentService.RunOnce();
+			DeploymentService.RunOnce();
+
+			Assert.Single(DeploymentViewModel.AllLocalDeployments, item => item.Schedule == schedule);
+			Assert.True(schedule.LastRun > DateTime.Now.AddMinutes(-1));
+			Assert.True(schedule.NextRun > DateTime.Now);
+		}
+
+		static ScheduleViewModel NewSchedule(ScheduleTrigger trigger, params PackageViewModel[] packages)
+		{
+			var schedule = new ScheduleViewModel(new Schedule("Nightly"));
+			schedule.ScheduleTriggers.Add(ScheduleTriggerViewModel.Create(trigger));
+			schedule.Targets.AddItems(new[] { "pc-01.invalid", "pc-02.invalid" }.Select(name => new TargetComputerViewModel(new TargetComputer(name))));
+			schedule.AttachPackages(packages);
+			schedule.AcceptChanges();
+			return ScheduleViewModel.Get(schedule.Id);
 		}
 
 		static PackageViewModel NewPackage(string name)

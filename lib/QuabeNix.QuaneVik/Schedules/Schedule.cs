@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using QuabeNix.Data;
+using QuabeNix.QuaneVik.Library;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.ServerConnection;
 using QuabeNix.QuaneVik.Targets;
 using QuabeNix.Remote.Agent;
 using QuabeNix.ScheduleTriggers;
@@ -112,6 +114,60 @@ namespace QuabeNix.QuaneVik.Schedules
 			return Triggers.Where(item => item.IsEnabled).Select(item => item.GetNextRun(after)).Where(item => item != null).Min();
 		}
 
+		/// <summary>Reads the enabled schedules whose next run after their last start (any time, if never started) has come by the time.</summary>
+		[NotNull]
+		public static List<Schedule> OpenDue(DateTime now)
+		{
+			return LoadAll().Where(item => item.GetNextRun(item.LastRun ?? DateTime.MinValue) <= now).ToList();
+		}
+
+		/// <summary>Returns, for each library package the schedule auto-deploys (or the one of the id), the id of the package of this console imported from the version it deploys; null for one none was imported from.</summary>
+		[NotNull]
+		internal List<PackageId> GetAutoDeployPackageIds([CanBeNull] LibraryPackageId libraryPackageId)
+		{
+			var packages = Package.LoadAll();
+			return AutoDeploySchedulePackage.LoadAll().Where(item => item.ScheduleId == Id && (libraryPackageId == null || item.LibraryPackageId == libraryPackageId))
+				.Select(item => packages.FirstOrDefault(package => item.CurrentVersionId != null && package.LibraryPackageVersionId == item.CurrentVersionId)?.Id).ToList();
+		}
+
+		/// <summary>
+		/// Queues a deployment of each package of the ids (null: those attached and those auto-deployed) to the schedule's computers, but not to
+		/// a computer its stop-after options exclude, and records the start with why a package could not be deployed.
+		/// </summary>
+		public void Start([CanBeNull] IEnumerable<PackageId> packageIds, DateTime now)
+		{
+			var errors = new List<string>();
+			try
+			{
+				var names = GetComputerNames(now);
+				var history = Deployment.LoadAll().Where(item => item.ScheduleId == Id).SelectMany(item => item.OpenComputers().Select(computer => (item.PackageId, computer))).ToList();
+				foreach (var packageId in (packageIds ?? PackageIds.Concat(GetAutoDeployPackageIds(null))).Distinct().ToList())
+				{
+					var package = Package.Open(packageId);
+					if (package == null)
+					{
+						errors.Add(packageId == null ? "No package was imported from the library version auto-deployed." : new PackageMissingException(packageId.AsString()).Message);
+						continue;
+					}
+					var results = history.Where(item => item.PackageId == packageId).Select(item => item.computer).ToList();
+					var deployment = Deployment.Create(package, null);
+					deployment.ScheduleId = Id;
+					deployment.RunAs = RunAs ?? deployment.RunAs;
+					deployment.ComputerNames.AddRange(names.Where(name => !IsStopped(results.Where(item => item.Name.EqualsIgnoreCase(name)).ToList())));
+					if (deployment.ComputerNames.Count > 0)
+					{
+						deployment.Save();
+						ServiceConnection.DeploymentChanged(Assert.NotNull(deployment.Id));
+					}
+				}
+			}
+			catch (Exception x)
+			{
+				errors.Add(x.Message);
+			}
+			SaveLastRun(now, errors.Count == 0 ? null : errors.JoinWith(" "));
+		}
+
 		/// <summary>Returns the names of the computers the targets stand for at the time, each once.</summary>
 		[NotNull]
 		internal IList<string> GetComputerNames(DateTime date)
@@ -183,6 +239,13 @@ namespace QuabeNix.QuaneVik.Schedules
 				database.Execute("DELETE FROM SchedulePackages WHERE ScheduleId = @p0", Id);
 				database.Execute("DELETE FROM Schedules WHERE ScheduleId = @p0", Id);
 			});
+		}
+
+		/// <summary>Whether the stop-after options exclude a computer with the results of the package's earlier deployments to it.</summary>
+		bool IsStopped([NotNull] List<DeploymentComputer> results)
+		{
+			return (StopAfterSuccess && results.Any(item => item.Status == DeploymentStatus.Successful))
+				|| (StopAfterFailCount > 0 && results.Count(item => item.IsFailed) >= StopAfterFailCount);
 		}
 
 		/// <summary>Returns a copy of the schedule with the same ids, packages and last run, e.g. to edit it apart from the one shown.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using QuabeNix.QuaneVik.Schedules;
 
 namespace QuabeNix.QuaneVik.ServerConnection
 {
@@ -16,6 +17,12 @@ namespace QuabeNix.QuaneVik.ServerConnection
 		public static void DeploymentChanged([NotNull] DeploymentId id)
 		{
 			Post(() => DeploymentViewModel.Refresh(id));
+		}
+
+		/// <summary>Tells that the schedule of the id was started.</summary>
+		public static void ScheduleChanged([NotNull] ScheduleId id)
+		{
+			Post(() => ScheduleViewModel.Refresh(id));
 		}
 
 		/// <summary>Tells that computers entered or left the retry queue, or their next try changed.</summary>

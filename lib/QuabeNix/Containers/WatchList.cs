@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace QuabeNix.Containers
 {
@@ -36,6 +37,13 @@ namespace QuabeNix.Containers
 		public void RemoveAt(int index)
 		{
 			RemoveItemAt(index);
+		}
+
+		/// <summary>Puts the items in their own order, as one bulk change.</summary>
+		public void Sort()
+		{
+			var sorted = this.OrderBy(item => item).ToList();
+			InBulkChange(() => this.ResetWith(sorted));
 		}
 
 		/// <inheritdoc />

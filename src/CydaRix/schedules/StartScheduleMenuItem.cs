@@ -1,6 +1,5 @@
 using System.Windows;
 using QuabeNix.Bars;
-using QuabeNix.Sharing;
 using QuabeNix.QuaneVik.Library;
 
 namespace QuabeNix.QuaneVik

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using QuabeNix.Bars;
 using QuabeNix.QuaneVik.Library;
-using QuabeNix.Shared.Product;
 
 namespace QuabeNix.QuaneVik
 {
