@@ -8,11 +8,7 @@ using QuabeNix.DevEx;
 using QuabeNix.Diagnostics;
 using QuabeNix.General;
 using QuabeNix.MainTree;
-using QuabeNix.MainWindow;
 using QuabeNix.Preferences;
-using QuabeNix.Preferences.UI;
-using QuabeNix.Prompts;
-using DeployLibrary;
 
 namespace QuabeNix.QuaneVik
 {

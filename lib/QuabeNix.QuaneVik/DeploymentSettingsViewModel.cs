@@ -1,13 +1,24 @@
 using QuabeNix.Data;
 using QuabeNix.Preferences;
+using QuabeNix.QuaneVik.Integration.ZALVOTOInventory;
 using QuabeNix.QuaneVik.SchemaCore;
 
 namespace QuabeNix.QuaneVik
 {
-	/// <summary>The deployment preferences, kept in the database: the offline policy, i.e. the retry queue settings new deployments start with.</summary>
+	/// <summary>The deployment preferences, kept in the database: the offline policy, i.e. the retry queue settings new deployments start with, and the ZALVOTO Inventory scan after a deployment.</summary>
 	public sealed class DeploymentSettingsViewModel : NotifyObject, IPreferencesViewModel
 	{
 		const string RetryQueueSetting = "Retry Queue Settings";
+		const string ScanSetting = "Scan After Deployment";
+		const string ScanProfileSetting = "Inventory Scan Profile";
+
+		/// <summary>Names <see cref="ScanAfterDeployment"/> in change notices.</summary>
+		[NotNull]
+		public static readonly NotifyProperty<DeploymentSettingsViewModel, bool> ScanAfterDeploymentProperty = new NotifyProperty<DeploymentSettingsViewModel, bool>(nameof(ScanAfterDeployment));
+
+		/// <summary>Names <see cref="InventoryScanProfile"/> in change notices; its value is the profile's id.</summary>
+		[NotNull]
+		public static readonly NotifyProperty<DeploymentSettingsViewModel, InventoryScanProfileId> InventoryScanProfileProperty = new NotifyProperty<DeploymentSettingsViewModel, InventoryScanProfileId>(nameof(InventoryScanProfile));
 
 		[CanBeNull]
 		RetryQueueSettingsViewModel _retryQueueSettings;
@@ -38,8 +49,25 @@ namespace QuabeNix.QuaneVik
 			}
 		}
 
+		/// <summary>Whether computers are scanned with ZALVOTO Inventory after a deployment.</summary>
+		public bool ScanAfterDeployment
+		{
+			get => GetValue(ScanAfterDeploymentProperty);
+			set => SetValue(ScanAfterDeploymentProperty, value);
+		}
+
+		/// <summary>The scan profile of that scan; null: the default profile (or the profiles are not read yet).</summary>
+		[CanBeNull]
+		public InventoryScanProfileViewModel InventoryScanProfile
+		{
+			get => InventoryScanProfileViewModel.Get(GetValue(InventoryScanProfileProperty));
+			set => SetValue(InventoryScanProfileProperty, value?.Id);
+		}
+
 		/// <summary>Whether the settings differ from those saved.</summary>
-		public bool IsChanged => _retryQueueSettings != null && Json != (_saved ?? new RetryQueueSettings().ToTransfer().ToJson());
+		public bool IsChanged => (_retryQueueSettings != null && Json != (_saved ?? new RetryQueueSettings().ToTransfer().ToJson()))
+			|| ScanAfterDeployment != DatabaseManager.ReadSetting(ScanSetting, null).AsBool()
+			|| GetValue(InventoryScanProfileProperty) != DatabaseManager.ReadSetting(ScanProfileSetting, null).AsRowId<InventoryScanProfileId>();
 
 		[NotNull]
 		string Json => RetryQueueSettings.Model.ToTransfer().ToJson();
@@ -49,12 +77,16 @@ namespace QuabeNix.QuaneVik
 		{
 			_saved = Json;
 			DatabaseManager.WriteSetting(RetryQueueSetting, _saved);
+			DatabaseManager.WriteSetting(ScanSetting, ScanAfterDeployment.ToString());
+			DatabaseManager.WriteSetting(ScanProfileSetting, GetValue(InventoryScanProfileProperty)?.ToString());
 		}
 
 		/// <summary>Takes the settings back to those saved.</summary>
 		public void RejectChanges()
 		{
 			_retryQueueSettings = null;
+			ScanAfterDeployment = DatabaseManager.ReadSetting(ScanSetting, null).AsBool();
+			SetValue(InventoryScanProfileProperty, DatabaseManager.ReadSetting(ScanProfileSetting, null).AsRowId<InventoryScanProfileId>());
 			NotifyAllPropertiesChanged();
 		}
 

@@ -89,6 +89,10 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public PackageId PackageId => _model.PackageId;
 
+		/// <summary>The library version that the package was imported from (an auto-deploy package's); null for the console's own packages.</summary>
+		[CanBeNull]
+		public Library.LibraryPackageVersionViewModel LibraryPackageVersion => Library.LibraryPackageVersionViewModel.Get(Package?.Model.LibraryPackageVersionId);
+
 		/// <summary>The schedule that started the deployment; null when it was started by hand or the schedule is gone.</summary>
 		[CanBeNull]
 		public ScheduleViewModel Schedule => ScheduleViewModel.Get(_model.ScheduleId);

@@ -33,7 +33,8 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public string ExpandVariable([CanBeNull] string fileName)
 		{
-			var expanded = CustomVariable.Expand(fileName).Replace(Variable, Path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+			var expanded = CustomVariable.Expand(fileName);
+			expanded = Path.IsEmpty() ? expanded : expanded.Replace(Variable, Path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
 			return Environment.ExpandEnvironmentVariables(expanded);
 		}
 

@@ -111,6 +111,27 @@ namespace QuabeNix
 			NotifyPropertyChanged(nameof(UserName));
 		}
 
+		/// <summary>Whether the service runs as another user than the one named.</summary>
+		public bool IsUserNameDifferent([CanBeNull] string userName)
+		{
+			return !UserName.EqualsIgnoreCase(userName);
+		}
+
+		/// <summary>Makes the service run as the user, unless it already does.</summary>
+		public void SetUserName([NotNull] string userName)
+		{
+			if (IsUserNameDifferent(userName))
+			{
+				ResetUserName(userName);
+			}
+		}
+
+		/// <summary>Publishes the service's state again, for those showing it to read it anew.</summary>
+		public void RefreshRunning()
+		{
+			NotifyAllPropertiesChanged();
+		}
+
 		void SetState([NotNull] Action change)
 		{
 			change();

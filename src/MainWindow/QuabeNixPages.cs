@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using QuabeNix.Controls;
-using QuabeNix.MainWindow;
-using QuabeNix.QuaneVik.Controls;
-using QuabeNix.Prompts;
-using DeployLibrary;
 
 namespace QuabeNix.QuaneVik
 {

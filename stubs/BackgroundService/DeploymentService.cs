@@ -102,6 +102,7 @@ namespace QuaneVik.BackgroundService
 					: missing != null ? DeploymentStatus.Failed
 					: DeploymentStatus.Successful;
 				result.Error = computerError.IsNotEmpty ? computerError
+					: missing != null && missing.Contains(RepositorySettings.Variable, StringComparison.OrdinalIgnoreCase) ? Error.Create(new NoPathDefiniedException())
 					: missing != null ? Error.Create(new FileNotFoundException("The file {0} of step {1} was not found.".FormatWith(missing, index + 1), missing))
 					: Error.Empty;
 				result.Finished = DateTime.Now;

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using System.Runtime.InteropServices;
 using QuabeNix.Containers;
 using QuabeNix.QuaneVik;
 
@@ -72,6 +75,24 @@ namespace QuabeNix.Authentication
 			return id == null ? null : _credentials.GetValue(id);
 		}
 
+		/// <summary>Returns the saved credentials of the user, or null.</summary>
+		[CanBeNull]
+		public static CredentialsViewModel Get([CanBeNull] string userName)
+		{
+			return _allCredentials.FirstOrDefault(item => item.UserName.EqualsIgnoreCase(userName));
+		}
+
+		/// <summary>Logs the user on to Windows with the password (a network logon); throws when Windows refuses.</summary>
+		public void TestCredentials()
+		{
+			var parts = UserName.Split('\\');
+			if (!LogonUser(parts.Last(), parts.Length > 1 ? parts[0] : ".", Password, 3, 0, out var token))
+			{
+				throw new Win32Exception(Marshal.GetLastWin32Error());
+			}
+			CloseHandle(token);
+		}
+
 		/// <summary>Reads the saved credentials from the database: changed ones are updated, new ones added, deleted ones removed.</summary>
 		public static void Load()
 		{
@@ -118,5 +139,11 @@ namespace QuabeNix.Authentication
 		{
 			AppViewModel.Current.Loading.Subscribe(Load);
 		}
+
+		[DllImport("advapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		static extern bool LogonUser(string userName, string domain, string password, int logonType, int logonProvider, out IntPtr token);
+
+		[DllImport("kernel32.dll")]
+		static extern bool CloseHandle(IntPtr handle);
 	}
 }

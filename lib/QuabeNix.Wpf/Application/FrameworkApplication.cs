@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
@@ -58,6 +59,16 @@ namespace QuabeNix.Application
 				e.Handled = true;
 				ErrorWindow.Show(e.Exception);
 			};
+		}
+
+		/// <summary>Closes every window but the main one; returns false when one of them stays open (its closing was cancelled).</summary>
+		public bool CloseAllSecondaryWindows()
+		{
+			foreach (var window in Windows.Cast<Window>().Where(item => item != MainWindow).ToList())
+			{
+				window.Close();
+			}
+			return Windows.Count == (MainWindow == null ? 0 : 1);
 		}
 
 		/// <summary>Whether Windows is ending the user's session.</summary>

@@ -131,7 +131,7 @@ namespace QuabeNix.QuaneVik.Deployments
 
 		private static void OnCreateSchedule_Finished(ScheduleViewModel schedule)
 		{
-			var window = Application.Current.Windows.OfType<DeploymentWindow>().FirstOrDefault();
+			var window = System.Windows.Application.Current.Windows.OfType<DeploymentWindow>().FirstOrDefault();
 			if (window != null)
 			{
 				Prompt.ShowWaitPointer();

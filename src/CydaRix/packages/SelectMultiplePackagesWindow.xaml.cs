@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using QuabeNix.Controls;
 using QuabeNix.QuaneVik.Library;
-using QuabeNix.WPF.Internal.ViewModels;
 using QuaneVik.Remote;
 
 namespace QuabeNix.QuaneVik.Packages

@@ -9,7 +9,7 @@ using QuabeNix.QuaneVik.Resources;
 
 namespace QuabeNix.QuaneVik.Commands {
     class PackageLibraryMenuItem : CommandMenuBarItem {
-        public PackageLibraryMenuItem() : base("Package Library") {
+        public PackageLibraryMenuItem() : base(System.Windows.Input.NavigationCommands.GoToPage, "Package Library") {
             Dispatcher.BeginInvoke(new System.Action(Initialize));
         }
 

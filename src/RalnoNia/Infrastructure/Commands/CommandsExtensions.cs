@@ -2,7 +2,6 @@ using QuabeNix.Bars;
 using QuabeNix.Commands;
 using QuabeNix.Controls;
 using QuabeNix.Resources;
-using QuabeNix.ViewModel.Internal;
 
 namespace QuabeNix.QuaneVik.Commands
 {

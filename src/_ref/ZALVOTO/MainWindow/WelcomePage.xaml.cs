@@ -1,5 +1,4 @@
 using QuabeNix.Controls;
-using QuabeNix.QuaneVik.ViewModel;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -8,7 +8,6 @@ using QuabeNix.Data;
 using QuabeNix.Diagnostics;
 using QuabeNix.Net;
 using QuabeNix.QuaneVik;
-using QuabeNix.Windows;
 
 namespace QuabeNix.QuaneVik.StartupWizard
 {

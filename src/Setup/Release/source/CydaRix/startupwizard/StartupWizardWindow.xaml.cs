@@ -9,7 +9,6 @@ using QuabeNix.Data;
 using QuabeNix.Diagnostics;
 using QuabeNix.QuaneVik;
 using QuabeNix.QuaneVik.Commands;
-using QuabeNix.Windows;
 
 namespace QuabeNix.QuaneVik.StartupWizard
 {

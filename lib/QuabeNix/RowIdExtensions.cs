@@ -1,7 +1,8 @@
 using System;
 using System.Globalization;
+using QuabeNix.Data;
 
-namespace QuabeNix.Data
+namespace QuabeNix
 {
 	/// <summary>Reads row ids from numbers and text.</summary>
 	public static class RowIdExtensions
