@@ -6,7 +6,6 @@ using QuabeNix.Data;
 using QuabeNix.Preferences;
 using QuabeNix.QuaneVik.Preferences;
 using QuabeNix.Reports;
-using DeployLibrary;
 using QuabeNix.Controls;
 using Colors=System.Windows.Media.Colors;
 using Color=System.Windows.Media.Color;

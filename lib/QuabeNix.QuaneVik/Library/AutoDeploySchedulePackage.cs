@@ -10,6 +10,8 @@ namespace QuabeNix.QuaneVik.Library
 	/// </summary>
 	public sealed class AutoDeploySchedulePackage
 	{
+		[NotNull]
+		static readonly NotifyPublisher _updated = new NotifyPublisher();
 		/// <summary>The library packages the schedules auto-deploy, with their approval policy and the version they deploy.</summary>
 		[NotNull]
 		internal static readonly DatabaseTable Table = new DatabaseTable(3, "AutoDeploySchedulePackages", "ScheduleId INTEGER NOT NULL, LibraryPackageId INTEGER NOT NULL, IsApprovalManual INTEGER NOT NULL, ApprovalDelayDays INTEGER NOT NULL, CurrentVersionId INTEGER, PRIMARY KEY (ScheduleId, LibraryPackageId)");
@@ -20,6 +22,10 @@ namespace QuabeNix.QuaneVik.Library
 			ScheduleId = scheduleId;
 			LibraryPackageId = libraryPackageId;
 		}
+
+		/// <summary>Published when a schedule's auto-deployed package is saved.</summary>
+		[NotNull]
+		public static NotifySubscriber Updated => _updated.Subscriber;
 
 		/// <summary>The schedule's id.</summary>
 		[NotNull]
@@ -57,6 +63,7 @@ namespace QuabeNix.QuaneVik.Library
 		{
 			DatabaseManager.Current.Execute("INSERT OR REPLACE INTO AutoDeploySchedulePackages (ScheduleId, LibraryPackageId, IsApprovalManual, ApprovalDelayDays, CurrentVersionId) VALUES (@p0, @p1, @p2, @p3, @p4)",
 				ScheduleId, LibraryPackageId, IsApprovalManual ? 1 : 0, ApprovalDelayDays, CurrentVersionId);
+			_updated.Publish();
 		}
 
 		/// <summary>Deletes the schedule's package.</summary>

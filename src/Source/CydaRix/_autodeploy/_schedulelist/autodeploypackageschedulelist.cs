@@ -25,7 +25,7 @@ namespace QuabeNix.QuaneVik.Library
         {
             InitializeComponent();
             List.SelectedSchedules.Changed.Subscribe(SelectedSchedulesChanged);
-            SchedulePackage.Updated.Subscribe(ScheduleUpdated);
+            AutoDeploySchedulePackage.Updated.Subscribe(InvalidatePrintSource);
         }
 
         public WatchCollectionView<ScheduleViewModel> Schedules
