@@ -165,10 +165,11 @@ namespace QuabeNix.QuaneVik
 			return count.ToString("1 Target List", "{0} Target Lists");
 		}
 
-		/// <summary>Deletes the list; unless forced, refuses with a <see cref="TargetListInUseException"/> when another list links it.</summary>
+		/// <summary>Deletes the list; unless forced, refuses with a <see cref="TargetListInUseException"/> when a schedule or another list links it.</summary>
 		public void Delete(bool force = false)
 		{
-			if (!force && _targetLists.Values.Any(item => item.TargetListId != TargetListId && item.Model.LinksTo(TargetListId)))
+			if (!force && (_targetLists.Values.Any(item => item.TargetListId != TargetListId && item.Model.LinksTo(TargetListId))
+				|| ScheduleViewModel.AllSchedules.Any(item => item.Model.Targets.OfType<TargetTargetList>().Any(target => target.TargetListId == TargetListId))))
 			{
 				throw new TargetListInUseException(Name);
 			}

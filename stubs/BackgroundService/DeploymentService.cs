@@ -88,8 +88,7 @@ namespace QuaneVik.BackgroundService
 			computer.Started = DateTime.Now;
 			computer.Save();
 			var computerError = package == null ? Error.Create(new PackageMissingException(deployment.PackageName))
-				: !Resolves(computer.Name) ? Error.Create(new OfflinePolicyException(computer.Name))
-				: Error.Empty;
+				: Excluded(computer.Name) ?? (!Resolves(computer.Name) ? Error.Create(new OfflinePolicyException(computer.Name)) : Error.Empty);
 			var stopped = false;
 			var steps = package?.Definition.Steps ?? Enumerable.Empty<PackageStep>().ToList();
 			for (var index = 0; index < steps.Count; index++)
@@ -164,6 +163,20 @@ namespace QuaneVik.BackgroundService
 		}
 
 		/// <summary>Whether the name resolves to an address; a name under .invalid never does (RFC 6761) and is not looked up.</summary>
+		/// <summary>The error of a computer that the target filters exclude; null for one they keep.</summary>
+		static Error Excluded(string name)
+		{
+			try
+			{
+				TargetFiltersSettingsViewModel.Check(name);
+				return null;
+			}
+			catch (TargetExcludedException x)
+			{
+				return Error.Create(x);
+			}
+		}
+
 		static bool Resolves(string name)
 		{
 			if (name.EndsWith(".invalid", StringComparison.OrdinalIgnoreCase))

@@ -1,5 +1,6 @@
 using System.Linq;
 using QuabeNix.Net;
+using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.Targets;
 using Xunit;
 
@@ -44,14 +45,20 @@ namespace QuabeNix.QuaneVik.Tests
 		}
 
 		[Fact]
-		public void DeletingAListThatAnotherListLinksIsRefused()
+		public void DeletingAListThatAScheduleOrAnotherListLinksIsRefused()
 		{
 			var linked = NewList("Lab", new TargetComputer("LAB1"));
 			NewList("Office", new TargetTargetList(linked.Model));
+			var scheduled = NewList("Servers", new TargetComputer("SRV1"));
+			var schedule = new ScheduleViewModel(new Schedule("Nightly")).Clone();
+			schedule.Targets.Add(TargetViewModel.Create(new TargetTargetList(scheduled.Model)));
+			schedule.AcceptChanges();
 
 			Assert.Equal("Lab", Assert.Throws<TargetListInUseException>(() => TargetListViewModel.Get(linked.TargetListId).Delete()).TargetListName);
+			Assert.Throws<TargetListInUseException>(() => TargetListViewModel.Get(scheduled.TargetListId).Delete());
 			Reload();
 			Assert.NotNull(TargetListViewModel.Get(linked.TargetListId));
+			Assert.NotNull(TargetListViewModel.Get(scheduled.TargetListId));
 		}
 	}
 }
