@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using QuabeNix.Authentication;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Packages;
@@ -8,6 +9,7 @@ using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.ServerConnection;
+using QuabeNix.QuaneVik.Sharing;
 using QuabeNix.Remote.Agent;
 
 namespace QuabeNix.QuaneVik
@@ -21,6 +23,9 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The deployments, with their status, times and settings as JSON.</summary>
 		[NotNull]
 		internal static readonly DatabaseTable Table = new DatabaseTable(2, "Deployments", "DeploymentId INTEGER PRIMARY KEY AUTOINCREMENT, PackageId INTEGER, Status TEXT NOT NULL, Created TEXT NOT NULL, Started TEXT, Finished TEXT, Definition TEXT NOT NULL");
+
+		/// <summary>The query of the deployments, before its condition.</summary>
+		internal const string Select = "SELECT DeploymentId, Status, Created, Started, Finished, Definition FROM Deployments ";
 
 		[NotNull]
 		static readonly NotifyEventPublisher<DeploymentCreatingEventArgs> _deploymentCreating = new NotifyEventPublisher<DeploymentCreatingEventArgs>();
@@ -87,8 +92,16 @@ namespace QuabeNix.QuaneVik
 		/// <summary>When it was done; null before.</summary>
 		public DateTime? Finished { get; set; }
 
-		/// <summary>Whether the deployment is queued or running.</summary>
-		public bool IsRunning => Status == DeploymentStatus.Queued || Status == DeploymentStatus.Running;
+		/// <summary>The shared database the deployment was read from; null for this console's own.</summary>
+		[CanBeNull]
+		internal SharedDatabaseId SharedDatabaseId { get; set; }
+
+		/// <summary>The computers of a deployment read from a shared database; null for this console's own.</summary>
+		[CanBeNull]
+		internal List<DeploymentComputer> SharedComputers { get; set; }
+
+		/// <summary>Whether this console's deployment is queued or running (never one read from a shared database).</summary>
+		public bool IsRunning => SharedDatabaseId == null && (Status == DeploymentStatus.Queued || Status == DeploymentStatus.Running);
 
 		/// <summary>Creates a new, unsaved deployment of the package with the retry queue settings (null: those of the preferences).</summary>
 		[NotNull]
@@ -121,7 +134,7 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public List<DeploymentComputer> OpenComputers()
 		{
-			return Id == null ? new List<DeploymentComputer>() : DeploymentComputer.Load("WHERE DeploymentId = @p0 ORDER BY Name", Id);
+			return SharedComputers ?? (Id == null ? new List<DeploymentComputer>() : DeploymentComputer.Load("WHERE DeploymentId = @p0 ORDER BY Name", Id));
 		}
 
 		/// <summary>Returns a new, unsaved deployment of the same package and settings to the computers.</summary>
@@ -221,19 +234,23 @@ namespace QuabeNix.QuaneVik
 			return map;
 		}
 
+		/// <summary>Reads the deployment of a row of <see cref="Select"/>.</summary>
+		[NotNull]
+		internal static Deployment Read([NotNull] SqliteDataReader reader)
+		{
+			var deployment = Import(TransferFormat.Json.Parse(reader.GetText(5)));
+			deployment.Id = reader.GetRowId<DeploymentId>(0);
+			deployment.Status = reader.GetText(1).AsEnum<DeploymentStatus>();
+			deployment.Created = reader.GetDateTime(2);
+			deployment.Started = reader.GetDate(3);
+			deployment.Finished = reader.GetDate(4);
+			return deployment;
+		}
+
 		[NotNull]
 		static List<Deployment> Load([NotNull] string where, [NotNull] params object[] values)
 		{
-			return DatabaseManager.Current.Query("SELECT DeploymentId, Status, Created, Started, Finished, Definition FROM Deployments " + where, reader =>
-			{
-				var deployment = Import(TransferFormat.Json.Parse(reader.GetText(5)));
-				deployment.Id = reader.GetRowId<DeploymentId>(0);
-				deployment.Status = reader.GetText(1).AsEnum<DeploymentStatus>();
-				deployment.Created = reader.GetDateTime(2);
-				deployment.Started = reader.GetDate(3);
-				deployment.Finished = reader.GetDate(4);
-				return deployment;
-			}, values);
+			return DatabaseManager.Current.Query(Select + where, Read, values);
 		}
 	}
 }

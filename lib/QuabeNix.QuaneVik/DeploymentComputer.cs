@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.ServerConnection;
 
@@ -12,6 +13,9 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The computers of the deployments, with their status, error (as JSON) and times.</summary>
 		[NotNull]
 		internal static readonly DatabaseTable Table = new DatabaseTable(2, "DeploymentComputers", "DeploymentComputerId INTEGER PRIMARY KEY AUTOINCREMENT, DeploymentId INTEGER NOT NULL, Name TEXT NOT NULL, Status TEXT NOT NULL, Error TEXT, Started TEXT, Finished TEXT");
+
+		/// <summary>The query of the computers, before its condition.</summary>
+		internal const string Select = "SELECT DeploymentComputerId, DeploymentId, Name, Status, Error, Started, Finished FROM DeploymentComputers ";
 
 		/// <summary>A queued computer of the deployment.</summary>
 		public DeploymentComputer([NotNull] DeploymentId deploymentId, [NotNull] string name)
@@ -45,6 +49,10 @@ namespace QuabeNix.QuaneVik
 		/// <summary>When it was done.</summary>
 		public DateTime? Finished { get; set; }
 
+		/// <summary>The step results of a computer read from a shared database; null for this console's own.</summary>
+		[CanBeNull]
+		internal List<DeploymentComputerStep> SharedSteps { get; set; }
+
 		/// <summary>Whether the computer failed or was aborted.</summary>
 		public bool IsFailed => Status == DeploymentStatus.Failed || Status == DeploymentStatus.Aborted;
 
@@ -58,7 +66,7 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public List<DeploymentComputerStep> OpenSteps()
 		{
-			return Id == null ? new List<DeploymentComputerStep>() : DeploymentComputerStep.Load(Id);
+			return SharedSteps ?? (Id == null ? new List<DeploymentComputerStep>() : DeploymentComputerStep.Load(Id));
 		}
 
 		/// <summary>Writes the computer (adding it when new).</summary>
@@ -100,15 +108,21 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		internal static List<DeploymentComputer> Load([NotNull] string where, [NotNull] params object[] values)
 		{
-			return DatabaseManager.Current.Query("SELECT DeploymentComputerId, DeploymentId, Name, Status, Error, Started, Finished FROM DeploymentComputers " + where,
-				reader => new DeploymentComputer(Assert.NotNull(reader.GetRowId<DeploymentId>(1)), reader.GetText(2))
-				{
-					Id = reader.GetRowId<DeploymentComputerId>(0),
-					Status = reader.GetText(3).AsEnum<DeploymentStatus>(),
-					Error = ErrorJson.Read(reader.IsDBNull(4) ? null : reader.GetString(4)),
-					Started = reader.GetDate(5),
-					Finished = reader.GetDate(6)
-				}, values);
+			return DatabaseManager.Current.Query(Select + where, Read, values);
+		}
+
+		/// <summary>Reads the computer of a row of <see cref="Select"/>.</summary>
+		[NotNull]
+		internal static DeploymentComputer Read([NotNull] SqliteDataReader reader)
+		{
+			return new DeploymentComputer(Assert.NotNull(reader.GetRowId<DeploymentId>(1)), reader.GetText(2))
+			{
+				Id = reader.GetRowId<DeploymentComputerId>(0),
+				Status = reader.GetText(3).AsEnum<DeploymentStatus>(),
+				Error = ErrorJson.Read(reader.IsDBNull(4) ? null : reader.GetString(4)),
+				Started = reader.GetDate(5),
+				Finished = reader.GetDate(6)
+			};
 		}
 	}
 }

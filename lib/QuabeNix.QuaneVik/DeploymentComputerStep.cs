@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 
 namespace QuabeNix.QuaneVik
@@ -12,6 +13,9 @@ namespace QuabeNix.QuaneVik
 		/// <summary>The step results of the computers, in order, with their error (as JSON) and output (GZip-compressed).</summary>
 		[NotNull]
 		internal static readonly DatabaseTable Table = new DatabaseTable(2, "DeploymentComputerSteps", "DeploymentComputerId INTEGER NOT NULL, StepOrder INTEGER NOT NULL, Title TEXT NOT NULL, Status TEXT NOT NULL, Error TEXT, OutputFile TEXT NOT NULL, Output BLOB, Started TEXT, Finished TEXT, PRIMARY KEY (DeploymentComputerId, StepOrder)");
+
+		/// <summary>The query of the step results, before its condition.</summary>
+		internal const string Select = "SELECT DeploymentComputerId, StepOrder, Title, Status, Error, OutputFile, Output, Started, Finished FROM DeploymentComputerSteps ";
 
 		/// <summary>The result of the step of the order (from 1) and title on the computer.</summary>
 		public DeploymentComputerStep([NotNull] DeploymentComputerId computerId, int order, [NotNull] string title)
@@ -76,16 +80,22 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		internal static List<DeploymentComputerStep> Load([NotNull] DeploymentComputerId computerId)
 		{
-			return DatabaseManager.Current.Query("SELECT StepOrder, Title, Status, Error, OutputFile, Output, Started, Finished FROM DeploymentComputerSteps WHERE DeploymentComputerId = @p0 ORDER BY StepOrder",
-				reader => new DeploymentComputerStep(computerId, reader.GetInt32(0), reader.GetText(1))
-				{
-					Status = reader.GetText(2).AsEnum<DeploymentStatus>(),
-					Error = ErrorJson.Read(reader.IsDBNull(3) ? null : reader.GetString(3)),
-					OutputFile = reader.GetText(4),
-					Output = reader.IsDBNull(5) ? null : (byte[])reader.GetValue(5),
-					Started = reader.GetDate(6),
-					Finished = reader.GetDate(7)
-				}, computerId);
+			return DatabaseManager.Current.Query(Select + "WHERE DeploymentComputerId = @p0 ORDER BY StepOrder", Read, computerId);
+		}
+
+		/// <summary>Reads the step result of a row of <see cref="Select"/>.</summary>
+		[NotNull]
+		internal static DeploymentComputerStep Read([NotNull] SqliteDataReader reader)
+		{
+			return new DeploymentComputerStep(Assert.NotNull(reader.GetRowId<DeploymentComputerId>(0)), reader.GetInt32(1), reader.GetText(2))
+			{
+				Status = reader.GetText(3).AsEnum<DeploymentStatus>(),
+				Error = ErrorJson.Read(reader.IsDBNull(4) ? null : reader.GetString(4)),
+				OutputFile = reader.GetText(5),
+				Output = reader.IsDBNull(6) ? null : (byte[])reader.GetValue(6),
+				Started = reader.GetDate(7),
+				Finished = reader.GetDate(8)
+			};
 		}
 	}
 }

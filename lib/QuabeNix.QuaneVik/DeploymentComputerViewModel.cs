@@ -44,8 +44,8 @@ namespace QuabeNix.QuaneVik
 		/// <summary>How long the deployment ran on the computer; null before it started.</summary>
 		public TimeSpan? RunTime => Started == null ? null : (_model.Finished ?? DateTime.Now) - Started.Value;
 
-		/// <summary>Whether the deployment to the computer is done.</summary>
-		public bool IsFinished => _model.IsFinished;
+		/// <summary>Whether the deployment to the computer is done, or can't be stopped from here (a shared deployment's).</summary>
+		public bool IsFinished => _model.IsFinished || Deployment.Model.SharedDatabaseId != null;
 
 		/// <summary>Whether it failed or was aborted.</summary>
 		public bool IsFailed => _model.IsFailed;

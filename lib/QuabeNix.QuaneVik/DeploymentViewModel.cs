@@ -81,9 +81,9 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public ViewModelSortedList<TargetViewModel> Targets { get; } = new ViewModelSortedList<TargetViewModel>();
 
-		/// <summary>The package deployed, or null when it no longer exists.</summary>
+		/// <summary>The package deployed (a shared one's from its shared database), or null when it no longer exists.</summary>
 		[CanBeNull]
-		public PackageViewModel Package => PackageViewModel.Get(PackageId);
+		public PackageViewModel Package => _model.SharedDatabaseId == null ? PackageViewModel.Get(PackageId) : Sharing.SharedDatabaseViewModel.Get(_model.SharedDatabaseId)?.Packages.FirstOrDefault(item => item.Id == PackageId);
 
 		/// <summary>The package's id.</summary>
 		[CanBeNull]
@@ -178,8 +178,8 @@ namespace QuabeNix.QuaneVik
 		/// <summary>Whether it is done and a computer failed or it was aborted.</summary>
 		public bool IsFailed => Status == DeploymentStatus.Failed || Status == DeploymentStatus.Aborted;
 
-		/// <summary>Whether it can be deleted: it is done.</summary>
-		public bool CanDelete => IsFinished;
+		/// <summary>Whether it can be deleted: it is this console's and done.</summary>
+		public bool CanDelete => IsFinished && _model.SharedDatabaseId == null;
 
 		/// <summary>Whether the new deployment can be saved: it has targets and its package exists.</summary>
 		public bool CanSave => Id == null && Targets.IsNotEmpty() && Package != null;

@@ -229,16 +229,16 @@ namespace QuabeNix.QuaneVik
 			}
 		}
 
-		/// <summary>The package's deployments.</summary>
+		/// <summary>The package's deployments (a shared package's from its shared database).</summary>
 		[NotNull]
-		public WatchCollectionView<DeploymentViewModel> Deployments => DeploymentViewModel.GetPackageDeployments(Id);
+		public WatchCollectionView<DeploymentViewModel> Deployments => SharedDatabaseId == null ? DeploymentViewModel.GetPackageDeployments(Id) : Assert.NotNull(SharedDatabase).Deployments.GetPackageDeployments(Id);
 
 		/// <summary>The computers waiting in the retry queue to be deployed the package again.</summary>
 		[NotNull]
 		public WatchListView<RetryQueuePackageViewModel> RetryQueue => RetryQueueViewModel.Current.GetPackageRetryQueue(Id);
 
-		/// <summary>Whether the package can be deployed: it is saved and has a step that runs.</summary>
-		public bool CanDeploy => Id != null && Steps.Any(item => item.IsEnabled);
+		/// <summary>Whether the package can be deployed: it is this console's, saved and has a step that runs.</summary>
+		public bool CanDeploy => Id != null && !IsReadOnly && Steps.Any(item => item.IsEnabled);
 
 		/// <summary>Whether the package has not been saved yet.</summary>
 		public bool IsNew { get; private set; }

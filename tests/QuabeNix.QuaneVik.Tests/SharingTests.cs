@@ -31,5 +31,42 @@ namespace QuabeNix.QuaneVik.Tests
 			Assert.False(package.CanDelete);
 			Assert.Empty(PackageViewModel.AllLocalPackages);
 		}
+
+		[Fact]
+		public void SecondDatabasesSharedDeploymentIsReadWithItsComputersAndIsReadOnly()
+		{
+			var otherFile = Path.Combine(Folder, "Other.db");
+			Data.DatabaseSettings.Initialize(otherFile);
+			AppViewModel.Current.Reload.Execute();
+			var deployment = Deploy(new Package("Shared") { CanShare = true }, "alpha", "beta");
+			new DeploymentComputerStep(deployment.Model.OpenComputers().First().Id, 1, "Install") { Status = DeploymentStatus.Successful }.Save();
+			Reload();
+			var local = Deploy(new Package("Local"), "gamma");
+			SharingSettings.Current.IsImportEnabled = true;
+			SharingSettings.Current.ImportFileNames = new[] { otherFile };
+			Reload();
+
+			var shared = SharedDatabaseViewModels.Current.AllSharedDatabases.Single();
+			var sharedDeployment = shared.Deployments.Deployments.Single();
+			Assert.Equal(local.Id, sharedDeployment.Id);
+			Assert.Equal(new[] { "alpha", "beta" }, sharedDeployment.Computers.Select(item => item.Name));
+			Assert.Equal("1: Install", sharedDeployment.Computers[0].Steps.Single().Title);
+			Assert.Same(shared.Packages.Single(), sharedDeployment.Package);
+			Assert.Equal(DeploymentStatus.Queued, sharedDeployment.Status);
+			Assert.False(sharedDeployment.IsRunning || sharedDeployment.CanDelete || sharedDeployment.Package.CanDeploy);
+			Assert.All(sharedDeployment.Computers, item => Assert.True(item.IsFinished));
+			Assert.Same(sharedDeployment, shared.Packages.Single().Deployments.Single());
+			Assert.Same(local, DeploymentViewModel.AllLocalDeployments.Single());
+		}
+
+		static DeploymentViewModel Deploy(Package model, params string[] computerNames)
+		{
+			var package = new PackageViewModel(model);
+			package.Model.Definition.Steps.Add(new CommandStep());
+			package.AcceptChanges();
+			var deployment = new DeploymentViewModel(PackageViewModel.Get(package.Id), computerNames);
+			deployment.Save();
+			return deployment;
+		}
 	}
 }

@@ -8,7 +8,7 @@ using QuabeNix.QuaneVik.Packages;
 
 namespace QuabeNix.QuaneVik.Sharing
 {
-	/// <summary>Another console's database file, and the folders and packages it shares, read from it without changing it.</summary>
+	/// <summary>Another console's database file, and the folders, packages and their deployments it shares, read from it without changing it.</summary>
 	public sealed class SharedDatabase
 	{
 		/// <summary>The database files read, each with the id that its items carry.</summary>
@@ -40,7 +40,11 @@ namespace QuabeNix.QuaneVik.Sharing
 		[NotNull]
 		public List<Package> Packages { get; } = new List<Package>();
 
-		/// <summary>Reads the shared folders and packages of the database file, giving the file its id on first use.</summary>
+		/// <summary>The deployments of the shared packages, with their computers and steps, read-only.</summary>
+		[NotNull]
+		public List<Deployment> Deployments { get; } = new List<Deployment>();
+
+		/// <summary>Reads the shared folders, packages and their deployments of the database file, giving the file its id on first use.</summary>
 		[NotNull]
 		public static SharedDatabase Read([NotNull] string fileName)
 		{
@@ -111,6 +115,18 @@ namespace QuabeNix.QuaneVik.Sharing
 				});
 				Folders.AddRange(folders.Values.Where(item => IsShared(item.CanShare, item.ParentId, folders)));
 				Packages.AddRange(packages.Values);
+				var computers = Query(connection, DeploymentComputer.Select + "ORDER BY Name", DeploymentComputer.Read).ToLookup(item => item.DeploymentId);
+				var steps = Query(connection, DeploymentComputerStep.Select + "ORDER BY StepOrder", DeploymentComputerStep.Read).ToLookup(item => item.ComputerId);
+				foreach (var deployment in Query(connection, Deployment.Select + "ORDER BY DeploymentId", Deployment.Read).Where(item => item.PackageId != null && packages.ContainsKey(item.PackageId)))
+				{
+					deployment.SharedDatabaseId = Id;
+					// Its credentials and schedule are rows of the other database.
+					deployment.CredentialsId = null;
+					deployment.ScheduleId = null;
+					deployment.SharedComputers = computers[deployment.Id].ToList();
+					deployment.SharedComputers.ForEach(item => item.SharedSteps = steps[item.Id].ToList());
+					Deployments.Add(deployment);
+				}
 			}
 		}
 	}

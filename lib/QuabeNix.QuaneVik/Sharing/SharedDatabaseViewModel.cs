@@ -10,6 +10,7 @@ namespace QuabeNix.QuaneVik.Sharing
 		{
 			Model = model;
 			Node = new SharedDatabaseViewModelNode(this);
+			Deployments = new SharedDatabaseDeploymentsViewModel(this);
 			Reset(model);
 		}
 
@@ -29,7 +30,11 @@ namespace QuabeNix.QuaneVik.Sharing
 		[NotNull]
 		public ViewModelList<PackageViewModel> Packages { get; } = new ViewModelList<PackageViewModel>();
 
-		/// <summary>The shared database's node in the main tree: its shared folders and packages.</summary>
+		/// <summary>The Deployments page of the shared database.</summary>
+		[NotNull]
+		public SharedDatabaseDeploymentsViewModel Deployments { get; }
+
+		/// <summary>The shared database's node in the main tree: its Deployments page, shared folders and packages.</summary>
 		[NotNull]
 		public SharedDatabaseViewModelNode Node { get; }
 
@@ -49,7 +54,7 @@ namespace QuabeNix.QuaneVik.Sharing
 			return new SharedDatabaseViewModel(model);
 		}
 
-		/// <summary>Shows the shared database as read again: its folders and packages, each under its shared folder or at the top.</summary>
+		/// <summary>Shows the shared database as read again: its deployments, folders and packages, each under its shared folder or at the top.</summary>
 		internal void Reset([NotNull] SharedDatabase model)
 		{
 			Model = model;
@@ -57,6 +62,8 @@ namespace QuabeNix.QuaneVik.Sharing
 			var packages = model.Packages.Select(item => new PackageViewModel(item)).ToList();
 			MainTreeNode ParentNode(FolderId folderId) => (folderId == null ? null : folders.GetValue(folderId))?.Node ?? (MainTreeNode)Node;
 			Node.Children.Clear();
+			Node.Children.Add(Deployments.Node);
+			Deployments.Reset(model);
 			folders.Values.ToList().ForEach(item => ParentNode(item.ParentId).Children.Add(item.Node));
 			packages.ForEach(item => ParentNode(item.FolderId).Children.Add(item.Node));
 			Packages.ResetWith(packages);

@@ -97,10 +97,10 @@ namespace QuabeNix.DevEx
 			return AllRowHandles.Select(GetRow);
 		}
 
-		/// <summary>Adds the rows to the selection.</summary>
+		/// <summary>Adds the rows to the selection (those shown; others, as rows of another list, are left out).</summary>
 		public void AddSelectRows([NotNull] params object[] rows)
 		{
-			rows.Where(row => !SelectedItems.Contains(row)).ToList().ForEach(row => SelectedItems.Add(row));
+			rows.Where(row => !SelectedItems.Contains(row) && GetRowHandleByRowObject(row) >= 0).ToList().ForEach(row => SelectedItems.Add(row));
 		}
 
 		/// <summary>Selects the rows alone and focuses the first.</summary>

@@ -362,6 +362,7 @@ namespace DevExpress.Xpf.Grid
 			{
 				var row = control._rows.Contains(e.NewValue) ? e.NewValue : null;
 				control.DataGrid.CurrentItem = row;
+				control.CurrentItem = row;
 				if (row != null)
 				{
 					control.DataGrid.ScrollIntoView(row);
