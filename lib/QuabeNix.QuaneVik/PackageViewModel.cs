@@ -37,9 +37,6 @@ namespace QuabeNix.QuaneVik
 		string _savedDefinition;
 
 		[NotNull]
-		static readonly NotifyPublisher<IEnumerable<ScheduleViewModel>> _onDuplicateSchedulesFinished = new NotifyPublisher<IEnumerable<ScheduleViewModel>>();
-
-		[NotNull]
 		readonly ViewModelCollection<ScheduleViewModel> _schedules = new ViewModelCollection<ScheduleViewModel>();
 
 		[NotNull]
@@ -75,7 +72,7 @@ namespace QuabeNix.QuaneVik
 
 		/// <summary>Published when schedules were duplicated, with the copies.</summary>
 		[NotNull]
-		public static NotifySubscriber<IEnumerable<ScheduleViewModel>> OnDuplicateSchedulesFinished => _onDuplicateSchedulesFinished;
+		public static NotifySubscriber<IEnumerable<ScheduleViewModel>> OnDuplicateSchedulesFinished => ScheduleViewModel.CommandHandlers.OnDuplicateSchedulesFinished;
 
 		/// <summary>The package.</summary>
 		[NotNull]
