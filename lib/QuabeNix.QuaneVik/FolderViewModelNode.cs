@@ -5,7 +5,7 @@ using QuabeNix.MainTree;
 namespace QuabeNix.QuaneVik
 {
 	/// <summary>The node of a folder in the main tree; its children are the folder's contents.</summary>
-	public sealed class FolderViewModelNode : MainTreeNode<FolderViewModel>
+	public sealed class FolderViewModelNode : MainTreeNode<FolderViewModel>, IImportTarget
 	{
 		/// <summary>Shows the folder; the title follows its name.</summary>
 		public FolderViewModelNode([NotNull] FolderViewModel viewModel)
@@ -28,6 +28,12 @@ namespace QuabeNix.QuaneVik
 
 		/// <summary>"Folder:" and the folder's id, followed by "@" and the shared database's id for one of a shared database.</summary>
 		public override string NodeKey => "Folder:" + ViewModel.Id + (ViewModel.SharedDatabaseId == null ? string.Empty : "@" + ViewModel.SharedDatabaseId);
+
+		/// <summary>Whether items can be imported into the folder (the folder page passes its node to the Import command).</summary>
+		public bool CanImportTo => ViewModel.CanImportTo;
+
+		/// <summary>The folder.</summary>
+		public Folder TargetModel => ViewModel.Model;
 
 		/// <summary>Whether the folder can be renamed.</summary>
 		public override bool CanRename => !ViewModel.IsReadOnly;

@@ -23,7 +23,7 @@ namespace QuabeNix.QuaneVik
 		/// <inheritdoc />
 		protected override MainTreeNodeDisplaySettings CreateDisplaySettings()
 		{
-			return new TreeNodeDisplaySettings(this, -100, true);
+			return new TreeNodeDisplaySettings(this, -100, false);
 		}
 	}
 }

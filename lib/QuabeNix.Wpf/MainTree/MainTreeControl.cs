@@ -654,7 +654,7 @@ namespace QuabeNix.MainTree
 				var index = before == null ? -1 : siblings.IndexOf(before);
 				siblings.InsertRange(index < 0 ? siblings.Count : index, placed);
 				var sortOrder = 0;
-				foreach (var settings in siblings.Select(item => item.DisplaySettings).Where(item => !item.IsReadOnly))
+				foreach (var settings in siblings.Select(item => item.DisplaySettings).Where(item => !item.IsReadOnly && item.Node.CanMoveTo(parent)))
 				{
 					if (settings.SortOrder != sortOrder)
 					{
