@@ -55,7 +55,7 @@ namespace QuabeNix.MainTree
 		[CanBeNull]
 		MainTreeNode _pendingNode;
 
-		/// <summary>Makes the tree, which takes drops and handles the Cut, Copy and Paste commands.</summary>
+		/// <summary>Makes the tree, which takes drops, handles the Cut, Copy and Paste commands and runs the Open command on a double-clicked node.</summary>
 		public MainTreeControl()
 		{
 			AllowDrop = true;
@@ -82,6 +82,13 @@ namespace QuabeNix.MainTree
 				(sender, e) => e.CanExecute = ChildNodesSelector == null && _selectedNodes.Any() && _selectedNodes.All(item => item.CanMoveTo(item.ParentNode))));
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, Paste_Executed,
 				(sender, e) => e.CanExecute = PasteFromClipboard != null || (ChildNodesSelector == null && ClipboardEx.HasData(NodesFormat))));
+			MouseDoubleClick += (sender, e) =>
+			{
+				if (FindAncestor<TreeViewItem>(e.OriginalSource) != null)
+				{
+					ApplicationCommands.Open.Execute(null, this);
+				}
+			};
 			Loaded += (sender, e) =>
 			{
 				if (SelectedNode != null)
