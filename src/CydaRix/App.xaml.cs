@@ -237,6 +237,8 @@ partial class App
 		BindingOperations.SetBinding(manager, OutputManager.MarginLeftProperty, GetBinding("MarginLeft", printingSettings));
 		BindingOperations.SetBinding(manager, OutputManager.MarginRightProperty, GetBinding("MarginRight", printingSettings));
 		BindingOperations.SetBinding(manager, OutputManager.MarginTopProperty, GetBinding("MarginTop", printingSettings));
+		BindingOperations.SetBinding(manager, OutputManager.HeaderProperty, GetBinding("Header", printingSettings));
+		BindingOperations.SetBinding(manager, OutputManager.FooterProperty, GetBinding("Footer", printingSettings));
 	}
 
 	private bool RestoreDatabase(string backupFile)

@@ -147,6 +147,13 @@ namespace QuabeNix.Authentication
 		static void ViewModelEventInitializer()
 		{
 			AppViewModel.Current.Loading.Subscribe(Current.RejectChanges);
+			CredentialsViewModel.AllCredentials.Changed.Subscribe((sender, e) =>
+			{
+				if (!Current.IsChanged)
+				{
+					Current.RejectChanges();
+				}
+			});
 		}
 	}
 }

@@ -30,6 +30,14 @@ namespace QuabeNix.Output
 		[NotNull]
 		public static readonly DependencyProperty MarginRightProperty = RegisterMargin("MarginRight");
 
+		/// <summary>Identifies the text printed above each document.</summary>
+		[NotNull]
+		public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(string), typeof(OutputManager));
+
+		/// <summary>Identifies the text printed below each document.</summary>
+		[NotNull]
+		public static readonly DependencyProperty FooterProperty = DependencyProperty.Register("Footer", typeof(string), typeof(OutputManager));
+
 		/// <summary>Identifies the attached title of what an element prints or exports.</summary>
 		[NotNull]
 		public static readonly DependencyProperty TitleProperty = DependencyProperty.RegisterAttached(
@@ -154,13 +162,23 @@ namespace QuabeNix.Output
 			}
 		}
 
-		/// <summary>Lays the document out in one column on pages of the size, within the page margins.</summary>
+		/// <summary>Lays the document out in one column on pages of the size, within the page margins, with the header above and the footer below.</summary>
 		internal void SetPageLayout([NotNull] FlowDocument document, Size pageSize)
 		{
 			document.PageWidth = pageSize.Width;
 			document.PageHeight = pageSize.Height;
 			document.PagePadding = new Thickness(Margin(MarginLeftProperty), Margin(MarginTopProperty), Margin(MarginRightProperty), Margin(MarginBottomProperty));
 			document.ColumnWidth = pageSize.Width;
+			var header = (string)GetValue(HeaderProperty);
+			if (header.IsNotEmpty() && document.Blocks.FirstBlock != null)
+			{
+				document.Blocks.InsertBefore(document.Blocks.FirstBlock, new Paragraph(new Run(header)));
+			}
+			var footer = (string)GetValue(FooterProperty);
+			if (footer.IsNotEmpty())
+			{
+				document.Blocks.Add(new Paragraph(new Run(footer)));
+			}
 		}
 
 		[NotNull]

@@ -183,7 +183,7 @@ namespace QuabeNix.QuaneVik.Preferences
         private void DeleteSelectedItem()
         {
             var minSelectedHandled = MailNotificationSettingsViewModel.Current.SelectedMailNotifications.Min(item => this._listBox.GetRowHandleByRowObject(item));
-            MailNotificationSettingsViewModel.Current.SelectedMailNotifications.ForEach(item => item.Model.Delete());
+            MailNotificationSettingsViewModel.Current.SelectedMailNotifications.ToList().ForEach(item => item.Model.Delete());
 
             var allRows = this._listBox.AllRowHandles.ToList();
 
