@@ -24,8 +24,8 @@ namespace QuabeNix.QuaneVik
 			{
 				item.NextTry = DateTime.Now;
 				item.Save();
-			}), IsSelection);
-			Remove = new ViewModelCommand(parameter => Change(parameter, item => item.Delete()), IsSelection);
+			}));
+			Remove = new ViewModelCommand(parameter => Change(parameter, item => item.Delete()));
 		}
 
 		/// <summary>The Retry Queue item.</summary>
@@ -93,11 +93,6 @@ namespace QuabeNix.QuaneVik
 				_packageRetryQueues[key] = retryQueue;
 			}
 			return retryQueue;
-		}
-
-		static bool IsSelection([CanBeNull] object parameter)
-		{
-			return (parameter as IEnumerable)?.OfType<RetryQueuePackageViewModel>().Any() == true;
 		}
 
 		void Change([CanBeNull] object parameter, [NotNull] Action<RetryQueueComputer> change)

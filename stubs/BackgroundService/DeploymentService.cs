@@ -162,7 +162,6 @@ namespace QuaneVik.BackgroundService
 			}
 		}
 
-		/// <summary>Whether the name resolves to an address; a name under .invalid never does (RFC 6761) and is not looked up.</summary>
 		/// <summary>The error of a computer that the target filters exclude; null for one they keep.</summary>
 		static Error Excluded(string name)
 		{
@@ -177,6 +176,7 @@ namespace QuaneVik.BackgroundService
 			}
 		}
 
+		/// <summary>Whether the name resolves to an address; a name under .invalid never does (RFC 6761) and is not looked up.</summary>
 		static bool Resolves(string name)
 		{
 			if (name.EndsWith(".invalid", StringComparison.OrdinalIgnoreCase))

@@ -48,12 +48,14 @@ namespace QuabeNix.Application
 
 		/// <summary>
 		/// Makes the application; Help (F1, or a Help button) in any of its windows opens the documentation of the window's topic,
-		/// and an error nobody handled is shown in the <see cref="ErrorWindow"/>.
+		/// ShowDiagnose of an error opens its <see cref="DiagnoseWindow"/>, and an error nobody handled is shown in the <see cref="ErrorWindow"/>.
 		/// </summary>
 		public FrameworkApplication()
 		{
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new CommandBinding(ApplicationCommands.Help,
 				(sender, e) => Documentation.ShowHelp(e.OriginalSource as DependencyObject ?? (DependencyObject)sender)));
+			CommandManager.RegisterClassCommandBinding(typeof(Window), new CommandBinding(GeneralCommands.ShowDiagnose,
+				(sender, e) => DiagnoseWindow.Show((Error)e.Parameter), (sender, e) => e.CanExecute = e.Parameter is Error));
 			DispatcherUnhandledException += (sender, e) =>
 			{
 				e.Handled = true;

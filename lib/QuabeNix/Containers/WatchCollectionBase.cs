@@ -38,7 +38,7 @@ namespace QuabeNix.Containers
 		/// <summary>Raised for bindings; a bulk change raises one reset when it has ended.</summary>
 		public event NotifyCollectionChangedEventHandler CollectionChanged;
 
-		/// <summary>Raised for bindings when <see cref="Count"/> and the items by index may have changed.</summary>
+		/// <summary>Raised for bindings when <see cref="Count"/>, the items by index and what derives from them (e.g. a selection's Single) may have changed.</summary>
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>The number of items.</summary>
@@ -187,7 +187,7 @@ namespace QuabeNix.Containers
 			{
 				CollectionChanged?.Invoke(this, e);
 				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
-				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
+				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
 			}
 		}
 	}

@@ -824,6 +824,7 @@ namespace QuabeNix.QuaneVik.Targets
 		private void LinkedTargetsOnRunWorkerCompleted(object sender, [NotNull] RunWorkerCompletedEventArgs e)
 		{
 			var linkedTargets = (LinkedTargetsRetrieved) e.Result;
+			Notifications.Clear();
 
 			if (linkedTargets.Error != null)
 			{
@@ -839,8 +840,6 @@ namespace QuabeNix.QuaneVik.Targets
 				linkedTargets.Targets
 					.ForEach(item => AddTarget(item));
 			}
-
-			Notifications.Clear();
 		}
 
 		private void List_DragOver(object sender, [NotNull] DragEventArgs e)
