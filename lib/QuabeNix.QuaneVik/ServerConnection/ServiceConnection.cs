@@ -13,6 +13,8 @@ namespace QuabeNix.QuaneVik.ServerConnection
 		[CanBeNull]
 		static SynchronizationContext _console;
 
+		static bool _attached;
+
 		/// <summary>Tells that the deployment of the id (its status, computers or steps) changed, or was added.</summary>
 		public static void DeploymentChanged([NotNull] DeploymentId id)
 		{
@@ -35,10 +37,16 @@ namespace QuabeNix.QuaneVik.ServerConnection
 		internal static void Attach()
 		{
 			_console = SynchronizationContext.Current;
+			_attached = true;
 		}
 
+		/// <summary>Hands the change on; before the view models are first read it is dropped, as that reading takes it in.</summary>
 		static void Post([NotNull] Action action)
 		{
+			if (!_attached)
+			{
+				return;
+			}
 			if (_console == null)
 			{
 				action();
