@@ -129,7 +129,6 @@ namespace QuabeNix.QuaneVik
 					copies.Add(Get(copy.Id));
 				}
 				OnDuplicateSchedulesFinished.OnPublished(copies);
-				PackageViewModel.OnDuplicateSchedulesFinished.OnPublished(copies);
 			}
 
 			/// <summary>Attaches the package to the saved schedules whose ids the data object holds (as <see cref="CopySchedulesToDataObject"/> put them), and publishes <see cref="PasteFromClipboardFinished"/> with them.</summary>

@@ -41,7 +41,7 @@ namespace QuabeNix.QuaneVik
 				return;
 			}
 			var computers = new List<ScheduleComputerViewModel>();
-			foreach (var deployments in DeploymentViewModel.AllLocalDeployments.Where(item => item.Model.ScheduleId == Id && item.Package != null).GroupBy(item => item.Package))
+			foreach (var deployments in DeploymentViewModel.AllLocalDeployments.Where(item => Id != null && item.Model.ScheduleId == Id && item.Package != null).GroupBy(item => item.Package))
 			{
 				var details = LocalSchedulePackages.FirstOrDefault(item => item.Package == deployments.Key)?.PackageDetails ?? new PackageDetailsPackageViewModel(deployments.Key);
 				computers.AddRange(deployments.OrderByDescending(item => item.Created).SelectMany(item => item.Computers)

@@ -9,6 +9,7 @@ using QuabeNix.Data;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.Schedules;
+using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.Targets;
 using QuabeNix.Remote.Agent;
 using QuabeNix.ScheduleTriggers;
@@ -195,6 +196,10 @@ namespace QuabeNix.QuaneVik
 			}
 		}
 
+		/// <summary>Whether the computers the schedule's deployments find offline wait in the retry queue, and how.</summary>
+		[NotNull]
+		public RetryQueueSettingsViewModel RetryQueueSettings { get; private set; }
+
 		/// <summary>The triggers that start the schedule.</summary>
 		[NotNull]
 		public ViewModelList<ScheduleTriggerViewModel> ScheduleTriggers { get; } = new ViewModelList<ScheduleTriggerViewModel>();
@@ -268,7 +273,7 @@ namespace QuabeNix.QuaneVik
 		/// <param name="schedules">The schedules.</param>
 		public static void CopySchedulesToDataObject([NotNull] object dataObject, [NotNull] IEnumerable<ScheduleViewModel> schedules)
 		{
-			var ids = schedules.Select(item => item.Id).Where(item => item != null).ToArray();
+			var ids = schedules.Where(item => item.Id != null).Select(item => item.Id.Value).ToArray();
 			((dynamic)dataObject).SetData(typeof(ScheduleId[]).FullName, JsonSerializer.Serialize(ids));
 		}
 
@@ -445,6 +450,7 @@ namespace QuabeNix.QuaneVik
 
 		void CreateItems()
 		{
+			RetryQueueSettings = new RetryQueueSettingsViewModel(_model.RetryQueueSettings);
 			var triggers = _model.Triggers.Select(ScheduleTriggerViewModel.Create).ToList();
 			var targets = _model.Targets.Select(TargetViewModel.Create).ToList();
 			var packages = _model.PackageIds.Select(PackageViewModel.Get).Where(item => item != null).Select(item => new SchedulePackageViewModel(this, item)).ToList();

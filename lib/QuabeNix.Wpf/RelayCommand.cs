@@ -41,6 +41,22 @@ namespace QuabeNix
 			}
 		}
 
+		[ViewModelEventInitializer]
+		static void ViewModelEventInitializer()
+		{
+			ViewModelCommand.Requery = (handler, add) =>
+			{
+				if (add)
+				{
+					CommandManager.RequerySuggested += handler;
+				}
+				else
+				{
+					CommandManager.RequerySuggested -= handler;
+				}
+			};
+		}
+
 		bool ICommand.CanExecute(object parameter)
 		{
 			return CanExecute();

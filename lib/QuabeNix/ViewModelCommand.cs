@@ -12,6 +12,9 @@ namespace QuabeNix
 		[CanBeNull]
 		readonly Func<object, bool> _canExecute;
 
+		[CanBeNull]
+		EventHandler _canExecuteChanged;
+
 		/// <summary>Creates the command from what it does and, when it can't always run, when it can.</summary>
 		public ViewModelCommand([NotNull] Action<object> execute, [CanBeNull] Func<object, bool> canExecute = null)
 		{
@@ -19,8 +22,24 @@ namespace QuabeNix
 			_canExecute = canExecute;
 		}
 
-		/// <summary>Raised after the command has run, as what it can do may have changed.</summary>
-		public event EventHandler CanExecuteChanged;
+		/// <summary>Set by the WPF layer: adds (true) or removes (false) a handler of its requery of commands, as controls need to ask again.</summary>
+		[CanBeNull]
+		public static Action<EventHandler, bool> Requery { get; set; }
+
+		/// <summary>Raised after the command has run, and whenever <see cref="Requery"/> asks again, as what it can do may have changed.</summary>
+		public event EventHandler CanExecuteChanged
+		{
+			add
+			{
+				_canExecuteChanged += value;
+				Requery?.Invoke(value, true);
+			}
+			remove
+			{
+				_canExecuteChanged -= value;
+				Requery?.Invoke(value, false);
+			}
+		}
 
 		/// <summary>Tells whether the command can run with the parameter.</summary>
 		public bool CanExecute([CanBeNull] object parameter = null)
@@ -36,7 +55,7 @@ namespace QuabeNix
 				return;
 			}
 			_execute(parameter);
-			CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+			_canExecuteChanged?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }

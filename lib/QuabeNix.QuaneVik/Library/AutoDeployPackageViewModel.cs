@@ -107,7 +107,7 @@ namespace QuabeNix.QuaneVik.Library
 			return _schedules.FirstOrDefault(item => item.ScheduleId == scheduleId);
 		}
 
-		/// <summary>Downloads into the repository the newest version a schedule deploys, when it is newer than the one downloaded.</summary>
+		/// <summary>Downloads into the repository the newest version a schedule deploys, when it is newer than the one downloaded, importing it when no package of this console was.</summary>
 		public void Download()
 		{
 			var newest = Schedules.Select(item => item.CurrentVersion).Where(item => item != null).OrderByDescending(item => item, Comparer<LibraryPackageVersionViewModel>.Create((left, right) => left.IsNewerThan(right) ? 1 : right.IsNewerThan(left) ? -1 : 0)).FirstOrDefault();
@@ -115,7 +115,14 @@ namespace QuabeNix.QuaneVik.Library
 			{
 				return;
 			}
-			newest.Download();
+			if (newest.IsImported)
+			{
+				newest.Download();
+			}
+			else
+			{
+				newest.Import();
+			}
 			Package.DownloadedVersionId = newest.Id;
 			Package.Save();
 			NotifyPropertyChanged(nameof(DownloadedVersion));

@@ -128,7 +128,7 @@ namespace QuabeNix.QuaneVik.Library
 			ProductLicense.Current.LicenseChanged.Subscribe(Current.ImportsChanged);
 		}
 
-		/// <summary>Reads the library of the database, from the library server when the database has none yet, then the auto-deploy packages.</summary>
+		/// <summary>Reads the library of the database and the auto-deploy packages, then updates the library from the library server.</summary>
 		static void OnLoading()
 		{
 			var systemItems = AllSystemItemsViewModel.Current.RootSystemItems;
@@ -141,10 +141,7 @@ namespace QuabeNix.QuaneVik.Library
 			}
 			Current.Load();
 			AutoDeployPackageViewModel.Load();
-			if (Current.AllPackages.IsEmpty())
-			{
-				PackageLibraryServer.Current.Update();
-			}
+			PackageLibraryServer.Current.Update();
 		}
 	}
 }

@@ -6,6 +6,7 @@ using QuabeNix.Data;
 using QuabeNix.QuaneVik.Library;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Reports;
+using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.ServerConnection;
 using QuabeNix.QuaneVik.Targets;
 using QuabeNix.Remote.Agent;
@@ -58,6 +59,10 @@ namespace QuabeNix.QuaneVik.Schedules
 		[CanBeNull]
 		public DetailReportDefinitionId SendNotify { get; set; }
 
+		/// <summary>Whether the computers its deployments find offline wait in the retry queue, and how.</summary>
+		[NotNull]
+		public RetryQueueSettings RetryQueueSettings { get; private set; } = new RetryQueueSettings();
+
 		/// <summary>What starts the schedule.</summary>
 		[NotNull]
 		public List<ScheduleTrigger> Triggers { get; } = new List<ScheduleTrigger>();
@@ -88,6 +93,10 @@ namespace QuabeNix.QuaneVik.Schedules
 			{
 				schedule.Triggers.AddRange(triggers.ListItems.Select(TransferObject.Import<ScheduleTrigger>));
 			}
+			if (map["RetryQueueSettings"] != null)
+			{
+				schedule.RetryQueueSettings = RetryQueueSettings.Import(map["RetryQueueSettings"]);
+			}
 			if (map["Targets"] is TransferList targets)
 			{
 				schedule.Targets.AddRange(targets.ListItems.Select(Target.Import));
@@ -106,6 +115,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			var targets = new TransferList();
 			Targets.ForEach(item => targets.Add(item.ToTransfer()));
 			map["Targets"] = targets;
+			map["RetryQueueSettings"] = RetryQueueSettings.ToTransfer();
 			return map;
 		}
 
@@ -155,7 +165,7 @@ namespace QuabeNix.QuaneVik.Schedules
 						continue;
 					}
 					var results = history.Where(item => item.PackageId == packageId).Select(item => item.computer).ToList();
-					var deployment = Deployment.Create(package, null);
+					var deployment = Deployment.Create(package, RetryQueueSettings);
 					deployment.ScheduleId = Id;
 					deployment.SendNotify = SendNotify;
 					deployment.RunAs = RunAs ?? deployment.RunAs;
