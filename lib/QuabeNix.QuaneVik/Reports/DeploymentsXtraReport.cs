@@ -25,7 +25,7 @@ namespace QuabeNix.QuaneVik.Reports
 		/// <summary>A table for each deployment: a row for each computer, followed by a row for each of its steps when they are shown.</summary>
 		public override IEnumerable<ReportTable> CreateTables()
 		{
-			foreach (var deployment in _deployments.Select(item => Deployment.Open(item.Id) ?? item))
+			foreach (var deployment in _deployments.Select(item => (item.SharedDatabaseId == null ? Deployment.Open(item.Id) : null) ?? item))
 			{
 				var columns = new[] { "Computer" }.Concat(Shown(new[] { "Status" }, new[] { "Error" })).ToArray();
 				var table = new ReportTable("{0}: {1}, {2:g}".FormatWith(deployment.PackageName, deployment.Status, deployment.Created), columns);

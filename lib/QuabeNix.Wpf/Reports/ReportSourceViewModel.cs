@@ -8,7 +8,7 @@ using QuabeNix.Output;
 
 namespace QuabeNix.Reports
 {
-	/// <summary>A report source as printed: its report's tables are made on first print and kept until it is disposed (its owner disposes it when what it shows changes).</summary>
+	/// <summary>A report source as printed: its report's tables are made anew for each document, from the data as it is then.</summary>
 	public abstract class ReportSourceViewModel : IPrintSource, IDisposable
 	{
 		[CanBeNull]
@@ -30,7 +30,7 @@ namespace QuabeNix.Reports
 		/// <summary>The report as a document: its title, then each table under its own.</summary>
 		public FlowDocument CreateDocument()
 		{
-			_tables ??= Source.Report.CreateTables().ToList();
+			_tables = Source.Report.CreateTables().ToList();
 			var document = new FlowDocument { FontFamily = new FontFamily("Segoe UI"), FontSize = 11 };
 			document.Blocks.Add(new Paragraph(new Run(Source.Report.Title)) { FontSize = 16, FontWeight = FontWeights.Bold });
 			foreach (var table in _tables)
