@@ -10,7 +10,7 @@ namespace QuabeNix.QuaneVik.Schedules
 {
 	/// <summary>
 	/// Handles the schedule commands wherever they are raised: in any window, <see cref="ScheduleCommands"/> (a schedule is a Pro
-	/// feature: in Free mode they can't run, but a saved schedule can still be started; a saved schedule whose packages are chosen is saved); in a schedule list, Delete and Paste (on a package's page, its schedules are deleted
+	/// feature: in Free mode they can't run, but a saved schedule can still be started; a saved schedule whose packages are chosen is saved); in a schedule list, Delete, Duplicate and Paste (on a package's page, its schedules are deleted
 	/// or detached, and pasted schedules are attached to the package).
 	/// </summary>
 	internal static class ScheduleCommandBindings
@@ -25,6 +25,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			CommandManager.RegisterClassCommandBinding(typeof(Window), new AACommandBinding(ScheduleCommands.StartSchedule, StartSchedule_Executed, StartSchedule_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute));
 			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(ApplicationCommands.Paste, Paste_Executed, Paste_CanExecute));
+			CommandManager.RegisterClassCommandBinding(typeof(ScheduleList), new AACommandBinding(AACommands.Duplicate, Duplicate_Executed, Duplicate_CanExecute));
 		}
 
 		/// <summary>The package of the page the command was raised on (the data context there), or null.</summary>
@@ -129,6 +130,18 @@ namespace QuabeNix.QuaneVik.Schedules
 			{
 				Run(() => ScheduleViewModel.CommandHandlers.DeleteSchedules(schedules));
 			}
+		}
+
+		private static void Duplicate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+		{
+			e.CanExecute = ProductLicenseViewModel.Current.IsNotFreeMode && ((ScheduleList)sender).SelectedSchedules.Any();
+			e.Handled = true;
+		}
+
+		private static void Duplicate_Executed(object sender, ExecutedRoutedEventArgs e)
+		{
+			var schedules = ((ScheduleList)sender).SelectedSchedules.ToList();
+			Run(() => ScheduleViewModel.CommandHandlers.DuplicateSchedules(schedules));
 		}
 
 		private static void Paste_CanExecute(object sender, CanExecuteRoutedEventArgs e)
