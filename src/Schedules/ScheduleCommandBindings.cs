@@ -134,8 +134,8 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		private static void Duplicate_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
-			e.CanExecute = ProductLicenseViewModel.Current.IsNotFreeMode && ((ScheduleList)sender).SelectedSchedules.Any();
-			e.Handled = true;
+			e.Handled = ((ScheduleList)sender).SelectedSchedules.Any();
+			e.CanExecute = e.Handled && ProductLicenseViewModel.Current.IsNotFreeMode;
 		}
 
 		private static void Duplicate_Executed(object sender, ExecutedRoutedEventArgs e)
