@@ -54,6 +54,9 @@ namespace QuabeNix.QuaneVik.Spiceworks {
 		/// </summary>
 		public SpiceworksGroupViewModel SelectedSpiceworksGroup { get { return List.SelectedItem as SpiceworksGroupViewModel; } }
 
+		/// <summary>The cache the groups are read from, with its sync status.</summary>
+		public SpiceworksCacheViewModel Cache { get { return _cache; } }
+
 		private void List_SelectionChanged(object sender,SelectionChangedEventArgs e) { OnSelectionChanged(); }
 		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e) {
 			base.OnPropertyChanged(e);
