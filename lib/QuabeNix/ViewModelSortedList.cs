@@ -48,10 +48,13 @@ namespace QuabeNix
 			InsertItem(low, item);
 		}
 
-		/// <summary>Fills the list with the source's items and keeps it following the source.</summary>
-		public void BindTo([NotNull] INotifyCollectionView<T> source)
+		/// <summary>Fills the list with the source's items and keeps it following the source; a null source (not bound yet) leaves it empty.</summary>
+		public void BindTo([CanBeNull] INotifyCollectionView<T> source)
 		{
-			BindTo(source, item => item);
+			if (source != null)
+			{
+				BindTo(source, item => item);
+			}
 		}
 	}
 }

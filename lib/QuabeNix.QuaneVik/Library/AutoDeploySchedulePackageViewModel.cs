@@ -146,13 +146,14 @@ namespace QuabeNix.QuaneVik.Library
 			VersionChanged();
 		}
 
-		/// <summary>Approves the version waiting for approval: the schedule deploys it from now on.</summary>
+		/// <summary>Approves the version waiting for approval: the schedule deploys it from now on, and it is downloaded (imported when none was).</summary>
 		public void Approve()
 		{
 			var pending = PendingVersion;
 			if (pending != null)
 			{
 				SetCurrentVersion(pending);
+				AutoDeployPackageViewModel.Get(_model.LibraryPackageId)?.Download();
 			}
 		}
 

@@ -26,9 +26,7 @@ namespace QuabeNix.QuaneVik.Library
                 converter.Package = e.NewValue as AutoDeployPackageViewModel;
             }
 
-            object dataContext = control.DataContext;
-            control.DataContext = null;
-            control.DataContext = dataContext;
+            System.Windows.Data.BindingOperations.GetBindingExpression(control.ScheduleSidebar, AutoDeployPackageScheduleSidebar.AutoDeployScheduleProperty)?.UpdateTarget();
         }
 
         public AutoDeployPackageViewModel Package

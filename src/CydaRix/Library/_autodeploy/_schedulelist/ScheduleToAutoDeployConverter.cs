@@ -13,14 +13,14 @@ namespace QuabeNix.QuaneVik.Library
 		[CanBeNull]
 		public AutoDeployPackageViewModel Package { get; set; }
 
-		/// <summary>Returns the package's entry of the schedule, or the entries of the schedules of a list.</summary>
+		/// <summary>Returns the package's entry of the schedule, or the entries of the schedules of a list (read when enumerated, so a live selection stays current).</summary>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			if (value is ScheduleViewModel schedule)
 			{
 				return Package?.GetSchedule(schedule.Id);
 			}
-			return (value as IEnumerable)?.OfType<ScheduleViewModel>().Select(item => Package?.GetSchedule(item.Id)).Where(item => item != null).ToList();
+			return (value as IEnumerable)?.OfType<ScheduleViewModel>().Select(item => Package?.GetSchedule(item.Id)).Where(item => item != null);
 		}
 
 		/// <summary>Not supported.</summary>
