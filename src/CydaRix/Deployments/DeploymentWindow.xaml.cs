@@ -158,7 +158,7 @@ namespace QuabeNix.QuaneVik.Deployments
 				using (var settings = window.Settings())
 				{
 					deployment.RunAs = settings.ReadString("Last RunAs", string.Empty).AsEnum<RunAsUser>();
-					deployment.CredentialsId = settings.ReadString("Last User ID", string.Empty).AsRowId<CredentialsId>();
+					deployment.CredentialsId = deployment.CredentialsId ?? settings.ReadString("Last User ID", string.Empty).AsRowId<CredentialsId>();
 					deployment.SendNotify = GetLastReportId(settings);
 				}
 			}
