@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using QuabeNix.Containers;
 using QuabeNix.MainTree;
+using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Schedules;
 
 namespace QuabeNix.QuaneVik.Library
@@ -21,6 +22,10 @@ namespace QuabeNix.QuaneVik.Library
 
 		[NotNull]
 		readonly ViewModelCollection<AutoDeploySchedulePackageViewModel> _schedules = new ViewModelCollection<AutoDeploySchedulePackageViewModel>();
+
+		ViewModelCollection<DeploymentViewModel> _deployments;
+
+		ViewModelCollection<RetryQueuePackageViewModel> _retryQueue;
 
 		AutoDeployPackageViewModel([NotNull] AutoDeployPackage package)
 		{
@@ -53,6 +58,14 @@ namespace QuabeNix.QuaneVik.Library
 		[NotNull]
 		public WatchCollectionView<AutoDeploySchedulePackageViewModel> Schedules => _schedules.View;
 
+		/// <summary>The deployments of the local packages imported from the library package's versions.</summary>
+		[NotNull]
+		public WatchCollectionView<DeploymentViewModel> Deployments => (_deployments ??= Follow(DeploymentViewModel.AllLocalDeployments, item => item.PackageId)).View;
+
+		/// <summary>The computers waiting in the retry queue for those packages.</summary>
+		[NotNull]
+		public WatchCollectionView<RetryQueuePackageViewModel> RetryQueue => (_retryQueue ??= Follow(RetryQueueViewModel.Current.RetryQueue, item => item.Package?.Id)).View;
+
 		/// <summary>The newest version downloaded into the repository; null when none is.</summary>
 		[CanBeNull]
 		public LibraryPackageVersionViewModel DownloadedVersion => LibraryPackageVersionViewModel.Get(Package.DownloadedVersionId);
@@ -66,6 +79,23 @@ namespace QuabeNix.QuaneVik.Library
 		public AutoDeployPackageViewModelNode Node { get; }
 
 		MainTreeNode IMainTreeNodeViewModel.Node => Node;
+
+		/// <summary>Keeps a list of the source's items whose package was imported from this library package.</summary>
+		[NotNull]
+		ViewModelCollection<T> Follow<T>([NotNull] INotifyCollectionView<T> source, [NotNull] Func<T, PackageId> packageId)
+		{
+			bool IsOwn(T item) => LibraryPackageVersionViewModel.Get(PackageViewModel.Get(packageId(item))?.Model.LibraryPackageVersionId)?.Package.Model.Id == Package.LibraryPackageId;
+			var items = new ViewModelCollection<T>();
+			items.AddItems(source.Where(IsOwn));
+			source.Changed.Subscribe((sender, e) =>
+			{
+				if (e.HasOldItem)
+					items.Remove(e.OldItem);
+				if (e.HasNewItem && IsOwn(e.NewItem))
+					items.Add(e.NewItem);
+			});
+			return items;
+		}
 
 		/// <summary>Returns the auto-deploy package of the library package, or null.</summary>
 		[CanBeNull]
