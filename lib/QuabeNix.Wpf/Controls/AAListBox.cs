@@ -19,6 +19,20 @@ namespace QuabeNix.Controls
 		[NotNull]
 		readonly ObservableCollection<object> _selectedItems = new ObservableCollection<object>();
 
+		bool _isSyncing;
+
+		/// <summary>Makes the list; a change made to <see cref="SelectedItems"/> selects those items.</summary>
+		public AAListBox()
+		{
+			_selectedItems.CollectionChanged += (sender, e) => Sync(() =>
+			{
+				if (SelectionMode != SelectionMode.Single)
+				{
+					SetSelectedItems(_selectedItems.ToList());
+				}
+			});
+		}
+
 		/// <summary>The selected items, in the order they were selected; the collection tells of its changes.</summary>
 		[NotNull]
 		public new ObservableCollection<object> SelectedItems => _selectedItems;
@@ -94,9 +108,29 @@ namespace QuabeNix.Controls
 		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
 			base.OnSelectionChanged(e);
-			e.RemovedItems.Cast<object>().ForEach(item => _selectedItems.Remove(item));
-			e.AddedItems.Cast<object>().Where(item => !_selectedItems.Contains(item)).ToList().ForEach(_selectedItems.Add);
+			Sync(() =>
+			{
+				e.RemovedItems.Cast<object>().ForEach(item => _selectedItems.Remove(item));
+				e.AddedItems.Cast<object>().Where(item => !_selectedItems.Contains(item)).ToList().ForEach(_selectedItems.Add);
+			});
 			SelectedObjects?.Reset(SelectedItems);
+		}
+
+		void Sync([NotNull] System.Action action)
+		{
+			if (_isSyncing)
+			{
+				return;
+			}
+			_isSyncing = true;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				_isSyncing = false;
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Threading;
 
 namespace DevExpress.Xpf.Editors
 {
@@ -37,7 +38,7 @@ namespace DevExpress.Xpf.Editors
 			set { SetValue(PopupContentTemplateProperty, value); }
 		}
 
-		/// <summary>Raised when the popup has opened.</summary>
+		/// <summary>Raised once the popup has opened and its content is loaded.</summary>
 		public event RoutedEventHandler PopupOpened;
 
 		/// <summary>Closes the popup.</summary>
@@ -82,7 +83,7 @@ namespace DevExpress.Xpf.Editors
 			var edit = (PopupBaseEdit) d;
 			if ((bool) e.NewValue)
 			{
-				edit.PopupOpened?.Invoke(edit, new RoutedEventArgs());
+				edit.Dispatcher.BeginInvoke(DispatcherPriority.Input, (System.Action)(() => edit.PopupOpened?.Invoke(edit, new RoutedEventArgs())));
 			}
 		}
 	}
