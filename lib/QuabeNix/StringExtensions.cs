@@ -34,11 +34,18 @@ namespace QuabeNix
 			return Enum.TryParse(text.AsString(), true, out TEnum value) ? value : default;
 		}
 
-		/// <summary>Parses the text as an XML element.</summary>
-		[NotNull]
+		/// <summary>Parses the text as an XML element; null when the text isn't XML.</summary>
+		[CanBeNull]
 		public static XElement AsXElement([NotNull] this string text)
 		{
-			return XElement.Parse(text);
+			try
+			{
+				return XElement.Parse(text);
+			}
+			catch (System.Xml.XmlException)
+			{
+				return null;
+			}
 		}
 
 		/// <summary>Tells whether the text is null or empty.</summary>

@@ -16,6 +16,7 @@ namespace QuabeNix.Updating
 			ResizeMode = ResizeMode.NoResize;
 			WindowStartupLocation = WindowStartupLocation.CenterScreen;
 			var close = new Button { Content = "Close", IsCancel = true, MinWidth = 75, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 12, 0, 0) };
+			close.Click += (sender, e) => Close();
 			var panel = new StackPanel { Margin = new Thickness(10) };
 			panel.Children.Add(new UpdateCheckLink());
 			panel.Children.Add(close);
