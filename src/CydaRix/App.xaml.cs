@@ -107,6 +107,7 @@ partial class App
 
 			LoadStockIcons();
 			ShowStartupWizard();
+			if (StartupWizardWindow.NeedsToRun) return;
 
 			UpdateDownloadWindow.ConfirmInstallCallback = ConfirmUpgradeInstall;
 			if (UpdateChecker.Current.IsAutoCheckEnabled)

@@ -280,6 +280,22 @@ namespace QuabeNix.MainTree
 			{
 				return;
 			}
+			// WPF selects the parent of a selected node (or of its ancestor) leaving it: when the node comes back (re-sorted) it keeps the selection, else the parent takes it.
+			if (e.OldValue is MainTreeNode old && old.GetAncestors().Prepend(old).Any(item => item.ParentNode?.Children.Contains(item) == false))
+			{
+				Dispatcher.BeginInvoke((Action)(() =>
+				{
+					if (AllNodes.Contains(old))
+					{
+						ShowNode(SelectedNode);
+					}
+					else
+					{
+						SetSelection(new[] { SelectedItem as MainTreeNode });
+					}
+				}));
+				return;
+			}
 			var node = e.NewValue as MainTreeNode;
 			var modifiers = IsMultiselect && node != null ? Keyboard.Modifiers : ModifierKeys.None;
 			if ((modifiers & ModifierKeys.Shift) != 0 && SelectedNode != null)
