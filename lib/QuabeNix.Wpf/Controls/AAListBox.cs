@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -19,7 +20,15 @@ namespace QuabeNix.Controls
 		[NotNull]
 		readonly ObservableCollection<object> _selectedItems = new ObservableCollection<object>();
 
-		/// <summary>The selected items, in the order they were selected; the collection tells of its changes.</summary>
+		bool _syncing;
+
+		/// <summary>Creates the list box; changing <see cref="SelectedItems"/> selects its items that the list shows.</summary>
+		public AAListBox()
+		{
+			_selectedItems.CollectionChanged += (sender, e) => Sync(() => SelectItems(_selectedItems.Where(Items.Contains).ToList()));
+		}
+
+		/// <summary>The selected items, in the order they were selected; the collection tells of its changes, and changing it changes the selection.</summary>
 		[NotNull]
 		public new ObservableCollection<object> SelectedItems => _selectedItems;
 
@@ -94,9 +103,30 @@ namespace QuabeNix.Controls
 		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
 			base.OnSelectionChanged(e);
-			e.RemovedItems.Cast<object>().ForEach(item => _selectedItems.Remove(item));
-			e.AddedItems.Cast<object>().Where(item => !_selectedItems.Contains(item)).ToList().ForEach(_selectedItems.Add);
+			Sync(() =>
+			{
+				e.RemovedItems.Cast<object>().ForEach(item => _selectedItems.Remove(item));
+				e.AddedItems.Cast<object>().Where(item => !_selectedItems.Contains(item)).ToList().ForEach(_selectedItems.Add);
+			});
 			SelectedObjects?.Reset(SelectedItems);
+		}
+
+		/// <summary>Runs a change between the selection and <see cref="SelectedItems"/> unless one is already under way.</summary>
+		void Sync([NotNull] Action change)
+		{
+			if (_syncing)
+			{
+				return;
+			}
+			_syncing = true;
+			try
+			{
+				change();
+			}
+			finally
+			{
+				_syncing = false;
+			}
 		}
 	}
 }

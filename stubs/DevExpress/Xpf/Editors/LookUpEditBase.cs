@@ -118,6 +118,7 @@ namespace DevExpress.Xpf.Editors
 		{
 			var edit = (LookUpEditBase) d;
 			edit._comboBox.ItemsSource = (IEnumerable) e.NewValue ?? edit.Items;
+			edit.ShowEditValue(edit.EditValue);
 		}
 
 		private static void OnItemTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

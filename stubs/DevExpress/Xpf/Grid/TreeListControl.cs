@@ -23,6 +23,7 @@ namespace DevExpress.Xpf.Grid
 		{
 			DataGrid.HeadersVisibility = DataGridHeadersVisibility.All;
 			DataGrid.LoadingRow += DataGrid_LoadingRow;
+			DataGrid.Sorting += (sender, e) => e.Handled = true;
 		}
 
 		private IChildNodesSelector ChildNodesSelector
