@@ -38,10 +38,11 @@ namespace QuabeNix.DevEx
 			CommandManager.RegisterClassCommandBinding(typeof(TableGrid), new CommandBinding(AACommands.Export, Export_Executed, Export_CanExecute));
 		}
 
-		/// <summary>Creates the grid with a <see cref="TableGridView"/>.</summary>
+		/// <summary>Creates the grid with a <see cref="TableGridView"/>; several rows may be selected.</summary>
 		public TableGrid()
 		{
 			View = new TableGridView();
+			SelectionMode = MultiSelectMode.Row;
 			SelectionChanged += (sender, e) => FollowSelection();
 			Loaded += (sender, e) => ReadSorting();
 			Unloaded += (sender, e) => WriteSorting();
