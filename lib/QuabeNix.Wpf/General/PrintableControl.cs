@@ -21,6 +21,9 @@ namespace QuabeNix.General
 		[NotNull]
 		public static readonly IEnumerable<IPrintSource> EmptryPrintSources = new IPrintSource[0];
 
+		/// <summary>The title of what the control prints.</summary>
+		public string PrintTitle { get; set; }
+
 		[NotNull]
 		readonly List<TableGrid> _followedGrids = new List<TableGrid>();
 
