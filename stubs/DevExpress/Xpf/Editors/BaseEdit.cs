@@ -20,6 +20,7 @@ namespace DevExpress.Xpf.Editors
 
 		private FrameworkElement _editor;
 		private Control _focusTarget;
+		private bool _updating;
 
 		/// <summary>Creates the editor; focus given to it goes on to its inner control.</summary>
 		protected BaseEdit()
@@ -125,6 +126,25 @@ namespace DevExpress.Xpf.Editors
 			var e = new CustomDisplayTextEventArgs(value, text);
 			CustomDisplayText?.Invoke(this, e);
 			return e.Handled ? e.DisplayText : text;
+		}
+
+		/// <summary>Runs <paramref name="update"/> unless an update runs already, so that the value and the inner control don't set each other again.</summary>
+		internal void Sync(Action update)
+		{
+			if (_updating)
+			{
+				return;
+			}
+
+			_updating = true;
+			try
+			{
+				update();
+			}
+			finally
+			{
+				_updating = false;
+			}
 		}
 
 		/// <summary>Brings the inner control up to a new <see cref="EditValue"/>.</summary>

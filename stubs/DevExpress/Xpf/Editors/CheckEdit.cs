@@ -25,8 +25,6 @@ namespace DevExpress.Xpf.Editors
 			typeof(CheckEdit),
 			new FrameworkPropertyMetadata(null));
 
-		private bool _updating;
-
 		/// <summary>Creates the editor.</summary>
 		public CheckEdit()
 		{
@@ -52,39 +50,13 @@ namespace DevExpress.Xpf.Editors
 
 		internal override void ShowEditValue(object editValue)
 		{
-			if (_updating)
-			{
-				return;
-			}
-
-			_updating = true;
-			try
-			{
-				IsChecked = editValue as bool?;
-			}
-			finally
-			{
-				_updating = false;
-			}
+			Sync(() => IsChecked = editValue as bool?);
 		}
 
 		private static void OnIsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var edit = (CheckEdit) d;
-			if (edit._updating)
-			{
-				return;
-			}
-
-			edit._updating = true;
-			try
-			{
-				edit.PostEditValue(e.NewValue);
-			}
-			finally
-			{
-				edit._updating = false;
-			}
+			edit.Sync(() => edit.PostEditValue(e.NewValue));
 		}
 	}
 }

@@ -36,7 +36,6 @@ namespace DevExpress.Xpf.Editors
 
 		private readonly ComboBox _comboBox;
 		private readonly DataTemplate _textTemplate;
-		private bool _updating;
 
 		/// <summary>Creates the editor.</summary>
 		public LookUpEditBase()
@@ -98,20 +97,7 @@ namespace DevExpress.Xpf.Editors
 
 		internal override void ShowEditValue(object editValue)
 		{
-			if (_updating)
-			{
-				return;
-			}
-
-			_updating = true;
-			try
-			{
-				SelectedItem = _comboBox.Items.Cast<object>().FirstOrDefault(item => Equals(ItemToEditValue(item), editValue));
-			}
-			finally
-			{
-				_updating = false;
-			}
+			Sync(() => SelectedItem = _comboBox.Items.Cast<object>().FirstOrDefault(item => Equals(ItemToEditValue(item), editValue)));
 		}
 
 		private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -131,20 +117,7 @@ namespace DevExpress.Xpf.Editors
 		{
 			var edit = (LookUpEditBase) d;
 			edit._comboBox.SelectedItem = e.NewValue;
-			if (edit._updating)
-			{
-				return;
-			}
-
-			edit._updating = true;
-			try
-			{
-				edit.PostEditValue(ItemToEditValue(e.NewValue));
-			}
-			finally
-			{
-				edit._updating = false;
-			}
+			edit.Sync(() => edit.PostEditValue(ItemToEditValue(e.NewValue)));
 		}
 	}
 }

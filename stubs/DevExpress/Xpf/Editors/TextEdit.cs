@@ -17,7 +17,6 @@ namespace DevExpress.Xpf.Editors
 			new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
 
 		private readonly TextBox _textBox;
-		private bool _updating;
 
 		/// <summary>Creates the editor.</summary>
 		public TextEdit()
@@ -54,20 +53,7 @@ namespace DevExpress.Xpf.Editors
 
 		internal override void ShowEditValue(object editValue)
 		{
-			if (_updating)
-			{
-				return;
-			}
-
-			_updating = true;
-			try
-			{
-				Text = EditValueToText(editValue);
-			}
-			finally
-			{
-				_updating = false;
-			}
+			Sync(() => Text = EditValueToText(editValue));
 		}
 
 		private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -79,20 +65,7 @@ namespace DevExpress.Xpf.Editors
 				edit._textBox.Text = text;
 			}
 
-			if (edit._updating)
-			{
-				return;
-			}
-
-			edit._updating = true;
-			try
-			{
-				edit.PostEditValue(edit.TextToEditValue(text));
-			}
-			finally
-			{
-				edit._updating = false;
-			}
+			edit.Sync(() => edit.PostEditValue(edit.TextToEditValue(text)));
 		}
 	}
 }
