@@ -492,7 +492,8 @@ namespace DevExpress.Xpf.Grid
 			OnSelectionChanged();
 		}
 
-		private void Source_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		/// <summary>Shows the source's change, on the control's thread.</summary>
+		internal void Source_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
 			if (!Dispatcher.CheckAccess())
 			{

@@ -1,5 +1,4 @@
 // Stand-in for DevExpress WPF controls: the tree list, built on WPF's DataGrid (rows of the expanded nodes, indented toggles as row headers).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -63,7 +62,7 @@ namespace DevExpress.Xpf.Grid
 
 		internal override IEnumerable<object> CreateRows()
 		{
-			_watched.ForEach(children => children.CollectionChanged -= Children_CollectionChanged);
+			_watched.ForEach(children => children.CollectionChanged -= Source_CollectionChanged);
 			_watched.Clear();
 			_nodes.Clear();
 
@@ -94,7 +93,7 @@ namespace DevExpress.Xpf.Grid
 				var watched = children as INotifyCollectionChanged;
 				if (watched != null)
 				{
-					watched.CollectionChanged += Children_CollectionChanged;
+					watched.CollectionChanged += Source_CollectionChanged;
 					_watched.Add(watched);
 				}
 
@@ -103,17 +102,6 @@ namespace DevExpress.Xpf.Grid
 					AddRows(children, level + 1, rows);
 				}
 			}
-		}
-
-		private void Children_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-		{
-			if (!Dispatcher.CheckAccess())
-			{
-				Dispatcher.BeginInvoke(new Action(OnSourceChanged));
-				return;
-			}
-
-			OnSourceChanged();
 		}
 
 		private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
