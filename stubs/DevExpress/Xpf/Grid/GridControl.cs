@@ -96,7 +96,8 @@ namespace DevExpress.Xpf.Grid
 			var sortColumns = Columns.Where(column => column.SortOrder != ColumnSortOrder.None).OrderBy(column => column.SortIndex).ToList();
 			if (sortColumns.Count > 0)
 			{
-				indexes = indexes.OrderBy(index => index, Comparer<int>.Create((x, y) => Compare(sortColumns, x, y)));
+				var values = sortColumns.Select(column => _sourceRows.Select(column.GetCellValue).ToList()).ToList();
+				indexes = indexes.OrderBy(index => index, Comparer<int>.Create((x, y) => Compare(sortColumns, values, x, y)));
 			}
 
 			return indexes.Select(index => _sourceRows[index]);
@@ -168,11 +169,13 @@ namespace DevExpress.Xpf.Grid
 			}
 		}
 
-		private int Compare(List<GridColumn> sortColumns, int index1, int index2)
+		/// <summary>Compares two source rows by the sorting columns, given each column's cell values of the source rows.</summary>
+		private int Compare(List<GridColumn> sortColumns, List<List<object>> values, int index1, int index2)
 		{
-			foreach (var column in sortColumns)
+			for (var i = 0; i < sortColumns.Count; i++)
 			{
-				var e = new CustomColumnSortEventArgs(column, index1, index2, column.GetCellValue(_sourceRows[index1]), column.GetCellValue(_sourceRows[index2]));
+				var column = sortColumns[i];
+				var e = new CustomColumnSortEventArgs(column, index1, index2, values[i][index1], values[i][index2]);
 				if (column.SortMode == ColumnSortMode.Custom)
 				{
 					CustomColumnSort?.Invoke(this, e);
