@@ -18,9 +18,9 @@ namespace QuabeNix.QuaneVik.Reports
 			WindowStartupLocation = WindowStartupLocation.CenterOwner;
 			DataContext = definition;
 			var panels = new DockPanel { Margin = new Thickness(10) };
-			foreach (var plugin in Plugin<ReportSourcePanelAttribute, FrameworkElement>.GetAll().Where(item => item.Attribute.DefinitionType == definition.GetType()).GroupBy(item => item.Type))
+			foreach (var plugin in Plugin<ReportSourcePanelAttribute, FrameworkElement>.GetAll().Where(item => item.Attribute.DefinitionType == definition.GetType()))
 			{
-				var panel = plugin.First().Instance;
+				var panel = plugin.Instance;
 				DockPanel.SetDock(panel, Dock.Top);
 				panels.Children.Add(panel);
 			}
