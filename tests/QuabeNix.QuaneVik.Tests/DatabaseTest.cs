@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Targets;
 
@@ -14,6 +15,8 @@ namespace QuabeNix.QuaneVik.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "QuaneVik.Tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			FileName = Path.Combine(Folder, "Database.db");
+			// No synchronization context, so that the background service's changes are read at once on its thread.
+			SynchronizationContext.SetSynchronizationContext(null);
 			Reload();
 		}
 

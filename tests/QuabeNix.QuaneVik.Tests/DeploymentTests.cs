@@ -14,13 +14,6 @@ namespace QuabeNix.QuaneVik.Tests
 	{
 		const string Offline = "no-such-computer.invalid";
 
-		/// <summary>Reads the view models with no synchronization context, so that the service's changes are read at once on its thread.</summary>
-		public DeploymentTests()
-		{
-			SynchronizationContext.SetSynchronizationContext(null);
-			Reload();
-		}
-
 		[Fact]
 		public void TwoStepPackageToLocalhostAndAnUnknownNameGivesOneSuccessfulAndOneOfflineComputer()
 		{

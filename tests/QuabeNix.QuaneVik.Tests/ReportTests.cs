@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using MailServer;
 using QuabeNix.Data;
 using QuabeNix.Net;
@@ -19,13 +18,6 @@ namespace QuabeNix.QuaneVik.Tests
 	public class ReportTests : DatabaseTest
 	{
 		const string Offline = "no-such-computer.invalid";
-
-		/// <summary>Reads the view models with no synchronization context, so that the service's changes are read at once.</summary>
-		public ReportTests()
-		{
-			SynchronizationContext.SetSynchronizationContext(null);
-			Reload();
-		}
 
 		[Fact]
 		public void DeploymentReportOfAFinishedDeploymentHoldsItsComputersAndStepResults()

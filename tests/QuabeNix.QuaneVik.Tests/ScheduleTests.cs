@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.ScheduleTriggers;
 using QuaneVik.BackgroundService;
@@ -13,13 +12,6 @@ namespace QuabeNix.QuaneVik.Tests
 	public class ScheduleTests : DatabaseTest
 	{
 		static readonly DateTime Now = new DateTime(2024, 3, 10, 12, 0, 0);
-
-		/// <summary>Reads the view models with no synchronization context, so that the service's changes are read at once on its thread.</summary>
-		public ScheduleTests()
-		{
-			SynchronizationContext.SetSynchronizationContext(null);
-			Reload();
-		}
 
 		[Fact]
 		public void ScheduleWithTriggersTargetsAndTwoPackagesIsReloadedEqual()
