@@ -77,5 +77,28 @@ namespace QuabeNix.QuaneVik.Tests
 			Assert.False(condition.Allows(new Version(6, 1, 7601), false));
 			Assert.True(((OperatingSystemVersion?)null).Allows(new Version(6, 1, 7601), false));
 		}
+
+		[Fact]
+		public void NestedPackageBuiltFromTwoPackagesRefersToBoth()
+		{
+			var selected = new[] { "First", "Second" }.Select(name =>
+			{
+				var item = new PackageViewModel((FolderViewModel)null) { Name = name };
+				item.AcceptChanges();
+				return PackageViewModel.Get(item.Id);
+			}).ToList();
+
+			var package = new PackageViewModel((FolderViewModel)null);
+			foreach (var item in selected)
+			{
+				package.Steps.Add(new NestedPackageStepViewModel(package, new NestedPackageStep(item.Id)) { Title = item.Name });
+			}
+			package.AcceptChanges();
+			Reload();
+
+			var nested = PackageViewModel.Get(package.Id).Steps.Cast<NestedPackageStepViewModel>().ToList();
+			Assert.Equal(selected.Select(item => item.Id), nested.Select(item => item.TargetPackage.Id));
+			Assert.Equal(new[] { "First", "Second" }, nested.Select(item => item.Title));
+		}
 	}
 }
