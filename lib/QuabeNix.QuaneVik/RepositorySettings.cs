@@ -33,8 +33,9 @@ namespace QuabeNix.QuaneVik
 		[NotNull]
 		public string ExpandVariable([CanBeNull] string fileName)
 		{
+			var path = Path;
 			var expanded = CustomVariable.Expand(fileName);
-			expanded = Path.IsEmpty() ? expanded : expanded.Replace(Variable, Path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+			expanded = path.IsEmpty() ? expanded : expanded.Replace(Variable, path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
 			return Environment.ExpandEnvironmentVariables(expanded);
 		}
 
