@@ -186,7 +186,6 @@ namespace QuabeNix.Containers
 			if (_bulkChangeDepth == 0 || e.Action == NotifyCollectionChangedAction.Reset)
 			{
 				CollectionChanged?.Invoke(this, e);
-				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
 				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
 			}
 		}
