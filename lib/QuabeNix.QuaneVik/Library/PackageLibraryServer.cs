@@ -2,10 +2,10 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Xml.Linq;
 using QuabeNix.Diagnostics;
 using QuabeNix.License;
+using QuabeNix.Net;
 
 namespace QuabeNix.QuaneVik.Library
 {
@@ -41,7 +41,7 @@ namespace QuabeNix.QuaneVik.Library
 			XElement catalog;
 			try
 			{
-				using (var stream = OpenRead(PackageLibrarySettingsViewModel.SavedServerAddress))
+				using (var stream = Network.OpenRead(PackageLibrarySettingsViewModel.SavedServerAddress))
 				{
 					catalog = Assert.NotNull(XDocument.Load(stream).Root);
 				}
@@ -64,7 +64,7 @@ namespace QuabeNix.QuaneVik.Library
 		public void Download([NotNull] LibraryPackageVersion version, [NotNull] string fileName)
 		{
 			Directory.CreateDirectory(Assert.NotNull(Path.GetDirectoryName(fileName)));
-			using (var source = OpenRead(new Uri(PackageLibrarySettingsViewModel.SavedServerAddress, version.FileName)))
+			using (var source = Network.OpenRead(new Uri(PackageLibrarySettingsViewModel.SavedServerAddress, version.FileName)))
 			using (var target = File.Create(fileName))
 			{
 				source.CopyTo(target);
@@ -99,19 +99,6 @@ namespace QuabeNix.QuaneVik.Library
 		static string Text([NotNull] XElement element, [NotNull] string name)
 		{
 			return element.Attribute(name)?.Value ?? string.Empty;
-		}
-
-		[NotNull]
-		static Stream OpenRead([NotNull] Uri address)
-		{
-			if (address.IsFile)
-			{
-				return File.OpenRead(address.LocalPath);
-			}
-			using (var client = new HttpClient())
-			{
-				return new MemoryStream(client.GetByteArrayAsync(address).GetAwaiter().GetResult());
-			}
 		}
 	}
 }

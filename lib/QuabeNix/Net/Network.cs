@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 
@@ -41,6 +43,20 @@ namespace QuabeNix.Net
 			catch (SocketException x) when (x.SocketErrorCode == SocketError.HostNotFound || x.SocketErrorCode == SocketError.NoData)
 			{
 				return null;
+			}
+		}
+
+		/// <summary>Opens the address for reading: a file address as the file, any other read whole over HTTP.</summary>
+		[NotNull]
+		public static Stream OpenRead([NotNull] Uri address)
+		{
+			if (address.IsFile)
+			{
+				return File.OpenRead(address.LocalPath);
+			}
+			using (var client = new HttpClient())
+			{
+				return new MemoryStream(client.GetByteArrayAsync(address).GetAwaiter().GetResult());
 			}
 		}
 	}

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Xml.Linq;
+using QuabeNix.Net;
 
 namespace QuabeNix.Updating
 {
@@ -96,7 +96,7 @@ namespace QuabeNix.Updating
 			try
 			{
 				XElement update;
-				using (var stream = OpenRead(_serverAddress))
+				using (var stream = Network.OpenRead(_serverAddress))
 				{
 					update = XDocument.Load(stream).Root;
 				}
@@ -122,25 +122,12 @@ namespace QuabeNix.Updating
 		{
 			var address = DownloadAddress ?? throw new InvalidOperationException("The update server offers no download of version " + NewestVersion + ".");
 			var fileName = Path.Combine(folder, Path.GetFileName(address.LocalPath));
-			using (var source = OpenRead(address))
+			using (var source = Network.OpenRead(address))
 			using (var target = File.Create(fileName))
 			{
 				source.CopyTo(target);
 			}
 			return fileName;
-		}
-
-		[NotNull]
-		static Stream OpenRead([NotNull] Uri address)
-		{
-			if (address.IsFile)
-			{
-				return File.OpenRead(address.LocalPath);
-			}
-			using (var client = new HttpClient())
-			{
-				return new MemoryStream(client.GetByteArrayAsync(address).GetAwaiter().GetResult());
-			}
 		}
 
 		/// <summary>The version with missing parts as 0, so that 1.0.0 and 1.0.0.0 are equal.</summary>
