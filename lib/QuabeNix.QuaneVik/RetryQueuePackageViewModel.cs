@@ -26,10 +26,6 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public PackageViewModel Package => PackageViewModel.Get(_model.PackageId);
 
-		/// <summary>The package, as lists of packages show it; null when it no longer exists.</summary>
-		[CanBeNull]
-		public PackageDetailsPackageViewModel PackageDetails => Package == null ? null : new PackageDetailsPackageViewModel(Package);
-
 		/// <summary>When the computer is tried next.</summary>
 		public DateTime NextTry => _model.NextTry;
 
