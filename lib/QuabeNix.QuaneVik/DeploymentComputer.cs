@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
-using QuabeNix.QuaneVik.ServerConnection;
 
 namespace QuabeNix.QuaneVik
 {
@@ -101,7 +100,6 @@ namespace QuabeNix.QuaneVik
 				item.Error = Error;
 				item.Save();
 			});
-			ServiceConnection.DeploymentChanged(DeploymentId);
 		}
 
 		/// <summary>Reads the computers of the condition.</summary>

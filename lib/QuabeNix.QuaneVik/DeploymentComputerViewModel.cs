@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using QuabeNix.QuaneVik.ServerConnection;
 
 namespace QuabeNix.QuaneVik
 {
@@ -69,6 +70,7 @@ namespace QuabeNix.QuaneVik
 		public void Abort()
 		{
 			_model.Abort();
+			ServiceConnection.DeploymentChanged(_model.DeploymentId);
 		}
 
 		/// <summary>Shows the computer's result as read again.</summary>
