@@ -140,7 +140,7 @@ namespace QuabeNix.QuaneVik.Library
 		/// <summary>Downloads into the repository the newest version a schedule deploys, when it is newer than the one downloaded, importing it when no package of this console was.</summary>
 		public void Download()
 		{
-			var newest = Schedules.Select(item => item.CurrentVersion).Where(item => item != null).OrderByDescending(item => item, Comparer<LibraryPackageVersionViewModel>.Create((left, right) => left.IsNewerThan(right) ? 1 : right.IsNewerThan(left) ? -1 : 0)).FirstOrDefault();
+			var newest = Model?.Versions.FirstOrDefault(version => Schedules.Any(item => item.CurrentVersion == version));
 			if (newest == null || !newest.IsNewerThan(DownloadedVersion))
 			{
 				return;
