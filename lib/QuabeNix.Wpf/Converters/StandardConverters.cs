@@ -36,7 +36,7 @@ namespace QuabeNix.Converters
 		[NotNull]
 		public static readonly IValueConverter NullToBooleanConverter = new Converter((value, parameter) => value == null);
 
-		sealed class Converter : IValueConverter
+		internal sealed class Converter : IValueConverter
 		{
 			[NotNull]
 			readonly Func<object, object, object> _convert;

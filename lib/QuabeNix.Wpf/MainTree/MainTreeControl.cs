@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,6 +13,7 @@ using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using DevExpress.Xpf.Grid;
 using QuabeNix.Controls;
+using QuabeNix.Converters;
 using QuabeNix.Fonts;
 
 namespace QuabeNix.MainTree
@@ -519,14 +519,14 @@ namespace QuabeNix.MainTree
 				{
 					Path = error,
 					FallbackValue = Visibility.Collapsed,
-					Converter = new Converter(value => value.AsString().IsEmpty() ? Visibility.Collapsed : Visibility.Visible),
+					Converter = new StandardConverters.Converter((value, parameter) => value.AsString().IsEmpty() ? Visibility.Collapsed : Visibility.Visible),
 				});
 				panel.AppendChild(warning);
 			}
 			return new HierarchicalDataTemplate(typeof(MainTreeNode))
 			{
 				VisualTree = panel,
-				ItemsSource = new Binding { Converter = new Converter(SelectChildren) },
+				ItemsSource = new Binding { Converter = new StandardConverters.Converter((value, parameter) => SelectChildren(value)) },
 				ItemContainerStyle = ItemContainerStyle,
 			};
 		}
@@ -765,28 +765,6 @@ namespace QuabeNix.MainTree
 			{
 				container.ClearValue(BackgroundProperty);
 				header?.ClearValue(TextElement.ForegroundProperty);
-			}
-		}
-
-		/// <summary>A converter running a function, for the bindings of the item template.</summary>
-		sealed class Converter : IValueConverter
-		{
-			[NotNull]
-			readonly Func<object, object> _convert;
-
-			public Converter([NotNull] Func<object, object> convert)
-			{
-				_convert = convert;
-			}
-
-			public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-			{
-				return _convert(value);
-			}
-
-			public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-			{
-				return Binding.DoNothing;
 			}
 		}
 	}
