@@ -42,8 +42,9 @@ namespace QuabeNix.DevEx
 			return document;
 		}
 
+		/// <summary>Makes a row of a printed table: a cell for each text, in the font weight.</summary>
 		[NotNull]
-		static TableRow CreateRow([NotNull] IEnumerable<string> texts, FontWeight fontWeight)
+		internal static TableRow CreateRow([NotNull] IEnumerable<string> texts, FontWeight fontWeight)
 		{
 			var row = new TableRow { FontWeight = fontWeight };
 			foreach (var text in texts)

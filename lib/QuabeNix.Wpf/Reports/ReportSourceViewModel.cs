@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
+using QuabeNix.DevEx;
 using QuabeNix.Output;
 
 namespace QuabeNix.Reports
@@ -37,8 +38,8 @@ namespace QuabeNix.Reports
 			{
 				document.Blocks.Add(new Paragraph(new Run(table.Title)) { FontSize = 13, FontWeight = FontWeights.Bold });
 				var rows = new TableRowGroup();
-				rows.Rows.Add(CreateRow(table.Columns, FontWeights.Bold));
-				table.Rows.ForEach(row => rows.Rows.Add(CreateRow(row, FontWeights.Normal)));
+				rows.Rows.Add(TableGridPrintSource.CreateRow(table.Columns, FontWeights.Bold));
+				table.Rows.ForEach(row => rows.Rows.Add(TableGridPrintSource.CreateRow(row, FontWeights.Normal)));
 				var flowTable = new Table { CellSpacing = 0 };
 				flowTable.RowGroups.Add(rows);
 				document.Blocks.Add(flowTable);
@@ -50,17 +51,6 @@ namespace QuabeNix.Reports
 		public void Dispose()
 		{
 			_tables = null;
-		}
-
-		[NotNull]
-		static TableRow CreateRow([NotNull] IEnumerable<string> texts, FontWeight fontWeight)
-		{
-			var row = new TableRow { FontWeight = fontWeight };
-			foreach (var text in texts)
-			{
-				row.Cells.Add(new TableCell(new Paragraph(new Run(text))) { Padding = new Thickness(2), BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0, 0, 0, 0.5) });
-			}
-			return row;
 		}
 	}
 }
