@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 
 namespace QuabeNix.Controls
@@ -28,19 +27,6 @@ namespace QuabeNix.Controls
 				window.Owner = owner;
 			}
 			return window.ShowDialog() == true;
-		}
-
-		/// <summary>Closes the window; one shown as a dialog returns the result from ShowDialog.</summary>
-		public static void Close([NotNull] this Window window, bool dialogResult)
-		{
-			try
-			{
-				window.DialogResult = dialogResult;
-			}
-			catch (InvalidOperationException)
-			{
-				window.Close();
-			}
 		}
 	}
 }
