@@ -7,7 +7,7 @@ namespace QuabeNix
 	public static class ApplicationIcons
 	{
 		[NotNull]
-		static readonly BitmapSource Blank = CreateBlank();
+		static readonly BitmapSource Blank = CreateBlank(16);
 
 		/// <summary>The icon of: Active Directory.</summary>
 		[NotNull]
@@ -129,10 +129,11 @@ namespace QuabeNix
 		[NotNull]
 		public static ImageSource ZALVOTOInventory => Blank;
 
+		/// <summary>Makes a frozen transparent square image of the size, the placeholder of missing art.</summary>
 		[NotNull]
-		static BitmapSource CreateBlank()
+		internal static BitmapSource CreateBlank(int size)
 		{
-			var image = BitmapSource.Create(16, 16, 96, 96, PixelFormats.Bgra32, null, new byte[16 * 16 * 4], 16 * 4);
+			var image = BitmapSource.Create(size, size, 96, 96, PixelFormats.Bgra32, null, new byte[size * size * 4], size * 4);
 			image.Freeze();
 			return image;
 		}

@@ -7,7 +7,7 @@ namespace QuabeNix.Resources
 	public static class StandardIcons2
 	{
 		[NotNull]
-		static readonly BitmapSource Blank = CreateBlank();
+		static readonly BitmapSource Blank = ApplicationIcons.CreateBlank(32);
 
 		/// <summary>The icon of a file.</summary>
 		[NotNull]
@@ -24,13 +24,5 @@ namespace QuabeNix.Resources
 		/// <summary>The icon of stopping.</summary>
 		[NotNull]
 		public static ImageSource Stop32 => Blank;
-
-		[NotNull]
-		static BitmapSource CreateBlank()
-		{
-			var image = BitmapSource.Create(32, 32, 96, 96, PixelFormats.Bgra32, null, new byte[32 * 32 * 4], 32 * 4);
-			image.Freeze();
-			return image;
-		}
 	}
 }
