@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Sharing;
 
@@ -35,17 +36,27 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		public bool? CanShare { get; set; }
 
-		/// <summary>Reads every folder of the database.</summary>
+		/// <summary>The query of the folders, each with its sharing.</summary>
+		internal const string Select = "SELECT Folders.FolderId, ParentId, Name, CanShare FROM Folders LEFT JOIN FolderSharing ON FolderSharing.FolderId = Folders.FolderId";
+
+		/// <summary>Reads the folder of a row of <see cref="Select"/>.</summary>
 		[NotNull]
-		internal static List<Folder> LoadAll()
+		internal static Folder Read([NotNull] SqliteDataReader reader)
 		{
-			return DatabaseManager.Current.Query("SELECT Folders.FolderId, ParentId, Name, CanShare FROM Folders LEFT JOIN FolderSharing ON FolderSharing.FolderId = Folders.FolderId", reader => new Folder
+			return new Folder
 			{
 				Id = reader.GetRowId<FolderId>(0),
 				ParentId = reader.GetRowId<FolderId>(1),
 				Name = reader.GetText(2),
 				CanShare = reader.IsDBNull(3) ? null : reader.GetBoolean(3)
-			});
+			};
+		}
+
+		/// <summary>Reads every folder of the database.</summary>
+		[NotNull]
+		internal static List<Folder> LoadAll()
+		{
+			return DatabaseManager.Current.Query(Select, Read);
 		}
 
 		/// <summary>Writes the folder, giving it its id when it is new.</summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Library;
 using QuabeNix.QuaneVik.Sharing;
@@ -173,25 +174,39 @@ namespace QuabeNix.QuaneVik.Packages
 			return packageId != null && Definition.Steps.OfType<NestedPackageStep>().Any(item => item.PackageId == packageId);
 		}
 
+		/// <summary>The query of the packages, to be followed by a WHERE clause or nothing.</summary>
+		internal const string Select = "SELECT PackageId, FolderId, Definition FROM Packages ";
+
+		/// <summary>The query of the packages' steps, to be followed by a WHERE clause or nothing, then the order.</summary>
+		internal const string StepSelect = "SELECT PackageStepId, PackageId, Definition FROM PackageSteps ";
+
+		/// <summary>Reads the package of a row of <see cref="Select"/>, without its steps.</summary>
+		[NotNull]
+		internal static Package Read([NotNull] SqliteDataReader reader)
+		{
+			var package = Import(TransferFormat.Json.Parse(reader.GetText(2)));
+			package.Id = reader.GetRowId<PackageId>(0);
+			package.FolderId = reader.GetRowId<FolderId>(1);
+			return package;
+		}
+
+		/// <summary>Reads the step of a row of <see cref="StepSelect"/> and adds it to its package among those given.</summary>
+		[NotNull]
+		internal static PackageStep ReadStep([NotNull] SqliteDataReader reader, [NotNull] Dictionary<PackageId, Package> packages)
+		{
+			var step = PackageStep.Import(TransferFormat.Json.Parse(reader.GetText(2)));
+			step.Id = reader.GetRowId<PackageStepId>(0);
+			packages.GetValue(Assert.NotNull(reader.GetRowId<PackageId>(1)))?.Definition.Steps.Add(step);
+			return step;
+		}
+
 		[NotNull]
 		static List<Package> Load([NotNull] string where, [NotNull] params object[] values)
 		{
 			var database = DatabaseManager.Current;
-			var packages = database.Query("SELECT PackageId, FolderId, Definition FROM Packages " + where, reader =>
-			{
-				var package = Import(TransferFormat.Json.Parse(reader.GetText(2)));
-				package.Id = reader.GetRowId<PackageId>(0);
-				package.FolderId = reader.GetRowId<FolderId>(1);
-				return package;
-			}, values);
+			var packages = database.Query(Select + where, Read, values);
 			var byId = packages.ToDictionary(item => Assert.NotNull(item.Id));
-			database.Query("SELECT PackageStepId, PackageId, Definition FROM PackageSteps " + where + " ORDER BY PackageId, StepOrder", reader =>
-			{
-				var step = PackageStep.Import(TransferFormat.Json.Parse(reader.GetText(2)));
-				step.Id = reader.GetRowId<PackageStepId>(0);
-				byId.GetValue(Assert.NotNull(reader.GetRowId<PackageId>(1)))?.Definition.Steps.Add(step);
-				return step;
-			}, values);
+			database.Query(StepSelect + where + " ORDER BY PackageId, StepOrder", reader => ReadStep(reader, byId), values);
 			return packages;
 		}
 	}

@@ -90,29 +90,19 @@ namespace QuabeNix.QuaneVik.Sharing
 			using (var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FileName, Mode = SqliteOpenMode.ReadOnly, Pooling = false }.ToString()))
 			{
 				connection.Open();
-				var folders = Query(connection, "SELECT Folders.FolderId, ParentId, Name, CanShare FROM Folders LEFT JOIN FolderSharing ON FolderSharing.FolderId = Folders.FolderId", reader => new Folder
+				var folders = Query(connection, Folder.Select, reader =>
 				{
-					Id = reader.GetRowId<FolderId>(0),
-					ParentId = reader.GetRowId<FolderId>(1),
-					Name = reader.GetText(2),
-					CanShare = reader.IsDBNull(3) ? null : reader.GetBoolean(3),
-					SharedDatabaseId = Id
+					var folder = Folder.Read(reader);
+					folder.SharedDatabaseId = Id;
+					return folder;
 				}).ToDictionary(item => item.Id);
-				var packages = Query(connection, "SELECT PackageId, FolderId, Definition FROM Packages", reader =>
+				var packages = Query(connection, Package.Select, reader =>
 				{
-					var package = Package.Import(TransferFormat.Json.Parse(reader.GetText(2)));
-					package.Id = reader.GetRowId<PackageId>(0);
-					package.FolderId = reader.GetRowId<FolderId>(1);
+					var package = Package.Read(reader);
 					package.SharedDatabaseId = Id;
 					return package;
 				}).Where(item => IsShared(item.CanShare, item.FolderId, folders)).ToDictionary(item => item.Id);
-				Query(connection, "SELECT PackageStepId, PackageId, Definition FROM PackageSteps ORDER BY PackageId, StepOrder", reader =>
-				{
-					var step = PackageStep.Import(TransferFormat.Json.Parse(reader.GetText(2)));
-					step.Id = reader.GetRowId<PackageStepId>(0);
-					packages.GetValue(reader.GetRowId<PackageId>(1))?.Definition.Steps.Add(step);
-					return step;
-				});
+				Query(connection, Package.StepSelect + "ORDER BY PackageId, StepOrder", reader => Package.ReadStep(reader, packages));
 				Folders.AddRange(folders.Values.Where(item => IsShared(item.CanShare, item.ParentId, folders)));
 				Packages.AddRange(packages.Values);
 				var computers = Query(connection, DeploymentComputer.Select + "ORDER BY Name", DeploymentComputer.Read).ToLookup(item => item.DeploymentId);
