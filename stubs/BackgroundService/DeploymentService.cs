@@ -2,8 +2,10 @@
 // console's process (ServerService.Current.Start()), takes the queued deployments from the database, resolves each computer's
 // name and records each step's result computed from the input (an unresolved name: failed, offline; a step whose install or copy
 // files are missing: failed with that error; else successful), mails the notification a finished deployment names, then retries
-// the offline computers as the retry queue says; it first starts the schedules whose trigger came due.
+// the offline computers as the retry queue says; it first starts the schedules whose trigger came due, and the heartbeat schedules
+// on their computers whose names now resolve and did not at its last look.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,6 +19,7 @@ using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Reports;
 using QuabeNix.QuaneVik.Schedules;
 using QuabeNix.QuaneVik.ServerConnection;
+using QuabeNix.ScheduleTriggers;
 using QuaneVik.Remote;
 
 namespace QuaneVik.BackgroundService
@@ -26,10 +29,14 @@ namespace QuaneVik.BackgroundService
 	{
 		static readonly TimeSpan PassInterval = TimeSpan.FromMilliseconds(500);
 
-		/// <summary>One pass: starts the schedules that are due, runs every queued deployment, then retries the computers of the retry queue that are due.</summary>
+		/// <summary>For each heartbeat schedule, the names of its computers that were online at the last look.</summary>
+		static readonly Dictionary<ScheduleId, HashSet<string>> OnlineComputers = new Dictionary<ScheduleId, HashSet<string>>();
+
+		/// <summary>One pass: starts the schedules that are due and the heartbeat schedules on their computers newly online, runs every queued deployment, then retries the computers of the retry queue that are due.</summary>
 		public static void RunOnce()
 		{
 			StartDueSchedules();
+			StartHeartbeatSchedules();
 			Deployment.OpenQueued().ForEach(Run);
 			RetryDueComputers();
 		}
@@ -64,9 +71,14 @@ namespace QuaneVik.BackgroundService
 			var package = Package.Open(deployment.PackageId);
 			foreach (var computer in deployment.OpenComputers().Where(item => !item.IsFinished))
 			{
-				if (Deployment.Open(id)?.Status != DeploymentStatus.Running)
+				var current = Deployment.Open(id);
+				if (current?.Status != DeploymentStatus.Running)
 				{
 					return;
+				}
+				if (current.OpenComputers().FirstOrDefault(item => item.Id == computer.Id)?.IsFinished != false)
+				{
+					continue;
 				}
 				RunOn(deployment, package, computer);
 				ServiceConnection.DeploymentChanged(id);
@@ -134,6 +146,25 @@ namespace QuaneVik.BackgroundService
 			{
 				schedule.Start(null, now);
 				ServiceConnection.ScheduleChanged(Assert.NotNull(schedule.Id));
+			}
+		}
+
+		/// <summary>Starts each enabled schedule with an enabled heartbeat trigger on those of its computers that are online now and were not at the last look (the first look counts as coming online).</summary>
+		static void StartHeartbeatSchedules()
+		{
+			var now = DateTime.Now;
+			foreach (var schedule in Schedule.LoadAll().Where(item => item.IsEnabled && item.Triggers.Any(trigger => trigger.IsEnabled && trigger is HeartbeatTrigger)))
+			{
+				var id = Assert.NotNull(schedule.Id);
+				var online = new HashSet<string>(schedule.GetComputerNames(now).Where(Resolves), StringComparer.OrdinalIgnoreCase);
+				var seen = OnlineComputers.GetValue(id) ?? new HashSet<string>();
+				OnlineComputers[id] = online;
+				var cameOnline = online.Where(name => !seen.Contains(name)).ToList();
+				if (cameOnline.Count > 0)
+				{
+					schedule.Start(null, now, cameOnline);
+					ServiceConnection.ScheduleChanged(id);
+				}
 			}
 		}
 

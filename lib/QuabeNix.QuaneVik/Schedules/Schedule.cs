@@ -146,15 +146,15 @@ namespace QuabeNix.QuaneVik.Schedules
 		}
 
 		/// <summary>
-		/// Queues a deployment of each package of the ids (null: those attached and those auto-deployed) to the schedule's computers, but not to
-		/// a computer its stop-after options exclude, and records the start with why a package could not be deployed.
+		/// Queues a deployment of each package of the ids (null: those attached and those auto-deployed) to the schedule's computers (or those
+		/// of the names), but not to a computer its stop-after options exclude, and records the start with why a package could not be deployed.
 		/// </summary>
-		public void Start([CanBeNull] IEnumerable<PackageId> packageIds, DateTime now)
+		public void Start([CanBeNull] IEnumerable<PackageId> packageIds, DateTime now, [CanBeNull] IList<string> computerNames = null)
 		{
 			var errors = new List<string>();
 			try
 			{
-				var names = GetComputerNames(now);
+				var names = computerNames ?? GetComputerNames(now);
 				var history = Deployment.LoadAll().Where(item => item.ScheduleId == Id).SelectMany(item => item.OpenComputers().Select(computer => (item.PackageId, computer))).ToList();
 				foreach (var packageId in (packageIds ?? PackageIds.Concat(GetAutoDeployPackageIds(null))).Distinct().ToList())
 				{
@@ -186,7 +186,7 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		/// <summary>Returns the names of the computers the targets stand for at the time, each once.</summary>
 		[NotNull]
-		internal IList<string> GetComputerNames(DateTime date)
+		public IList<string> GetComputerNames(DateTime date)
 		{
 			var visited = new HashSet<TargetListId>();
 			return Targets.SelectMany(item => item.GetComputerNames(date, visited)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
@@ -194,7 +194,7 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		/// <summary>Reads every schedule of the database.</summary>
 		[NotNull]
-		internal static List<Schedule> LoadAll()
+		public static List<Schedule> LoadAll()
 		{
 			var database = DatabaseManager.Current;
 			var schedules = database.Query("SELECT ScheduleId, Definition, LastRun, LastError FROM Schedules", reader =>
