@@ -103,7 +103,7 @@ namespace QuabeNix.QuaneVik
 		/// <summary>Whether this console's deployment is queued or running (never one read from a shared database).</summary>
 		public bool IsRunning => SharedDatabaseId == null && (Status == DeploymentStatus.Queued || Status == DeploymentStatus.Running);
 
-		/// <summary>Creates a new, unsaved deployment of the package with the retry queue settings (null: those of the preferences).</summary>
+		/// <summary>Creates a new, unsaved deployment of the package with the retry queue settings (null: the package's own).</summary>
 		[NotNull]
 		public static Deployment Create([NotNull] Package package, [CanBeNull] RetryQueueSettings retryQueueSettings)
 		{
@@ -112,7 +112,7 @@ namespace QuabeNix.QuaneVik
 				PackageId = package.Id,
 				PackageName = package.Name,
 				RunAs = package.RunAs ?? RunAsUser.DeployUser,
-				RetryQueueSettings = RetryQueueSettings.Import((retryQueueSettings ?? DeploymentSettingsViewModel.Current.RetryQueueSettings.Model).ToTransfer())
+				RetryQueueSettings = RetryQueueSettings.Import((retryQueueSettings ?? package.RetryQueueSettings).ToTransfer())
 			};
 		}
 

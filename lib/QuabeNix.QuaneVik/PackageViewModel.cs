@@ -8,6 +8,7 @@ using QuabeNix.Data;
 using QuabeNix.MainTree;
 using QuabeNix.QuaneVik.Packages;
 using QuabeNix.QuaneVik.Packages.Steps;
+using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.Sharing;
 using QuabeNix.Sharing;
 using QuabeNix.Remote.Agent;
@@ -55,6 +56,7 @@ namespace QuabeNix.QuaneVik
 		public PackageViewModel([NotNull] Package package)
 		{
 			_model = package;
+			RetryQueueSettings = new RetryQueueSettingsViewModel(package.RetryQueueSettings);
 			IsNew = package.Id == null;
 			Commands = new PackageViewModelCommands(this);
 			Steps.Changed.Subscribe((sender, e) => _model.Definition.Steps.ResetWith(Steps.Select(item => item.Model)));
@@ -159,6 +161,10 @@ namespace QuabeNix.QuaneVik
 				NotifyPropertyChanged(nameof(CopyMode));
 			}
 		}
+
+		/// <summary>Whether the computers its deployments find offline wait in the retry queue, and how; a new deployment of the package starts with them.</summary>
+		[NotNull]
+		public RetryQueueSettingsViewModel RetryQueueSettings { get; private set; }
 
 		/// <summary>The folder that holds the package; null at the root.</summary>
 		[CanBeNull]
@@ -326,15 +332,14 @@ namespace QuabeNix.QuaneVik
 			NotifyPropertyChanged(nameof(IsNew));
 		}
 
-		/// <summary>Gives a package without steps its first step; a new package stays unchanged by it.</summary>
+		/// <summary>Gives a package without steps its first step; a new package whose only step is that first empty install stays unchanged by it.</summary>
 		public void InitDefaultSteps()
 		{
-			if (Steps.IsNotEmpty())
+			if (Steps.IsEmpty())
 			{
-				return;
+				AddFirstInstall();
 			}
-			AddFirstInstall();
-			if (IsNew)
+			if (IsNew && Steps.Count == 1 && Steps[0].Model.ToTransfer().ToJson() == new InstallStep().ToTransfer().ToJson())
 			{
 				_savedDefinition = Definition;
 			}
@@ -430,6 +435,7 @@ namespace QuabeNix.QuaneVik
 		void Reset([NotNull] Package model)
 		{
 			_model = model;
+			RetryQueueSettings = new RetryQueueSettingsViewModel(model.RetryQueueSettings);
 			CreateSteps();
 			_savedDefinition = Definition;
 			IsNew = false;

@@ -65,6 +65,22 @@ namespace QuabeNix.QuaneVik.Tests
 		}
 
 		[Fact]
+		public void PackagesOwnRetryQueueSettingsAreSavedAndQueueItsOfflineComputer()
+		{
+			var editing = CreatePackage(CreateFile("setup.exe")).Clone();
+			editing.RetryQueueSettings.RetryCount = 5;
+			Assert.True(editing.IsChanged);
+			editing.AcceptChanges();
+
+			Reload();
+			var package = PackageViewModel.Get(editing.Id);
+			Assert.Equal(5, package.RetryQueueSettings.RetryCount);
+			Deploy(package, Offline);
+
+			Assert.Equal(5, RetryQueueViewModel.Current.RetryQueue.Single().RemainingTries);
+		}
+
+		[Fact]
 		public void RedeployToTheFailedComputersTargetsOnlyThem()
 		{
 			var deployment = Deploy(CreatePackage(CreateFile("setup.exe")), "localhost", Offline);

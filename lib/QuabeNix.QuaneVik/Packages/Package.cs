@@ -3,6 +3,7 @@ using System.Linq;
 using Microsoft.Data.Sqlite;
 using QuabeNix.Data;
 using QuabeNix.QuaneVik.Library;
+using QuabeNix.QuaneVik.SchemaCore;
 using QuabeNix.QuaneVik.Sharing;
 using QuabeNix.Remote.Agent;
 
@@ -70,6 +71,10 @@ namespace QuabeNix.QuaneVik.Packages
 		/// <summary>How the package's files get to the targets.</summary>
 		public AppliedCopyMode CopyMode { get; set; }
 
+		/// <summary>Whether the computers its deployments find offline wait in the retry queue, and how; a new package (or one saved without them) has a copy of the preferences' settings.</summary>
+		[NotNull]
+		public RetryQueueSettings RetryQueueSettings { get; private set; } = RetryQueueSettings.Import(DeploymentSettingsViewModel.Current.RetryQueueSettings.Model.ToTransfer());
+
 		/// <summary>The package's steps.</summary>
 		[NotNull]
 		public PackageDefinition Definition { get; } = new PackageDefinition();
@@ -85,6 +90,10 @@ namespace QuabeNix.QuaneVik.Packages
 			{
 				package.Definition.Steps.AddRange(steps.ListItems.Select(PackageStep.Import));
 			}
+			if (map["RetryQueueSettings"] != null)
+			{
+				package.RetryQueueSettings = RetryQueueSettings.Import(map["RetryQueueSettings"]);
+			}
 			return package;
 		}
 
@@ -99,7 +108,7 @@ namespace QuabeNix.QuaneVik.Packages
 		[NotNull]
 		public Transfer ToTransfer()
 		{
-			var map = TransferObject.ToTransfer(this, _notTransferred);
+			var map = ToDetailsTransfer();
 			var steps = new TransferList();
 			Definition.Steps.ForEach(item => steps.Add(item.ToTransfer()));
 			map["Steps"] = steps;
@@ -119,7 +128,7 @@ namespace QuabeNix.QuaneVik.Packages
 			var database = DatabaseManager.Current;
 			database.InTransaction(() =>
 			{
-				var details = TransferObject.ToTransfer(this, _notTransferred).ToJson();
+				var details = ToDetailsTransfer().ToJson();
 				if (Id == null)
 				{
 					Id = database.Insert("INSERT INTO Packages (FolderId, Name, Definition) VALUES (@p0, @p1, @p2)", FolderId, Name, details).AsRowId<PackageId>();
@@ -166,6 +175,15 @@ namespace QuabeNix.QuaneVik.Packages
 				copy.Definition.Steps[index].Id = Definition.Steps[index].Id;
 			}
 			return copy;
+		}
+
+		/// <summary>Writes the package's details, with its retry queue settings.</summary>
+		[NotNull]
+		TransferMap ToDetailsTransfer()
+		{
+			var map = TransferObject.ToTransfer(this, _notTransferred);
+			map["RetryQueueSettings"] = RetryQueueSettings.ToTransfer();
+			return map;
 		}
 
 		/// <summary>Tells whether a step of the package runs the package of the id.</summary>

@@ -281,7 +281,7 @@ namespace QuabeNix.QuaneVik.Deployments
 			{
 				if (Deployment.UserName.IsEmpty())
 				{
-					CredentialsBox.Credentials = CredentialsViewModel.Get(settings.ReadString("Last User", string.Empty).AsRowId<CredentialsId>());
+					CredentialsBox.Credentials = CredentialsViewModel.Get(settings.ReadString("Last User ID", string.Empty).AsRowId<CredentialsId>());
 				}
 
 				RunAsBox.EditValue = Deployment.RunAs;
