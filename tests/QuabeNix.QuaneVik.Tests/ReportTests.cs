@@ -6,6 +6,7 @@ using MailServer;
 using QuabeNix.Data;
 using QuabeNix.Net;
 using QuabeNix.QuaneVik.Packages;
+using QuabeNix.QuaneVik.Preferences;
 using QuabeNix.QuaneVik.Reports;
 using QuabeNix.Reports;
 using QuaneVik.BackgroundService;
@@ -72,6 +73,22 @@ namespace QuabeNix.QuaneVik.Tests
 			Assert.Equal("Done (2)", saved.Name);
 			saved.Name = notification.Name;
 			Assert.Equal(notification.ToTransfer().ToJson(), saved.ToTransfer().ToJson());
+		}
+
+		[Fact]
+		public void ReportProfilesListTheSavedProfilesAndNoNotification()
+		{
+			new DeploymentDetailReportNotificationDefinition { Name = "Done" }.Save();
+			var deploymentProfile = new DeploymentDetailReportDefinition { Name = "Deployment Report" };
+			deploymentProfile.Save();
+			new ScheduleDetailReportDefinition { Name = "Schedule Report" }.Save();
+			Reload();
+
+			var profiles = DeployPrintingSettingsViewModel.Current.ReportProfiles;
+			Assert.Equal(new[] { "Deployment Report", "Schedule Report" }, profiles.Select(item => item.Name).OrderBy(item => item));
+			Assert.Equal(new[] { "Done" }, DeploymentDetailReportNotificationTypeManager.Current.Definitions.Select(item => item.Name));
+			DetailReportDefinitionViewModelManagerBase.Get(deploymentProfile.Id).Model.Delete();
+			Assert.Equal(new[] { "Schedule Report" }, profiles.Select(item => item.Name));
 		}
 
 		/// <summary>Deploys a package of an install step and a command step to the computers, with the notification, and runs the service once.</summary>

@@ -1,12 +1,14 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
+using QuabeNix.Reports;
 
 namespace QuabeNix.QuaneVik.Reports
 {
 	/// <summary>
 	/// Interaction logic for DeploymentReportDefinitionPanel.xaml
 	/// </summary>
+	[ReportSourcePanel(typeof(DeploymentDetailReportDefinitionViewModel))]
 	public partial class DeploymentReportDefinitionPanel
 	{
 		public DeploymentReportDefinitionPanel()
