@@ -80,6 +80,7 @@ namespace QuabeNix.QuaneVik.Deployments
         void DeploymentComputerStepsWindow_OnUnloaded(object sender, RoutedEventArgs e)
         {
             DeploymentComputer.Steps.Changed.Unsubscribe(StepsChaged);
+            DeploymentViewModel.AllLocalDeployments.Changed.Unsubscribe(LocalDeploymentsChanged);
         }
 
         void StepsChaged(object sender, WatchCollectionChangeEventArgs<DeploymentComputerStepViewModel> e)

@@ -254,6 +254,7 @@ namespace QuabeNix.QuaneVik.Deployments {
         private static void PackageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             var xListNoCache = (DeploymentList)d;
             xListNoCache._packageNameTextBlocks.ForEach(item => BindingOperations.ClearBinding(item, VisibilityManager.IsVisibleProperty));
+            xListNoCache._packageNameTextBlocks.ForEach(xListNoCache.PackageNameTextBind);
         }
 
         private void PackageNameText_Loaded(object sender, RoutedEventArgs e) {

@@ -173,7 +173,7 @@ namespace QuabeNix.QuaneVik.Packages {
                 newPackage.Steps.Changed.Subscribe( StepsChanged );
 
                 // Put the right step collection into the composite list.
-                ListCollection.Cast<Object>().Where( item => item is CollectionContainer ).ForEach( item => ListCollection.Remove( item ) );
+                ListCollection.Cast<Object>().Where( item => item is CollectionContainer ).ToList().ForEach( item => ListCollection.Remove( item ) );
                 ListCollection.Add( new CollectionContainer { Collection = newPackage.Steps } );
             }
         }

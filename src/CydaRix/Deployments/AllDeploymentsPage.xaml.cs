@@ -61,7 +61,13 @@ namespace QuabeNix.QuaneVik.Deployments
 				return;
 			}
 
-			Loaded += (sender, args) => List.SelectedDeployment = deployment;
+			RoutedEventHandler onLoaded = null;
+			onLoaded = (sender, args) =>
+			{
+				Loaded -= onLoaded;
+				List.SelectedDeployment = deployment;
+			};
+			Loaded += onLoaded;
 		}
 
 		/// <summary>

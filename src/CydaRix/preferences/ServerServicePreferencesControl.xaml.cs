@@ -28,11 +28,13 @@ namespace QuabeNix.QuaneVik.Preferences
             {
                 var oldCredentials = CredentialsViewModel.AllCredentials.FirstOrDefault(item => item.UserName.EqualsIgnoreCase(ServerServiceViewModel.Current.UserName));
                 var credentialsUpdated = false;
-                Credentials.Updated.Subscribe(id =>
+                Action<CredentialsId> onUpdated = id =>
                 {
                     if (oldCredentials != null && oldCredentials.CredentialsId == id) credentialsUpdated = true;
-                });
+                };
+                Credentials.Updated.Subscribe(onUpdated);
                 var credential = AllCredentialsWindow.SelectCredentials(oldCredentials);
+                Credentials.Updated.Unsubscribe(onUpdated);
                 if (credential != null)
                 {
                     if (credential != oldCredentials || credentialsUpdated || !ServerService.Current.IsRunning)

@@ -14,7 +14,8 @@ namespace QuabeNix.QuaneVik.Preferences
         {
             Loaded += (sender, args) => NewFilter.IsInclude = IsInclusionControl;
             InitializeComponent();
-            TargetFilterViewModel.RefreshFilters.Subscribe(RefreshFilterList);
+            Loaded += (sender, args) => TargetFilterViewModel.RefreshFilters.Subscribe(RefreshFilterList);
+            Unloaded += (sender, args) => TargetFilterViewModel.RefreshFilters.Unsubscribe(RefreshFilterList);
         }
 
         [NotNull] public static readonly DependencyProperty IsInclusionControlProperty = DependencyProperty.Register("IsInclusionControl", typeof (bool), typeof (TargetFilterControl), new FrameworkPropertyMetadata(false));

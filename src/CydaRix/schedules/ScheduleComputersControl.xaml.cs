@@ -118,6 +118,8 @@ namespace QuabeNix.QuaneVik.Schedules {
 		private void This_Unloaded(object sender, RoutedEventArgs e) {
 			Schedule.Computers.Changed.Published -= ComputersChanged;
 			Schedule.Computers.BulkChange.Published -= ComputersBulkChanged;
+
+			Loaded += This_Loaded;
 		}
 
 		private void ComputersBulkChanged(object? sender, BulkChangeEventArgs e) {

@@ -101,7 +101,7 @@ namespace QuabeNix.QuaneVik.Schedules {
 			UnselectAll();
 			SelectedItems.AddItems(schedules);
 
-			View.FocusedRowHandle = GetSelectedRowHandles().Min();
+			View.FocusedRowHandle = GetSelectedRowHandles().DefaultIfEmpty(View.FocusedRowHandle).Min();
 		}
 
 		private void IsSelectedSchedulesEnabledChanged() {

@@ -39,7 +39,7 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
             if (icon.CanFreeze)
                 icon.Freeze();
 
-            App.Current.Resources[name] = icon;
+            App.Current.Dispatcher.SafeInvoke(() => App.Current.Resources[name] = icon);
         }
 
         public static ZALVOTOInventoryCollection BrowseCollection()

@@ -28,11 +28,16 @@ namespace QuabeNix.QuaneVik.Targets
 			_isRunning = false;
 		}
 
+		public bool IsDisposed
+		{
+			get { return !_isRunning; }
+		}
+
 		TargetComputerViewModel GetNextComputer()
 		{
 			lock (_pending)
 			{
-				var result = _pending.OrderBy(item => item.Name.ToLower()).FirstOrDefault();
+				var result = _pending.OrderBy(item => item.Name.AsString().ToLower()).FirstOrDefault();
 				_pending.Remove(result);
 				return result;
 			}

@@ -68,8 +68,9 @@ namespace QuabeNix.QuaneVik.Resources
       {
         var streamInfo = System.Windows.Application.GetResourceStream(GetUri(name));
         Assert.NotNull(streamInfo);
-        var icon = new System.Drawing.Icon(streamInfo.Stream);
-        return icon.ToBitmapImage();
+        using (var stream = streamInfo.Stream)
+        using (var icon = new System.Drawing.Icon(stream))
+          return icon.ToBitmapImage();
       }
       catch (Exception)
       {

@@ -86,6 +86,11 @@ namespace QuabeNix.QuaneVik.Schedules
 
     private void SchedulePackagesControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
+      var oldSchedule = e.OldValue as ScheduleViewModel;
+      if (oldSchedule != null)
+      {
+        oldSchedule.Commands.AttachToPackagesFinished.Unsubscribe(AttachToPackagesFinished);
+      }
       if (Schedule != null)
       {
         Schedule.Commands.AttachToPackagesFinished.Subscribe(AttachToPackagesFinished);

@@ -1042,6 +1042,11 @@ namespace QuabeNix.QuaneVik.Targets
 				return;
 			}
 
+			if (DnsLookup.IsDisposed)
+			{
+				DnsLookup = new DnsLookup();
+			}
+
 			if (!ReferenceEquals(Targets, null))
 			{
 				// Start DNS lookup for existing entries.

@@ -29,6 +29,7 @@ namespace QuabeNix.QuaneVik.Packages.Steps
     {
       // subscribe to collection change
       Loaded += OnLoaded;
+      Unloaded += OnUnloaded;
       InitializeComponent();
     }
 
@@ -74,8 +75,20 @@ namespace QuabeNix.QuaneVik.Packages.Steps
     void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
     {
       if ( FileDetails != null )
+      {
         FileDetails.AdditionalFilesDetails.Changed.Published += AdditionalFileChanged;
+        FileDetails.AdditionalFilesDetails.ForEach(item => item.PropertyChanged.Published += PropertyChangedOnPublished);
+      }
       UpdateAllExists();
+    }
+
+    void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
+    {
+      if ( FileDetails != null )
+      {
+        FileDetails.AdditionalFilesDetails.Changed.Published -= AdditionalFileChanged;
+        FileDetails.AdditionalFilesDetails.ForEach(item => item.PropertyChanged.Published -= PropertyChangedOnPublished);
+      }
     }
 
     void PropertyChangedOnPublished(object sender, PropertyChangedEventArgs propertyChangedEventArgs)

@@ -81,11 +81,14 @@ namespace QuabeNix.QuaneVik.Library
                     }
                     else
                     {
-                        page.Loaded += (sender, args) =>
+                        RoutedEventHandler onLoaded = null;
+                        onLoaded = (sender, args) =>
                         {
+                            page.Loaded -= onLoaded;
                             page.Tabs.SelectedItem = page.SchedulesTab;
                             page.ScheduleList.ShowSchedule(schedule);
                         };
+                        page.Loaded += onLoaded;
                     }
                 }
             }

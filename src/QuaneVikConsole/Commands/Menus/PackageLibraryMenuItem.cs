@@ -28,7 +28,7 @@ namespace QuabeNix.QuaneVik.Commands {
         private void LibraryPropertyChanged(object sender, PropertyChangedEventArgs e) {
             if(e.HasProperty(PackageLibraryViewModel.HasUpdatedPackageProperty.Name)) {
                 Dispatcher.SafeInvoke(UpdateIcon);
-                BindTooltip();
+                Dispatcher.SafeInvoke(BindTooltip);
             }
         }
 

@@ -142,6 +142,7 @@ namespace QuabeNix.QuaneVik.Library
 
         private void OnGotoApprovalsPage_Published(object sender, RoutedEventArgs e)
         {
+            Loaded -= OnGotoApprovalsPage_Published;
             Tabs.SelectedItem = ApprovalsTab;
         }
 

@@ -14,7 +14,7 @@ namespace QuabeNix.QuaneVik.Packages.Steps {
         #region IValueConverter Members
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
-            return value.AsString().EndsWith(".exe", StringComparison.Ordinal);
+            return value.AsString().EndsWith(".exe", StringComparison.OrdinalIgnoreCase);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {

@@ -117,8 +117,9 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
             {
                 var stream = System.Windows.Application.GetResourceStream(GetUri(name));
                 Assert.NotNull(stream);
-                var icon = new Icon(stream.Stream);
-                return icon.ToBitmapImage();
+                using (var iconStream = stream.Stream)
+                using (var icon = new Icon(iconStream))
+                    return icon.ToBitmapImage();
             }
             catch (Exception)
             {

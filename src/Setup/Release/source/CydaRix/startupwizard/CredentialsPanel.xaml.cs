@@ -66,11 +66,12 @@ namespace QuabeNix.QuaneVik.StartupWizard
 				}
 				credentials.AcceptChanges();
 
-				if (ServerService.Current.IsUserNameDifferent(credentials.UserName) && ServerService.Current.IsRunning)
+				var restart = ServerService.Current.IsUserNameDifferent(credentials.UserName) && ServerService.Current.IsRunning;
+				ServerService.Current.SetUserName(credentials.UserName);
+				if (restart)
 				{
 					ServerService.Current.Restart();
 				}
-				ServerService.Current.SetUserName(credentials.UserName);
 				IsSaved = true;
 			}
 			catch (Exception ex)

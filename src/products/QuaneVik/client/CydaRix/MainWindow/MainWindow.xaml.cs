@@ -990,13 +990,15 @@ namespace QuabeNix.QuaneVik
 		{
 			Prompt.ShowWaitPointer();
 
-			Tree.SaveSettings(this.Settings());
+			using (var settings = this.Settings())
+				Tree.SaveSettings(settings);
 			Page.Children.Clear();
 
 			SharingSettings.Current.RequestFullRefresh = true;
 			AppViewModel.Current.Reload.Execute();
 
-			Tree.LoadSettings(this.Settings());
+			using (var settings = this.Settings())
+				Tree.LoadSettings(settings);
 
 			CurrentPage = null;
 			this.ShowPage();
