@@ -31,6 +31,8 @@ namespace QuabeNix.QuaneVik
 		[CanBeNull]
 		FolderId _savedParentId;
 
+		bool? _savedCanShare;
+
 		[CanBeNull]
 		FolderViewModelNode _node;
 
@@ -132,7 +134,7 @@ namespace QuabeNix.QuaneVik
 		public bool SubTreeContainsTargetList => Node.GetAllChildren().OfType<TargetListViewModelNode>().Any();
 
 		/// <summary>Whether the folder is new or has changed since it was saved.</summary>
-		public bool IsChanged => Id == null || Name != _savedName || ParentId != _savedParentId;
+		public bool IsChanged => Id == null || Name != _savedName || ParentId != _savedParentId || CanShare != _savedCanShare;
 
 		/// <summary>Whether the folder can be deleted.</summary>
 		public bool CanDelete => !IsReadOnly;
@@ -277,6 +279,7 @@ namespace QuabeNix.QuaneVik
 		{
 			_savedName = Name;
 			_savedParentId = ParentId;
+			_savedCanShare = CanShare;
 		}
 	}
 }

@@ -1,9 +1,9 @@
 // Stand-in for the mail (SMTP) server that the console sends notifications through: run it on the console's machine
-// (dotnet run --project stubs/MailServer [port] [folder]); the console's mail server setting (localhost, port 2525) points at it.
+// (dotnet run --project stubs/MailServer [port] [folder]); the console's mail server setting (localhost, port 25) points at it.
 using System;
 using MailServer;
 
-var port = args.Length > 0 ? int.Parse(args[0]) : 2525;
+var port = args.Length > 0 ? int.Parse(args[0]) : 25;
 var folder = args.Length > 1 ? args[1] : "ReceivedMail";
 using (var sink = new SmtpSink(port, folder))
 {

@@ -38,6 +38,7 @@ namespace QuabeNix.QuaneVik.Tests
 		{
 			using (var sink = new SmtpSink(0, null))
 			{
+				Assert.Equal(25, MailServerSettingsViewModel.Current.Port);
 				MailServerSettingsViewModel.Current.Server = "localhost";
 				MailServerSettingsViewModel.Current.Port = sink.Port;
 				MailServerSettingsViewModel.Current.AcceptChanges();

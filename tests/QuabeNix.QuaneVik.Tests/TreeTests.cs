@@ -20,6 +20,8 @@ namespace QuabeNix.QuaneVik.Tests
 
 			folder.Node.Rename("Renamed");
 			folder.AcceptChanges();
+			folder.CanShare = true;
+			Assert.True(folder.IsChanged);
 			folder.Node.MoveTo(parent.Node);
 			Reload();
 

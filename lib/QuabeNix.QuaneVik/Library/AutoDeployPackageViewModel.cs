@@ -27,6 +27,9 @@ namespace QuabeNix.QuaneVik.Library
 
 		ViewModelCollection<RetryQueuePackageViewModel> _retryQueue;
 
+		[NotNull]
+		readonly List<Action> _unfollow = new List<Action>();
+
 		AutoDeployPackageViewModel([NotNull] AutoDeployPackage package)
 		{
 			Package = package;
@@ -87,13 +90,15 @@ namespace QuabeNix.QuaneVik.Library
 			bool IsOwn(T item) => LibraryPackageVersionViewModel.Get(PackageViewModel.Get(packageId(item))?.Model.LibraryPackageVersionId)?.Package.Model.Id == Package.LibraryPackageId;
 			var items = new ViewModelCollection<T>();
 			items.AddItems(source.Where(IsOwn));
-			source.Changed.Subscribe((sender, e) =>
+			PublishedEventHandler<WatchCollectionChangeEventArgs<T>> changed = (sender, e) =>
 			{
 				if (e.HasOldItem)
 					items.Remove(e.OldItem);
 				if (e.HasNewItem && IsOwn(e.NewItem))
 					items.Add(e.NewItem);
-			});
+			};
+			source.Changed.Subscribe(changed);
+			_unfollow.Add(() => source.Changed.Unsubscribe(changed));
 			return items;
 		}
 
@@ -210,6 +215,7 @@ namespace QuabeNix.QuaneVik.Library
 		{
 			_packages.Remove(package.Package.LibraryPackageId);
 			_all.Remove(package);
+			package._unfollow.ForEach(item => item());
 			AutoDeployPackageSystemItemViewModel.Current.Node.Children.Remove(package.Node);
 		}
 

@@ -24,7 +24,7 @@ namespace QuabeNix.Net
 		static readonly Dictionary<string, string> _defaults = new Dictionary<string, string>
 		{
 			{ ServerSetting, "localhost" },
-			{ PortSetting, "2525" },
+			{ PortSetting, "25" },
 			{ UseSslSetting, "false" },
 			{ UserNameSetting, string.Empty },
 			{ PasswordSetting, string.Empty },

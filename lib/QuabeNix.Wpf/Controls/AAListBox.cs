@@ -30,6 +30,10 @@ namespace QuabeNix.Controls
 				{
 					SetSelectedItems(_selectedItems.ToList());
 				}
+				else
+				{
+					SelectItem(_selectedItems.LastOrDefault());
+				}
 			});
 		}
 

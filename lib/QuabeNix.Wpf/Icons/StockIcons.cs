@@ -28,11 +28,17 @@ namespace QuabeNix.Icons
 					{
 						continue;
 					}
-					using (var shared = Icon.FromHandle(info.Handle))
+					try
 					{
-						yield return new KeyValuePair<string, Icon>("StockIcon-" + name, (Icon)shared.Clone());
+						using (var shared = Icon.FromHandle(info.Handle))
+						{
+							yield return new KeyValuePair<string, Icon>("StockIcon-" + name, (Icon)shared.Clone());
+						}
 					}
-					DestroyIcon(info.Handle);
+					finally
+					{
+						DestroyIcon(info.Handle);
+					}
 				}
 			}
 		}
