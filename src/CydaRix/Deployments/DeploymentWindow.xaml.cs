@@ -131,7 +131,7 @@ namespace QuabeNix.QuaneVik.Deployments
 
 		private static void OnCreateSchedule_Finished(ScheduleViewModel schedule)
 		{
-			var window = System.Windows.Application.Current.Windows.OfType<DeploymentWindow>().FirstOrDefault(item => item.Deployment != null && schedule.Packages.Any(package => package.Id == item.Deployment.PackageId));
+			var window = System.Windows.Application.Current.Windows.OfType<DeploymentWindow>().FirstOrDefault(item => schedule.Packages.Any(package => package.Id == item.Deployment.PackageId));
 			if (window != null)
 			{
 				Prompt.ShowWaitPointer();
