@@ -126,7 +126,7 @@ partial class App
 
 			var window = new MainWindow();
 
-			Program.CloseSlpashScreen();
+			Program.CloseSplashScreen();
 			window.Show();
 			window.Activate();
 			window.Topmost = true;
@@ -274,7 +274,7 @@ partial class App
 	{
 		if (StartupWizardWindow.NeedsToRun)
 		{
-			Program.CloseSlpashScreen();
+			Program.CloseSplashScreen();
 			if (!StartupWizardWindow.ShowWindow())
 			{
 				Shutdown();

@@ -66,7 +66,7 @@ namespace QuabeNix.QuaneVik
         /// <summary>
         /// Safely Closes the slpash screen.
         /// </summary>
-        public static void CloseSlpashScreen()
+        public static void CloseSplashScreen()
         {
             try
             {

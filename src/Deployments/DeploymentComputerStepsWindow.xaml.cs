@@ -59,7 +59,7 @@ namespace QuabeNix.QuaneVik.Deployments
             Tree.Focus();
 
             // watch for step updates so can select last one if running
-            DeploymentComputer.Steps.Changed.Subscribe(StepsChaged);
+            DeploymentComputer.Steps.Changed.Subscribe(StepsChanged);
             _manualSelection = false;
 
             // watch for local deployments to be removed so can close this window
@@ -79,11 +79,11 @@ namespace QuabeNix.QuaneVik.Deployments
 
         void DeploymentComputerStepsWindow_OnUnloaded(object sender, RoutedEventArgs e)
         {
-            DeploymentComputer.Steps.Changed.Unsubscribe(StepsChaged);
+            DeploymentComputer.Steps.Changed.Unsubscribe(StepsChanged);
             DeploymentViewModel.AllLocalDeployments.Changed.Unsubscribe(LocalDeploymentsChanged);
         }
 
-        void StepsChaged(object sender, WatchCollectionChangeEventArgs<DeploymentComputerStepViewModel> e)
+        void StepsChanged(object sender, WatchCollectionChangeEventArgs<DeploymentComputerStepViewModel> e)
         {
             if (!_manualSelection)
             {
@@ -95,7 +95,7 @@ namespace QuabeNix.QuaneVik.Deployments
             }
         }
 
-        public static void Open(DeploymentComputerViewModel step)
+        public static void Open(DeploymentComputerViewModel computer)
         {
             DeploymentComputerStepsWindow window = null;
             if (App.Current.Dispatcher.CheckAccess())
@@ -103,15 +103,15 @@ namespace QuabeNix.QuaneVik.Deployments
                 window = App.Current.Windows.OfType<DeploymentComputerStepsWindow>()
                     .FirstOrDefault(
                         item =>
-                        item.DeploymentComputer != null && item.DeploymentComputer.Model.Id == step.Model.Id);
+                        item.DeploymentComputer != null && item.DeploymentComputer.Model.Id == computer.Model.Id);
             }
 
             if (window == null)
             {
                 window = new DeploymentComputerStepsWindow
                     {
-                        DataContext = step,
-                        Title = String.Concat(step.Name, ": ", step.Deployment.PackagePath)
+                        DataContext = computer,
+                        Title = String.Concat(computer.Name, ": ", computer.Deployment.PackagePath)
                     };
             }
 

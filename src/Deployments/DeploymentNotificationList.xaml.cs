@@ -40,23 +40,23 @@ namespace QuabeNix.QuaneVik.Deployments
 
         private void OnCreatingDeployment(object sender, DeploymentCreatingEventArgs e)
         {
-            var cancellor = sender as BackgroundWorker;
-            if (cancellor == null) return;
+            var worker = sender as BackgroundWorker;
+            if (worker == null) return;
 
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                Notifications.Add(new TargetRetrievalNotification(cancellor, e.StatusTitle, e.Status));
+                Notifications.Add(new TargetRetrievalNotification(worker, e.StatusTitle, e.Status));
             }));
         }
 
         private void OnDeploymentCreated(object sender, DeploymentCreatedEventArgs deploymentCreatedEventArgs)
         {
-            var cancellor = sender as BackgroundWorker;
-            if (cancellor == null) return;
+            var worker = sender as BackgroundWorker;
+            if (worker == null) return;
 
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                Notifications.RemoveWhere(notification => notification.Worker == cancellor);
+                Notifications.RemoveWhere(notification => notification.Worker == worker);
             }));
         }
     }

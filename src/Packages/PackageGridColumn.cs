@@ -21,9 +21,9 @@ namespace QuabeNix.QuaneVik.Packages
 
 		protected void OnGetPackages([NotNull] GetPackagesArgs e)
 		{
-			var _getPackages = GetPackages;
-			if (_getPackages != null)
-				_getPackages(this, e);
+			var handler = GetPackages;
+			if (handler != null)
+				handler(this, e);
 		}
 
 		private IEnumerable<FilterItem> GetPackageFilters()

@@ -93,7 +93,7 @@ namespace QuabeNix.QuaneVik.Packages
 			);
 		}
 
-		private void List_OnIsVisibleChanged( object sender, DependencyPropertyChangedEventArgs e )
+		private void PackagePageScheduleList_OnIsVisibleChanged( object sender, DependencyPropertyChangedEventArgs e )
 		{
 			if( IsVisible ) ScheduleViewModel.CommandHandlers.PasteFromClipboardFinished.Published += PasteFromClipboardFinished_Published;
 			else ScheduleViewModel.CommandHandlers.PasteFromClipboardFinished.Published -= PasteFromClipboardFinished_Published;

@@ -44,10 +44,10 @@ namespace QuabeNix.QuaneVik.Packages {
         private static void OnPackageChanged(
             [NotNull] DependencyObject d,
             DependencyPropertyChangedEventArgs e ) {
-            var p = ( PackagePageScheduleSidebar ) d;
-            var o = p.PackageChanged;
-            if ( o != null ) {
-                o( d, e );
+            var sidebar = ( PackagePageScheduleSidebar ) d;
+            var handler = sidebar.PackageChanged;
+            if ( handler != null ) {
+                handler( d, e );
             }
         }
         

@@ -157,8 +157,8 @@ namespace QuabeNix.QuaneVik.Packages
             maxIndex = Editor.List.AllItemCount - 1;
 
          var count = 1;
-         var item1 = Editor.List.AllItems.OfType<PackageStepViewModel>().FirstOrDefault(item => count++ == maxIndex);
-         Editor.List.SelectItem(item1);
+         var stepToSelect = Editor.List.AllItems.OfType<PackageStepViewModel>().FirstOrDefault(item => count++ == maxIndex);
+         Editor.List.SelectItem(stepToSelect);
       }
 
       private void DuplicateCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)

@@ -6,7 +6,7 @@ namespace QuabeNix.QuaneVik.Packages
 {
 	public class ScheduleToPackageViewModelConverter : IValueConverter
 	{
-		public PackageViewModel pvm { get; set; }
+		public PackageViewModel Package { get; set; }
 
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{

@@ -78,12 +78,12 @@ namespace QuabeNix.QuaneVik.Packages
 
 			foreach (var initial in _initialSelectionLibrary)
 			{
-				var packageViewModel = LibraryPackageViewModel.Get(initial);
-				if (packageViewModel != null)
+				var libraryPackageViewModel = LibraryPackageViewModel.Get(initial);
+				if (libraryPackageViewModel != null)
 				{
-					var packageDetailsPackageViewModel = new PackageDetailsLibraryPackageViewModel(packageViewModel);
-					SelectedPackages.Add(packageDetailsPackageViewModel);
-					Tree.HidePackage(packageDetailsPackageViewModel);
+					var packageDetailsLibraryPackageViewModel = new PackageDetailsLibraryPackageViewModel(libraryPackageViewModel);
+					SelectedPackages.Add(packageDetailsLibraryPackageViewModel);
+					Tree.HidePackage(packageDetailsLibraryPackageViewModel);
 				}
 			}
 		}

@@ -21,10 +21,10 @@ namespace QuabeNix.QuaneVik.Packages {
 
         [QuabeNix.ViewModelEventInitializer]
         private static void ViewModelEventInitializer() {
-            PackageViewModel.CommandHandlers.OnPromptForSinglePackage.Published += OnPromptForPackages_Published;
+            PackageViewModel.CommandHandlers.OnPromptForSinglePackage.Published += OnPromptForSinglePackage_Published;
         }
 
-        private static void OnPromptForPackages_Published(PromptForSinglePackageEventArgs e) {
+        private static void OnPromptForSinglePackage_Published(PromptForSinglePackageEventArgs e) {
             var window = new SelectSinglePackageWindow();
             window.Tree.SelectNode(e.Selection == null ? null : e.Selection.Node);
             e.Selection = null;

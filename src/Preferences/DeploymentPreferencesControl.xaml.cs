@@ -32,7 +32,7 @@ namespace QuabeNix.QuaneVik.Preferences
         }
 
 
-        private void Inventorylink_Click( object sender, RoutedEventArgs e )
+        private void InventoryLink_Click( object sender, RoutedEventArgs e )
         {
             Documentation.OpenRedirect( "productinfo-pdqinventory" );
         }

@@ -26,7 +26,7 @@ namespace QuabeNix.QuaneVik.Preferences {
         public InventoryRequired() {
             InitializeComponent();
         }
-        private void Inventorylink_Click( object sender,
+        private void InventoryLink_Click( object sender,
                                           RoutedEventArgs e ) {
             Documentation.OpenRedirect("productinfo-pdqinventory",null);
         }

@@ -71,8 +71,7 @@ namespace QuabeNix.QuaneVik.Preferences
 			try {
 				Prompt.ShowWaitPointer();
 
-            var expanded = this.DataContext.ExpandedPath;
-				string path = expanded.AsString();
+				string path = this.DataContext.ExpandedPath.AsString();
 
 				if (!Directory.Exists(path)) {
 					FileSystem.CreateFullPath(path);
@@ -87,8 +86,8 @@ namespace QuabeNix.QuaneVik.Preferences
 				}
 
 				// ReSharper disable once PossiblyMistakenUseOfParamsMethod
-				string windowsDirectory = Environment.ExpandEnvironmentVariables(@"%windir%\explorer.exe").AsString();
-				Process.Start(windowsDirectory, "\"{0}\"".FormatWith(path));
+				string explorerPath = Environment.ExpandEnvironmentVariables(@"%windir%\explorer.exe").AsString();
+				Process.Start(explorerPath, "\"{0}\"".FormatWith(path));
 			}
 			catch (Exception x) {
 				Prompt.Warning(x);

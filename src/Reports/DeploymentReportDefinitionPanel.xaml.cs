@@ -16,7 +16,7 @@ namespace QuabeNix.QuaneVik.Reports
 			InitializeComponent();
 		}
 
-		private DeploymentDetailReportDefinitionViewModel DeploymentReportDefintion
+		private DeploymentDetailReportDefinitionViewModel DeploymentReportDefinition
 		{
 			get { return DataContext as DeploymentDetailReportDefinitionViewModel; }
 		}

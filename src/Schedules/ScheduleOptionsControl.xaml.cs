@@ -50,9 +50,9 @@ namespace QuabeNix.QuaneVik.Schedules
       var args = e as BoolEventArgs;
       if (args != null)
       {
-        using (var Settings = new UISettings(typeof(ScheduleOptionsControl)))
+        using (var settings = new UISettings(typeof(ScheduleOptionsControl)))
         {
-          Settings.WriteBoolean("Is Expanded", args.isExpanded);
+          settings.WriteBoolean("Is Expanded", args.isExpanded);
         }
       }
     }

@@ -33,7 +33,7 @@ namespace QuabeNix.QuaneVik.Schedules
 
 
         [ViewModelEventInitializer]
-        static void InitalizeViewModelListeners()
+        static void InitializeViewModelListeners()
         {
             ScheduleViewModel.CommandHandlers.OnOpenForEdit.Published += OnOpenForEdit_Published;
         }

@@ -119,15 +119,15 @@ namespace QuabeNix.QuaneVik.Schedules
         throw new ArgumentNullException("values");
       }
 
-      var packages = values[0] as WatchCollectionView<ScheduleViewModel>;
+      var schedules = values[0] as WatchCollectionView<ScheduleViewModel>;
       var alreadyAttached = values[1] as List<ScheduleViewModel>;
 
-      if (packages != null && alreadyAttached != null && alreadyAttached.Any())
+      if (schedules != null && alreadyAttached != null && alreadyAttached.Any())
       {
-        return packages.Where(item => !alreadyAttached.Contains(item));
+        return schedules.Where(item => !alreadyAttached.Contains(item));
       }
 
-      return packages;
+      return schedules;
     }
 
     public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

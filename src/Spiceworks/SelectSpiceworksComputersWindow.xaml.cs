@@ -97,19 +97,19 @@ namespace QuabeNix.QuaneVik.Spiceworks {
       private void DeselectItemCommand_Executed(Object sender, ExecutedRoutedEventArgs e) {
          Prompt.ShowWaitPointer();
 
-         var items1
+         var items
             = (e.Parameter.Reflect().AsBool() ? SelectedList.AllItems : SelectedList.SelectedItems)
                .OfType<SpiceworksComputerViewModel>()
                .ToList();
 
-         SelectedComputers.RemoveItems(items1);
-         UnselectedComputers.AddItems(items1.Where(item => _currentGroupIds.Contains(item.ComputerId)));
+         SelectedComputers.RemoveItems(items);
+         UnselectedComputers.AddItems(items.Where(item => _currentGroupIds.Contains(item.ComputerId)));
 
-         UnselectedList.SelectedItems.ResetWith(items1.Where(item => _currentGroupIds.Contains(item.ComputerId)));
+         UnselectedList.SelectedItems.ResetWith(items.Where(item => _currentGroupIds.Contains(item.ComputerId)));
          SelectedList.SelectedItems.Clear();
       }
 
-      private void GroupBox_SelectionChanged(Object sender, EventArgs e) {
+      private void GroupList_SelectionChanged(Object sender, EventArgs e) {
          RefreshComputersList();
       }
 

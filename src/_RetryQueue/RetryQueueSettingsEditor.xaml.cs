@@ -47,24 +47,24 @@ namespace QuabeNix.QuaneVik {
 
 		#endregion
 
-		#region ActualRetryQueueSettings
+		#region InheritedRetryQueueSettings
 		public RetryQueueSettingsViewModel InheritedRetryQueueSettings {
 			[DebuggerStepThrough] get { return (RetryQueueSettingsViewModel)GetValue(InheritedRetryQueueSettingsProperty); }
 			[DebuggerStepThrough] set { SetValue(InheritedRetryQueueSettingsProperty, value); }
 		}
 
-		public event DependencyPropertyChangedEventHandler ActualRetryQueueSettingsChanged;
+		public event DependencyPropertyChangedEventHandler InheritedRetryQueueSettingsChanged;
 
-		private void OnActualRetryQueueSettingsChanged(DependencyPropertyChangedEventArgs e) {
-			DependencyPropertyChangedEventHandler h = ActualRetryQueueSettingsChanged;
+		private void OnInheritedRetryQueueSettingsChanged(DependencyPropertyChangedEventArgs e) {
+			DependencyPropertyChangedEventHandler h = InheritedRetryQueueSettingsChanged;
 			if(h != null)
 				h(this,e);
 		}
 
-		[NotNull] public static readonly DependencyProperty InheritedRetryQueueSettingsProperty = DependencyProperty.Register("InheritedRetryQueueSettings", typeof(RetryQueueSettingsViewModel), typeof(RetryQueueSettingsEditor), new FrameworkPropertyMetadata(null, OnActualRetryQueueSettingsChanged));
+		[NotNull] public static readonly DependencyProperty InheritedRetryQueueSettingsProperty = DependencyProperty.Register("InheritedRetryQueueSettings", typeof(RetryQueueSettingsViewModel), typeof(RetryQueueSettingsEditor), new FrameworkPropertyMetadata(null, OnInheritedRetryQueueSettingsChanged));
 
-		private static void OnActualRetryQueueSettingsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e) {
-			((RetryQueueSettingsEditor)d).OnActualRetryQueueSettingsChanged(e);
+		private static void OnInheritedRetryQueueSettingsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e) {
+			((RetryQueueSettingsEditor)d).OnInheritedRetryQueueSettingsChanged(e);
 		}
 		#endregion
 
@@ -79,7 +79,7 @@ namespace QuabeNix.QuaneVik {
 			OnControlExpanded(false);
 		}
 
-		private void Inventorylink_Click(object sender,RoutedEventArgs e) {
+		private void InventoryLink_Click(object sender,RoutedEventArgs e) {
 			QuabeNix.Application.Documentation.OpenRedirect("productinfo-pdqinventory", null);
 		}
 	}

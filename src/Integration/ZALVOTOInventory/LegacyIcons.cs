@@ -9,9 +9,9 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
     [PublicAPI]
     public static class LegacyIcons
     {
-        private static readonly BitmapImage _aDCollection;
-        private static readonly BitmapImage _aDCollectionRoot;
-        private static readonly BitmapImage _aDGroups;
+        private static readonly BitmapImage _adCollection;
+        private static readonly BitmapImage _adCollectionRoot;
+        private static readonly BitmapImage _adGroups;
         private static readonly BitmapImage _collectionLibrary;
         private static readonly BitmapImage _computer;
         private static readonly BitmapImage _dynamicCollection;
@@ -23,9 +23,9 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
         {
             if (System.Windows.Application.Current == null) { new System.Windows.Application(); }
 
-            _aDCollection = GetPng("ADCollection.png");
-            _aDCollectionRoot = GetPng("ADCollectionRoot.png");
-            _aDGroups = GetPng("ADGroups.png");
+            _adCollection = GetPng("ADCollection.png");
+            _adCollectionRoot = GetPng("ADCollectionRoot.png");
+            _adGroups = GetPng("ADGroups.png");
             _collectionLibrary = GetPng("CollectionLibrary.png");
             _computer = GetPng("Computer.png");
             _dynamicCollection = GetPng("DynamicCollection.png");
@@ -46,19 +46,19 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
         [NotNull]
         public static BitmapImage ADCollection
         {
-            get { return _aDCollection; }
+            get { return _adCollection; }
         }
 
         [NotNull]
         public static BitmapImage ADCollectionRoot
         {
-            get { return _aDCollectionRoot; }
+            get { return _adCollectionRoot; }
         }
 
         [NotNull]
         public static BitmapImage ADGroups
         {
-            get { return _aDGroups; }
+            get { return _adGroups; }
         }
 
         [NotNull]

@@ -152,7 +152,7 @@ namespace QuabeNix.QuaneVik.Library
             try
             {
                 Prompt.ShowWaitPointer();
-                var item = ViewModel.AllAutoDeployPackages.FirstOrDefault(item2 => item2.Model == List.SelectedPackages.First);
+                var item = ViewModel.AllAutoDeployPackages.FirstOrDefault(package => package.Model == List.SelectedPackages.First);
                 if (item != null)
                 {
                     item.Commands.GotoPage.Execute();

@@ -34,11 +34,11 @@ namespace QuabeNix.QuaneVik.Library
         {
             public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
             {
-                var schdedule = value as AutoDeploySchedulePackageViewModel;
-                if (schdedule != null)
+                var schedule = value as AutoDeploySchedulePackageViewModel;
+                if (schedule != null)
                 {
                     var menus = new ViewModelList<ChangeCurrentVersionMenuItem>();
-                    menus.BindTo(schdedule.LibraryPackage.Versions, item => new ChangeCurrentVersionMenuItem(schdedule, item));
+                    menus.BindTo(schedule.LibraryPackage.Versions, item => new ChangeCurrentVersionMenuItem(schedule, item));
                     return menus;
                 }
 

@@ -133,8 +133,8 @@ namespace QuabeNix.QuaneVik.Packages.Steps
       };
 
       // Read UI's remembered state
-      using ( var UISettings = this.Settings() )
-        UISettings.ReadFileDialog(openFileDialog, "Browse Files");
+      using ( var settings = this.Settings() )
+        settings.ReadFileDialog(openFileDialog, "Browse Files");
 
       if ( openFileDialog.ShowDialog().Equals(DialogResult.OK) )
       {

@@ -108,9 +108,9 @@ namespace QuabeNix.QuaneVik.Packages.Steps {
 
         private void SearchOnLine_OnClick(object sender, RoutedEventArgs e) {
             string fileName = InstallStep.ExpandedFileName;
-            string just = FileSystem.TryGetFileName(fileName);
-            just = just != fileName ? just : string.Empty;
-            global::QuabeNix.Application.WebBrowser.OpenSearch("{0} silent install parameters".FormatWith(just).Trim());
+            string fileNameOnly = FileSystem.TryGetFileName(fileName);
+            fileNameOnly = fileNameOnly != fileName ? fileNameOnly : string.Empty;
+            global::QuabeNix.Application.WebBrowser.OpenSearch("{0} silent install parameters".FormatWith(fileNameOnly).Trim());
         }
     }
 }

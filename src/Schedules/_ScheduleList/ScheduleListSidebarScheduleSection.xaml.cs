@@ -21,14 +21,14 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		private static void OnAreSelectedTriggersEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			var nr = e.NewValue as bool?;
-			if (nr == null) {
+			var isEnabled = e.NewValue as bool?;
+			if (isEnabled == null) {
 				return;
 			}
 
 			var sidebarSection = d as ScheduleListSidebarScheduleSection;
 			if (sidebarSection != null && !sidebarSection._freezeEnabledChanged) {
-				sidebarSection.SelectedSchedules.ForEach(item => item.IsEnabled = nr.Value);
+				sidebarSection.SelectedTriggers.ForEach(item => item.IsEnabled = isEnabled.Value);
 
 				sidebarSection.SelectedViewModel.AcceptChanges();
 			}
@@ -36,19 +36,19 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		#endregion
 
-		private readonly ScheduleTriggerViewModelCollection _selectedSchedules = new ScheduleTriggerViewModelCollection();
+		private readonly ScheduleTriggerViewModelCollection _selectedTriggers = new ScheduleTriggerViewModelCollection();
 		private Boolean _freezeEnabledChanged;
 
 		public ScheduleListSidebarScheduleSection()
 		{
 			InitializeComponent();
 
-			_selectedSchedules.Changed.Subscribe(SelectedTriggersChanaged);
+			_selectedTriggers.Changed.Subscribe(SelectedTriggersChanged);
 
-			_listBox.SelectedObjects = _selectedSchedules;
+			_listBox.SelectedObjects = _selectedTriggers;
 		}
 
-		public ScheduleTriggerViewModelCollection SelectedSchedules { get { return _selectedSchedules; } }
+		public ScheduleTriggerViewModelCollection SelectedTriggers { get { return _selectedTriggers; } }
 
 		private ScheduleViewModel SelectedViewModel
 		{
@@ -66,14 +66,14 @@ namespace QuabeNix.QuaneVik.Schedules
 			set { SetValue(AreSelectedTriggersEnabledProperty, value); }
 		}
 
-		private void SelectedTriggersChanaged(Object sender, WatchListChangeEventArgs<ScheduleTriggerViewModel> watchListChangeEventArgs)
+		private void SelectedTriggersChanged(Object sender, WatchListChangeEventArgs<ScheduleTriggerViewModel> watchListChangeEventArgs)
 		{
 			try {
 				_freezeEnabledChanged = true;
-				if (SelectedSchedules.All(item => item.IsEnabled)) {
+				if (SelectedTriggers.All(item => item.IsEnabled)) {
 					AreSelectedTriggersEnabled = true;
 				}
-				else if (SelectedSchedules.All(item => !item.IsEnabled)) {
+				else if (SelectedTriggers.All(item => !item.IsEnabled)) {
 					AreSelectedTriggersEnabled = false;
 				}
 				else {
@@ -87,7 +87,7 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		private void ListItemDoubleClicked(Object sender, MouseButtonEventArgs e)
 		{
-			Dispatcher.BeginInvoke(new Action(() => ScheduleViewModel.CommandHandlers.OnOpenForEdit.OnPublished(new ScheduleViewModel.OpenScheduleEventArgs(SelectedViewModel, _selectedSchedules.FirstOrDefault()))));
+			Dispatcher.BeginInvoke(new Action(() => ScheduleViewModel.CommandHandlers.OnOpenForEdit.OnPublished(new ScheduleViewModel.OpenScheduleEventArgs(SelectedViewModel, _selectedTriggers.FirstOrDefault()))));
 		}
 	}
 }
