@@ -165,8 +165,7 @@ namespace QuabeNix.QuaneVik
                     var package = values[1] as PackageViewModel;
                     var autoDeploy = values[1] as AutoDeployPackageViewModel;
 
-                    IEnumerable<object> menus = GetSubMenus(schedule, package, autoDeploy);
-                    return menus;
+                    return GetSubMenus(schedule, package, autoDeploy);
                 }
                 return null;
             }

@@ -92,15 +92,8 @@ namespace QuabeNix.QuaneVik.Deployments {
 
         public override IEnumerable<IPrintSource> PrintSources {
             get {
-                Boolean _PrintSourceLock_lockWasTaken = false;
-                object _PrintSourceLock_lock = _printSourceLock;
-                try {
-                    Monitor.Enter(_PrintSourceLock_lock, ref _PrintSourceLock_lockWasTaken);
+                lock (_printSourceLock) {
                     return _printSource;
-                }
-                finally {
-                    if (_PrintSourceLock_lockWasTaken)
-                        Monitor.Exit(_PrintSourceLock_lock);
                 }
             }
         }
@@ -252,9 +245,9 @@ namespace QuabeNix.QuaneVik.Deployments {
         }
 
         private static void PackageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            var xListNoCache = (DeploymentList)d;
-            xListNoCache._packageNameTextBlocks.ForEach(item => BindingOperations.ClearBinding(item, VisibilityManager.IsVisibleProperty));
-            xListNoCache._packageNameTextBlocks.ForEach(xListNoCache.PackageNameTextBind);
+            var list = (DeploymentList)d;
+            list._packageNameTextBlocks.ForEach(item => BindingOperations.ClearBinding(item, VisibilityManager.IsVisibleProperty));
+            list._packageNameTextBlocks.ForEach(list.PackageNameTextBind);
         }
 
         private void PackageNameText_Loaded(object sender, RoutedEventArgs e) {
@@ -384,17 +377,10 @@ namespace QuabeNix.QuaneVik.Deployments {
         }
 
         private void UpdatePrintSource() {
-            Boolean _PrintSourceLock_lockWasTaken = false;
-            object _PrintSourceLock_lock = _printSourceLock;
-            try {
-                Monitor.Enter(_PrintSourceLock_lock, ref _PrintSourceLock_lockWasTaken);
+            lock (_printSourceLock) {
                 _printSource.ForEach(ps => ps.Dispose());
                 _printSource.Clear();
                 _printSource.Add(new DeploymentReportSourceViewModel(new DeploymentReportSource(this, new DeploymentsXtraReport(SelectedDeployments), SelectedDeployments.Select(item => item.Model))));
-            }
-            finally {
-                if (_PrintSourceLock_lockWasTaken)
-                    Monitor.Exit(_PrintSourceLock_lock);
             }
         }
 

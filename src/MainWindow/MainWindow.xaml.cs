@@ -192,9 +192,9 @@ namespace QuabeNix.QuaneVik
 				if (promptAnswer || Prompt.Ask(deleteQuestion))
 				{
 					Prompt.ShowWaitPointer();
-					var failed = selectedViewModels.OfType<FolderViewModel>().Cast<IDeletable>().ToList();
-					var success = selectedViewModels.Cast<IDeletable>().Except(failed).ToList();
-					foreach (var deletable in success)
+					var folders = selectedViewModels.OfType<FolderViewModel>().Cast<IDeletable>().ToList();
+					var others = selectedViewModels.Cast<IDeletable>().Except(folders).ToList();
+					foreach (var deletable in others)
 					{
 						try
 						{
@@ -211,18 +211,18 @@ namespace QuabeNix.QuaneVik
 								deletable.Delete(true);
 						}
 					}
-					while (failed.IsNotEmpty())
+					while (folders.IsNotEmpty())
 					{
-						var count = failed.Count;
-						foreach (var item in failed.ToList())
+						var count = folders.Count;
+						foreach (var item in folders.ToList())
 						{
 							if (((FolderViewModel)item).Node.Children.IsEmpty())
 							{
-								failed.Remove(item);
+								folders.Remove(item);
 								item.Delete();
 							}
 						}
-						if (count == failed.Count)
+						if (count == folders.Count)
 							break;
 					}
 				}
@@ -454,9 +454,9 @@ namespace QuabeNix.QuaneVik
 
 		private IEnumerable<MainTreeNode> GetCommandNodes(object parameter)
 		{
-			if (parameter is IEnumerable paramerterItems)
+			if (parameter is IEnumerable parameterItems)
 			{
-				var nodeSelection = paramerterItems.OfType<object>().ToList();
+				var nodeSelection = parameterItems.OfType<object>().ToList();
 				var nodes = nodeSelection.OfType<MainTreeNode>().ToList();
 				if (nodes.IsEmpty())
 					nodes = nodeSelection.OfType<IMainTreeNodeViewModel>().Select(item => item.Node).ToList();
@@ -666,7 +666,7 @@ namespace QuabeNix.QuaneVik
 							var xml = Exporter.Export(AppInfo.Executing, nodeSelection);
 							var parent = FolderViewModel.DefaultLibraryImportFolder?.Model;
 							var imported = Importer.Import(xml, parent).ToList();
-							var nodes = new System.Collections.Generic.List<MainTreeNode>(imported.OfType<Folder>().Select(item => FolderViewModel.Get(item.Id)?.Node).Cast<MainTreeNode>());
+							var nodes = new System.Collections.Generic.List<MainTreeNode>(imported.OfType<Folder>().Select(item => FolderViewModel.Get(item.Id)?.Node));
 							nodes.AddRange(imported.OfType<Package>().Select(item => PackageViewModel.Get(item.Id)?.Node));
 							Tree.SelectItems(nodes);
 						}
@@ -704,8 +704,8 @@ namespace QuabeNix.QuaneVik
 				else
 				{
 					var package = new Package("New Package");
-					var pack = new InstallStep { FileName = fileName };
-					package.Definition.Steps.Add(pack);
+					var step = new InstallStep { FileName = fileName };
+					package.Definition.Steps.Add(step);
 					package.FolderId = Tree.CurrentFolderId;
 					var packageViewModel = new PackageViewModel(package);
 					PackageWindow.Open(packageViewModel, packageViewModel.Steps.FirstOrDefault());
@@ -835,9 +835,9 @@ namespace QuabeNix.QuaneVik
 				var package = new PackageViewModel(folder);
 				foreach (var item in items)
 				{
-					var pack = new NestedPackageStepViewModel(package, new NestedPackageStep(item.Id));
-					pack.Title = item.Name;
-					package.Steps.Add(pack);
+					var step = new NestedPackageStepViewModel(package, new NestedPackageStep(item.Id));
+					step.Title = item.Name;
+					package.Steps.Add(step);
 				}
 				PackageWindow.Open(package, null, SortNewPackage);
 			}

@@ -122,9 +122,7 @@ namespace QuabeNix.QuaneVik.Packages {
 
         private void StepChanged( Object sender,
                                   PropertyChangedEventArgs args ) {
-            var isEnabledProperty = PackageStepViewModel.IsEnabledProperty.Name;
-
-            if( args.PropertyName == isEnabledProperty ) {
+            if( args.PropertyName == PackageStepViewModel.IsEnabledProperty.Name ) {
                 UpdateAreSelectedStepsEnabled();
             }
         }

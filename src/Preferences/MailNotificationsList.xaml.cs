@@ -75,7 +75,7 @@ namespace QuabeNix.QuaneVik.Preferences
         {
             get
             {
-                return ((DevExpress.Xpf.Grid.GridControl)this._listBox).GetFocusedRow() as DetailReportDefinitionViewModel;
+                return this._listBox.GetFocusedRow() as DetailReportDefinitionViewModel;
             }
 
             set
@@ -105,7 +105,7 @@ namespace QuabeNix.QuaneVik.Preferences
             {
                 if (this._parentWindow == null)
                 {
-                    this._parentWindow = ((DependencyObject)this).GetAncestorOrSelf<Window>();
+                    this._parentWindow = this.GetAncestorOrSelf<Window>();
                 }
 
                 return this._parentWindow;
@@ -182,7 +182,7 @@ namespace QuabeNix.QuaneVik.Preferences
 
         private void DeleteSelectedItem()
         {
-            var minSelectedHandled = MailNotificationSettingsViewModel.Current.SelectedMailNotifications.Min(item => this._listBox.GetRowHandleByRowObject(item));
+            var minSelectedHandle = MailNotificationSettingsViewModel.Current.SelectedMailNotifications.Min(item => this._listBox.GetRowHandleByRowObject(item));
             MailNotificationSettingsViewModel.Current.SelectedMailNotifications.ToList().ForEach(item => item.Model.Delete());
 
             var allRows = this._listBox.AllRowHandles.ToList();
@@ -192,7 +192,7 @@ namespace QuabeNix.QuaneVik.Preferences
                 return;
             }
 
-            var handleToSelect = Math.Min(allRows.Max(), minSelectedHandled);
+            var handleToSelect = Math.Min(allRows.Max(), minSelectedHandle);
 
             var rowData = this._listBox.AllRows.ElementAt(handleToSelect) as DetailReportDefinitionViewModel;
 

@@ -31,8 +31,8 @@ namespace QuabeNix.QuaneVik.Schedules
     {
       var first  = ((GridControl)View.Grid).GetRowByListIndex(e.ListSourceRowIndex1) as ScheduleViewModel;
       var second = ((GridControl)View.Grid).GetRowByListIndex(e.ListSourceRowIndex2) as ScheduleViewModel;
-      var t1     = first == null ? (TimeSpan?)null : first.NextRunElapsed;
-      var t2     = second == null ? (TimeSpan?)null : second.NextRunElapsed;
+      var t1     = first == null ? null : first.NextRunElapsed;
+      var t2     = second == null ? null : second.NextRunElapsed;
 
       if (!t1.HasValue || !t2.HasValue)
       {

@@ -45,7 +45,7 @@ namespace QuabeNix.QuaneVik.Spiceworks
 
 		void Hyperlink_OnClick(object sender, RoutedEventArgs e)
 		{
-			PreferencesWindow.ShowPanel((typeof(Preferences.SpiceworksSettingsViewModel)), null);
+			PreferencesWindow.ShowPanel(typeof(Preferences.SpiceworksSettingsViewModel), null);
 		}
 	}
 }

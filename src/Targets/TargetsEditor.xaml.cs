@@ -299,7 +299,7 @@ namespace QuabeNix.QuaneVik.Targets
 			return model;
 		}
 
-		private void AddTargetLinkTargetListCommand_Executed(object sender, [NotNull] ExecutedRoutedEventArgs e)
+		private void AddLinkTargetListCommand_Executed(object sender, [NotNull] ExecutedRoutedEventArgs e)
 		{
 			try
 			{
@@ -900,8 +900,7 @@ namespace QuabeNix.QuaneVik.Targets
 			{
 				var data = ClipboardEx.GetDataObject();
 
-				var hasText = data.HasText();
-				if (hasText)
+				if (data.HasText())
 				{
 					e.CanExecute = true;
 					return;
@@ -940,8 +939,7 @@ namespace QuabeNix.QuaneVik.Targets
 				return;
 			}
 
-			var hasText = data.HasText();
-			if (hasText)
+			if (data.HasText())
 			{
 				PasteText(data.GetText().AsString());
 			}

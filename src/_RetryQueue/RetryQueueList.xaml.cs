@@ -35,7 +35,7 @@ namespace QuabeNix.QuaneVik
         public static IEnumerable<RetryQueuePackageViewModel> GetCurrentSelected()
         {
             if (!App.Current.Dispatcher.CheckAccess())
-                return (IEnumerable<RetryQueuePackageViewModel>)App.Current.Dispatcher.Invoke(new Func<IEnumerable<RetryQueuePackageViewModel>>(GetCurrentSelected));
+                return App.Current.Dispatcher.Invoke(new Func<IEnumerable<RetryQueuePackageViewModel>>(GetCurrentSelected));
 
             var retryQueueList = App.MainWindow.FindChild<RetryQueueList>();
             if (retryQueueList != null)

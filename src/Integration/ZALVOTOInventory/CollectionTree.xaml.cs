@@ -21,7 +21,7 @@ namespace QuabeNix.QuaneVik.Integration.ZALVOTOInventory
             if (this.GetIsDesignMode())
                 return;
 
-            _collections = ZALVOTOInventoryNodeViewModel.OpenAll().Select(item => item).ToDictionary(item => item.Node.NodeKey);
+            _collections = ZALVOTOInventoryNodeViewModel.OpenAll().ToDictionary(item => item.Node.NodeKey);
             var rootItems = _collections.Values.Select(item => item.Node).Where(item => item.ParentNode == null);
             Tree.ItemsSource = new ViewModelSortedList<MainTreeNode>(rootItems);
         }

@@ -14,10 +14,9 @@ namespace QuabeNix.QuaneVik.Library
 
             if (list != null)
             {
-                List<AutoDeployPackageViewModel> schedules = list
+                return list
                     .Select(item => AutoDeployPackageViewModel.Get(item.PackageId))
                     .ToList();
-                return schedules;
             }
 
             return null;

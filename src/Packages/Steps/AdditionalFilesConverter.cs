@@ -13,8 +13,7 @@ namespace QuabeNix.QuaneVik.Packages.Steps
     }
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      string result = Regex.Replace(value.AsString(), @"^\s*$[\r\n]*", "", RegexOptions.Multiline);
-      return result;
+      return Regex.Replace(value.AsString(), @"^\s*$[\r\n]*", "", RegexOptions.Multiline);
     }
   }
 }

@@ -54,7 +54,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			{
 				get
 				{
-					return (from item in ((IEnumerable<PackageDetailsViewModel>) ActiveSchedulePackageDetails).OrderBy(item => item.Name.ToUpper()) select item.Name).ToStringList(", ");
+					return (from item in ActiveSchedulePackageDetails.OrderBy(item => item.Name.ToUpper()) select item.Name).ToStringList(", ");
 				}
 			}
 
@@ -147,7 +147,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			Loaded += This_Loaded;
 
 			UpgradeColumnName = "PackageDetailsColumn";
-			Header = (object) "Packages";
+			Header = "Packages";
 			Name = "PackagesColumn";
 			Width = 200;
 		}

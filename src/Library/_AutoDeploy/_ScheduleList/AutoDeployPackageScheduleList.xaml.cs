@@ -119,8 +119,7 @@ namespace QuabeNix.QuaneVik.Library
 	        var approvedVersions = SelectedSchedules.SelectMany(item => item.AutoDeploySchedulePackages).Select(item => item.CurrentVersion).ToList();
             var approvedPackages = from item in approvedVersions.Select(item => LibraryPackageViewModel.Get(item.PackageId)) where item != null select item.Model;
 	        var report = new LibraryPackagesXtraReport(new LibraryPackageReportDataSet(approvedVersions));
-			var printSource = new LibraryPackageReportSourceViewModel(new LibraryPackageReportSource(this, report, approvedPackages));
-			return printSource;
+			return new LibraryPackageReportSourceViewModel(new LibraryPackageReportSource(this, report, approvedPackages));
         }
 
         private ScheduleReportSourceViewModel CreateSchedulePrintSource()
@@ -130,8 +129,7 @@ namespace QuabeNix.QuaneVik.Library
                 return null;
             }
 
-            var printSource = new ScheduleReportSourceViewModel(new ScheduleReportSource(this, new SchedulesXtraReport(SelectedSchedules), SelectedSchedules.Select(item => item.Model)));
-            return printSource;
+            return new ScheduleReportSourceViewModel(new ScheduleReportSource(this, new SchedulesXtraReport(SelectedSchedules), SelectedSchedules.Select(item => item.Model)));
         }
 
         private void InvalidatePrintSource()

@@ -7,8 +7,8 @@ namespace QuabeNix.QuaneVik.Library
     {
         public ScheduleVersionColumn()
         {
-            UnboundType = (UnboundColumnType.String);
-            FieldName = ("Version");
+            UnboundType = UnboundColumnType.String;
+            FieldName = "Version";
         }
     }
 }
