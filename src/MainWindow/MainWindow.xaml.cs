@@ -64,7 +64,7 @@ namespace QuabeNix.QuaneVik
 
 		bool IPrintSourceProviderBase.CanPrint => false;
 
-		IEnumerable<IPrintSource> IPrintSourceProviderBase.PrintSources => PrintableControl.EmptryPrintSources;
+		IEnumerable<IPrintSource> IPrintSourceProviderBase.PrintSources => PrintableControl.EmptyPrintSources;
 
 		IEnumerable<IReportSourceProvider> IReportSourceProvider.ChildProviders
 		{
@@ -1340,7 +1340,7 @@ namespace QuabeNix.QuaneVik
 		private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
 		{
 			if (msg == QuabeNix.Application.FrameworkApplication.SingleInstanceActivateMessage
-				&& wParam.ToInt32() == 52685 && lParam.ToInt32() == 61423)
+				&& wParam.ToInt32() == QuabeNix.Application.FrameworkApplication.ActivateWParam && lParam.ToInt32() == QuabeNix.Application.FrameworkApplication.ActivateLParam)
 			{
 				this.Activate();
 				this.Topmost = true;

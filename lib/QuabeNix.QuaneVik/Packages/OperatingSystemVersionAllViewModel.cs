@@ -40,7 +40,7 @@ namespace QuabeNix.QuaneVik.Packages
 		void UpdateValue()
 		{
 			var checkedItems = Items.Where(item => item.IsChecked).ToList();
-			Value = checkedItems.IsEmpty() ? (OperatingSystemVersion?)null : checkedItems.Aggregate((OperatingSystemVersion)0, (value, item) => value | item.Version);
+			Value = checkedItems.IsEmpty() ? null : checkedItems.Aggregate((OperatingSystemVersion)0, (value, item) => value | item.Version);
 		}
 	}
 }

@@ -201,7 +201,7 @@ namespace QuabeNix.QuaneVik.Schedules
 			{
 				var schedule = Import(TransferFormat.Json.Parse(reader.GetText(1)));
 				schedule.Id = reader.GetRowId<ScheduleId>(0);
-				schedule.LastRun = reader.IsDBNull(2) ? (DateTime?)null : DateTime.Parse(reader.GetString(2), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+				schedule.LastRun = reader.IsDBNull(2) ? null : DateTime.Parse(reader.GetString(2), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 				schedule.LastError = reader.IsDBNull(3) ? null : reader.GetString(3);
 				return schedule;
 			});

@@ -26,7 +26,7 @@ namespace QuabeNix.QuaneVik.Spiceworks
 			get
 			{
 				var text = DatabaseManager.ReadSetting(LastSyncSetting, null);
-				return text == null ? (DateTime?)null : DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+				return text == null ? null : DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 			}
 		}
 

@@ -22,10 +22,10 @@ namespace QuabeNix.Application
 		const int ASFW_ANY = -1;
 
 		/// <summary>The first parameter of <see cref="SingleInstanceActivateMessage"/>.</summary>
-		const int ActivateWParam = 52685;
+		public const int ActivateWParam = 52685;
 
 		/// <summary>The second parameter of <see cref="SingleInstanceActivateMessage"/>.</summary>
-		const int ActivateLParam = 61423;
+		public const int ActivateLParam = 61423;
 
 		[NotNull]
 		static readonly object _lock = new object();

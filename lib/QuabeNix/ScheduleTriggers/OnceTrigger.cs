@@ -14,7 +14,7 @@ namespace QuabeNix.ScheduleTriggers
 		/// <summary>The start time when it is after the given time, else none.</summary>
 		public override DateTime? GetNextRun(DateTime after)
 		{
-			return StartTime > after ? StartTime : (DateTime?)null;
+			return StartTime > after ? StartTime : null;
 		}
 	}
 }
