@@ -38,7 +38,7 @@ namespace QuabeNix.QuaneVik
 			static readonly NotifyPublisher _onGotoAllDeploymentsPage = new NotifyPublisher();
 
 			[NotNull]
-			static readonly NotifyPublisher<DeploymentViewModel> _onGotoAllDepoymentsPageDeployment = new NotifyPublisher<DeploymentViewModel>();
+			static readonly NotifyPublisher<DeploymentViewModel> _onGotoAllDeploymentsPageDeployment = new NotifyPublisher<DeploymentViewModel>();
 
 			/// <summary>Published to show the page.</summary>
 			[NotNull]
@@ -46,7 +46,7 @@ namespace QuabeNix.QuaneVik
 
 			/// <summary>Published to show the page with the deployment selected.</summary>
 			[NotNull]
-			public static NotifySubscriber<DeploymentViewModel> OnGotoAllDepoymentsPageDeployment => _onGotoAllDepoymentsPageDeployment.Subscriber;
+			public static NotifySubscriber<DeploymentViewModel> OnGotoAllDeploymentsPageDeployment => _onGotoAllDeploymentsPageDeployment.Subscriber;
 
 			/// <summary>Shows the page, with the deployment selected when one is given.</summary>
 			public static void GotoAllDeploymentsPage([CanBeNull] DeploymentViewModel deployment)
@@ -57,7 +57,7 @@ namespace QuabeNix.QuaneVik
 				}
 				else
 				{
-					_onGotoAllDepoymentsPageDeployment.Publish(deployment);
+					_onGotoAllDeploymentsPageDeployment.Publish(deployment);
 				}
 			}
 		}

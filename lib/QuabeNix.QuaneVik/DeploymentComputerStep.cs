@@ -58,7 +58,7 @@ namespace QuabeNix.QuaneVik
 
 		/// <summary>Writes the step's output to its file in the temporary folder and returns the file's name.</summary>
 		[NotNull]
-		public string DecompressOuputFile()
+		public string DecompressOutputFile()
 		{
 			var fileName = Path.Combine(Path.GetTempPath(), Path.GetFileName(OutputFile));
 			using (var input = new GZipStream(new MemoryStream(Output ?? new byte[0]), CompressionMode.Decompress))

@@ -73,7 +73,7 @@ namespace QuabeNix
 		}
 
 		/// <summary>Compares two texts ignoring case, by the invariant culture.</summary>
-		public static bool EqualsIngoreCaseInvariant([CanBeNull] this string text, [CanBeNull] string other)
+		public static bool EqualsIgnoreCaseInvariant([CanBeNull] this string text, [CanBeNull] string other)
 		{
 			return string.Equals(text, other, StringComparison.InvariantCultureIgnoreCase);
 		}

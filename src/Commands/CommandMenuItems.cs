@@ -8,7 +8,7 @@ namespace QuabeNix.QuaneVik.Commands
     internal sealed class AbortMenuItem : CommandMenuBarItem
     {
         public AbortMenuItem()
-            : base(ConsoleCommands.Abort, "Abort", StandardIcons2.Stop32)
+            : base(ConsoleCommands.Abort, "Abort", StandardIcons.Stop32)
         {
         }
     }

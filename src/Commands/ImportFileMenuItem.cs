@@ -4,6 +4,6 @@ using QuabeNix.Resources;
 
 namespace QuabeNix.QuaneVik.Commands {
     internal sealed class ImportFileMenuItem : CommandMenuBarItem {
-        public ImportFileMenuItem() : base(ConsoleCommands.ImportFile, "Text File", StandardIcons2.File32) {}
+        public ImportFileMenuItem() : base(ConsoleCommands.ImportFile, "Text File", StandardIcons.File32) {}
     }
 }

@@ -4,7 +4,7 @@ using QuabeNix.Resources;
 
 namespace QuabeNix.QuaneVik.Commands {
     class ImportFileRecentMenuItem : CommandMenuBarItem {
-        public ImportFileRecentMenuItem(string fileName) : base(ConsoleCommands.ImportFile, fileName, StandardIcons2.File32) {
+        public ImportFileRecentMenuItem(string fileName) : base(ConsoleCommands.ImportFile, fileName, StandardIcons.File32) {
             CommandParameter = fileName;
         }
     }

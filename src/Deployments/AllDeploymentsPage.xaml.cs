@@ -81,12 +81,12 @@ namespace QuabeNix.QuaneVik.Deployments
 		}
 
 		/// <summary>
-		/// Handles the event where the <see cref="AllDeploymentsViewModel.OnGotoAllDepoymentsPageDeployment" /> command is executed.
+		/// Handles the event where the <see cref="AllDeploymentsViewModel.OnGotoAllDeploymentsPageDeployment" /> command is executed.
 		/// <para>Listeners : <see cref="AllDeploymentsPage" />.</para>
 		/// <para>Returns : Nothing.</para>
 		/// </summary>
 		/// <param name="deployment">A <see cref="DeploymentViewModel"/>.</param>
-		private static void OnGotoAllDepoymentsPageDeploymentOnPublished(DeploymentViewModel deployment)
+		private static void OnGotoAllDeploymentsPageDeploymentOnPublished(DeploymentViewModel deployment)
 		{
 			App.MainWindow.GotoNode(AllDeploymentsViewModel.Current.Node);
 			_gotoDeployment.Publish(deployment);
@@ -111,7 +111,7 @@ namespace QuabeNix.QuaneVik.Deployments
 		private static void ViewModelEventInitializer()
 		{
 			AllDeploymentsViewModel.CommandHandlers.OnGotoAllDeploymentsPage.Published += OnGotoAllDeploymentsPageOnPublished;
-			AllDeploymentsViewModel.CommandHandlers.OnGotoAllDepoymentsPageDeployment.Published += OnGotoAllDepoymentsPageDeploymentOnPublished;
+			AllDeploymentsViewModel.CommandHandlers.OnGotoAllDeploymentsPageDeployment.Published += OnGotoAllDeploymentsPageDeploymentOnPublished;
 		}
 
 		#region IPrintSourceProvider Members
@@ -128,7 +128,7 @@ namespace QuabeNix.QuaneVik.Deployments
 		{
 			get
 			{
-				return PrintableControl.EmptryPrintSources;
+				return PrintableControl.EmptyPrintSources;
 			}
 		}
 

@@ -71,7 +71,7 @@ namespace QuabeNix.QuaneVik.Deployments
             get { return _selectedComputers; }
         }
 
-        protected override IEnumerable<DependencyObject> PrintableChilden
+        protected override IEnumerable<DependencyObject> PrintableChildren
         {
             get { return new [] { List }; }
         }

@@ -131,7 +131,7 @@ namespace QuabeNix.QuaneVik.Deployments
                 DeploymentComputerStepViewModel step = e.Parameter as DeploymentComputerStepViewModel;
                 if (step != null && step.OutputFile.IsNotEmpty())
                 {
-                    string fileName = step.Model.DecompressOuputFile();
+                    string fileName = step.Model.DecompressOutputFile();
                     string program = Environment.ExpandEnvironmentVariables(@"%windir%\system32\notepad.exe");
                     if (!System.IO.File.Exists(program))
                     {

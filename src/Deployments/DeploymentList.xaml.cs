@@ -72,7 +72,7 @@ namespace QuabeNix.QuaneVik.Deployments {
             get { return BindingFlags.Escape; }
         }
 
-        protected override IEnumerable<DependencyObject> PrintableChilden {
+        protected override IEnumerable<DependencyObject> PrintableChildren {
             get { return new DependencyObject[] { List, ComputerList }; }
         }
 

@@ -23,7 +23,7 @@ namespace QuabeNix.QuaneVik.Library
 
         IEnumerable<IPrintSource> IPrintSourceProviderBase.PrintSources
         {
-            get { return General.PrintableControl.EmptryPrintSources; }
+            get { return General.PrintableControl.EmptyPrintSources; }
         }
         #endregion
 

@@ -12,7 +12,7 @@ namespace QuabeNix.QuaneVik.Library
 		}
 
 		bool IPrintSourceProviderBase.CanPrint => false;
-		System.Collections.Generic.IEnumerable<IPrintSource> IPrintSourceProviderBase.PrintSources => General.PrintableControl.EmptryPrintSources;
+		System.Collections.Generic.IEnumerable<IPrintSource> IPrintSourceProviderBase.PrintSources => General.PrintableControl.EmptyPrintSources;
 		System.Collections.Generic.IEnumerable<IReportSourceProvider> IReportSourceProvider.ChildProviders => new IReportSourceProvider[] { List };
 	}
 }

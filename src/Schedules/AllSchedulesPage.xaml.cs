@@ -72,7 +72,7 @@ namespace QuabeNix.QuaneVik.Schedules
 		{
 			get
 			{
-				return PrintableControl.EmptryPrintSources;
+				return PrintableControl.EmptyPrintSources;
 			}
 		}
 

@@ -26,12 +26,12 @@ namespace QuabeNix.QuaneVik.Schedules
 
 		public override ImageSource AddIcon
 		{
-			get { return StandardIcons2.HeartbeatAdd32; }
+			get { return StandardIcons.HeartbeatAdd32; }
 		}
 
 		public override ImageSource Icon
 		{
-			get { return StandardIcons2.Heartbeat32; }
+			get { return StandardIcons.Heartbeat32; }
 		}
 
 		public override Type ViewModelType

@@ -42,7 +42,7 @@ namespace QuabeNix.QuaneVik.Sharing
     {
       get
       {
-        return PrintableControl.EmptryPrintSources;
+        return PrintableControl.EmptyPrintSources;
       }
     }
 

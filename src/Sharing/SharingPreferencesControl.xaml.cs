@@ -3,7 +3,7 @@ using QuabeNix.Preferences;
 
 namespace QuabeNix.QuaneVik.Sharing
 {
-  [PreferencesPanel(typeof(SharingSettingsSettingsViewModel))]
+  [PreferencesPanel(typeof(SharingSettingsViewModel))]
   public partial class SharingPreferencesControl : AAUserControl
   {
     #region Constructors

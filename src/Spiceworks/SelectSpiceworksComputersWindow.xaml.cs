@@ -298,7 +298,7 @@ namespace QuabeNix.QuaneVik.Spiceworks {
          ShowGroupComputers();
       }
       private void SyncGroup_OnExecuted(Object sender, ExecutedRoutedEventArgs e) {
-         SpiceworksSettingsViewModel.Current.SyncGroups(SelectedSpiceworksGroup.Model.Id);
+         SpiceworksSettingsViewModel.Current.SyncGroup(SelectedSpiceworksGroup.Model.Id);
       }
 
       private void SyncGroup_OnCanExecute(Object sender, CanExecuteRoutedEventArgs e) {

@@ -70,7 +70,7 @@ namespace QuabeNix.QuaneVik
 			set { SetValue(IsReadOnlyProperty, value); }
 		}
 
-		protected override IEnumerable<DependencyObject> PrintableChilden
+		protected override IEnumerable<DependencyObject> PrintableChildren
 		{
 			get { return new[] {ListView}; }
 		}

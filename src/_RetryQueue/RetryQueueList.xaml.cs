@@ -30,7 +30,7 @@ namespace QuabeNix.QuaneVik
 
         protected override BindingFlags BindingOptions { get { return BindingFlags.None; } }
 
-        protected override IEnumerable<System.Windows.DependencyObject> PrintableChilden { get { return new[] { List }; } }
+        protected override IEnumerable<System.Windows.DependencyObject> PrintableChildren { get { return new[] { List }; } }
 
         public static IEnumerable<RetryQueuePackageViewModel> GetCurrentSelected()
         {

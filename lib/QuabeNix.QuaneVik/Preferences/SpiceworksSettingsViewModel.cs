@@ -103,7 +103,7 @@ namespace QuabeNix.QuaneVik.Preferences
 		}
 
 		/// <summary>Reads the computers of the group again from the server into the cache.</summary>
-		public void SyncGroups([NotNull] SpiceworksGroupId id)
+		public void SyncGroup([NotNull] SpiceworksGroupId id)
 		{
 			new SpiceworksCache().SyncGroup(id);
 		}

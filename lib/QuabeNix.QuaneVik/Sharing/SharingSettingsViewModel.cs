@@ -5,20 +5,20 @@ using QuabeNix.Preferences;
 namespace QuabeNix.QuaneVik.Sharing
 {
 	/// <summary>The sharing preferences as edited: whether other consoles' shared items are shown, and their database files, one a line.</summary>
-	public sealed class SharingSettingsSettingsViewModel : NotifyObject, IPreferencesViewModel
+	public sealed class SharingSettingsViewModel : NotifyObject, IPreferencesViewModel
 	{
 		bool _isImportEnabled;
 
 		[NotNull]
 		string _importFileNames = string.Empty;
 
-		SharingSettingsSettingsViewModel()
+		SharingSettingsViewModel()
 		{
 		}
 
 		/// <summary>The sharing preferences.</summary>
 		[NotNull]
-		public static SharingSettingsSettingsViewModel Current { get; } = new SharingSettingsSettingsViewModel();
+		public static SharingSettingsViewModel Current { get; } = new SharingSettingsViewModel();
 
 		/// <summary>Whether the packages and deployments other consoles share are shown.</summary>
 		public bool IsImportEnabled

@@ -11,7 +11,7 @@ using QuabeNix.Output;
 namespace QuabeNix.General
 {
 	/// <summary>
-	/// A control that prints the rows of its printable grids (<see cref="PrintableChilden"/>), unless it gives print sources of its own,
+	/// A control that prints the rows of its printable grids (<see cref="PrintableChildren"/>), unless it gives print sources of its own,
 	/// and has the printable controls among them as child providers. The changes its <see cref="BindingOptions"/> name make it tell
 	/// that what it can print may have changed, so that the Print command is checked again.
 	/// </summary>
@@ -19,7 +19,7 @@ namespace QuabeNix.General
 	{
 		/// <summary>No print source.</summary>
 		[NotNull]
-		public static readonly IEnumerable<IPrintSource> EmptryPrintSources = new IPrintSource[0];
+		public static readonly IEnumerable<IPrintSource> EmptyPrintSources = new IPrintSource[0];
 
 		/// <summary>The title of what the control prints.</summary>
 		public string PrintTitle { get; set; }
@@ -84,17 +84,17 @@ namespace QuabeNix.General
 		/// <summary>What the control prints: by default, the rows of each printable grid.</summary>
 		public virtual IEnumerable<IPrintSource> PrintSources => PrintableGrids.Select(grid => grid.CreatePrintSource()).ToList();
 
-		IEnumerable<IReportSourceProvider> IReportSourceProvider.ChildProviders => PrintableChilden.OfType<IReportSourceProvider>();
+		IEnumerable<IReportSourceProvider> IReportSourceProvider.ChildProviders => PrintableChildren.OfType<IReportSourceProvider>();
 
 		/// <summary>The changes that make the control tell that what it can print may have changed.</summary>
 		protected virtual BindingFlags BindingOptions => BindingFlags.DataContext | BindingFlags.SelectedItems;
 
 		/// <summary>The grids (<see cref="TableGrid"/> or <see cref="TableGridView"/>) and printable controls within the control.</summary>
 		[NotNull]
-		protected virtual IEnumerable<DependencyObject> PrintableChilden => Enumerable.Empty<DependencyObject>();
+		protected virtual IEnumerable<DependencyObject> PrintableChildren => Enumerable.Empty<DependencyObject>();
 
 		[NotNull]
-		IEnumerable<TableGrid> PrintableGrids => PrintableChilden.Select(child => child as TableGrid ?? (child as TableGridView)?.Grid).Where(grid => grid != null);
+		IEnumerable<TableGrid> PrintableGrids => PrintableChildren.Select(child => child as TableGrid ?? (child as TableGridView)?.Grid).Where(grid => grid != null);
 
 		static void PrintSourcesChanged()
 		{

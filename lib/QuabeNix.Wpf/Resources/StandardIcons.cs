@@ -4,7 +4,7 @@ using System.Windows.Media.Imaging;
 namespace QuabeNix.Resources
 {
 	/// <summary>The framework's standard 32 x 32 icons; their art is missing, so each is a blank placeholder image.</summary>
-	public static class StandardIcons2
+	public static class StandardIcons
 	{
 		[NotNull]
 		static readonly BitmapSource Blank = ApplicationIcons.CreateBlank(32);

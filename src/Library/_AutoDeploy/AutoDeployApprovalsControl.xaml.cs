@@ -35,7 +35,7 @@ namespace QuabeNix.QuaneVik.Library
             get { return BindingFlags.None; }
         }
 
-        protected override IEnumerable<DependencyObject> PrintableChilden
+        protected override IEnumerable<DependencyObject> PrintableChildren
         {
             get { return new[] { List }; }
         }

@@ -70,7 +70,7 @@ namespace QuabeNix.QuaneVik.Library
         {
             get
             {
-                return PrintableControl.EmptryPrintSources;
+                return PrintableControl.EmptyPrintSources;
             }
         }
 

@@ -117,7 +117,7 @@ namespace QuabeNix.QuaneVik.Library {
          get { return BindingFlags.DataContext; }
       }
 
-      protected override IEnumerable<DependencyObject> PrintableChilden
+      protected override IEnumerable<DependencyObject> PrintableChildren
       {
          get
          {
@@ -167,7 +167,7 @@ namespace QuabeNix.QuaneVik.Library {
 
       public void SelectPackage(string name)
       {
-         var selectedRow = List.Grid.GetVisibleRows().Cast<LibraryPackageViewModel>().FirstOrDefault(item => item.Name.EqualsIngoreCaseInvariant(name));
+         var selectedRow = List.Grid.GetVisibleRows().Cast<LibraryPackageViewModel>().FirstOrDefault(item => item.Name.EqualsIgnoreCaseInvariant(name));
 
          if (selectedRow != null)
          {

@@ -58,7 +58,7 @@ namespace QuabeNix.QuaneVik.Library
             get { return BindingFlags.ImmediateSource; }
         }
 
-        protected override IEnumerable<DependencyObject> PrintableChilden
+        protected override IEnumerable<DependencyObject> PrintableChildren
         {
             get { return new[] { List }; }
         }

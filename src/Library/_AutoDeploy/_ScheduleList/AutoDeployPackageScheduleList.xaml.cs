@@ -83,7 +83,7 @@ namespace QuabeNix.QuaneVik.Library
             }
         }
 
-        protected override IEnumerable<System.Windows.DependencyObject> PrintableChilden
+        protected override IEnumerable<System.Windows.DependencyObject> PrintableChildren
         {
             get
             {
